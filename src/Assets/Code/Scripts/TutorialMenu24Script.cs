@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TutorialMenu24Script : TutorialBaseScript
+{
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PanelLoadingScript : PanelBaseScript {
+
+	public override void Init(){
+		
+		gameObject.SetActive(true);
+
+
+	}
+}

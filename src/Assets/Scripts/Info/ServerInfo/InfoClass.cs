@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InfoClass 
+{
+    public InfoClass() 
+    {
+    
+    }
+}

@@ -1,0 +1,207 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+public class WWWClearStage : WWWObject
+{
+    public WWWClearStage()
+        : base()
+    {        
+    }
+
+    public override void OnStartLoad()
+    {
+        strPath = PlatformConfig.ServerUrl + "v1/game/stages/" + m_sGameData.SendStage.ToString() + "/clear";
+        BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest(new Uri(strPath), BestHTTP.HTTPMethods.Post, OnRequestFinished);
+        Singleton<WWWManager>.Instance.MakeHeaders(request);
+        WWWForm bodyform = new WWWForm();
+        bodyform.AddField("gametype", m_sGameData.eResultState.ToString());
+        bodyform.AddField("achievementKill", new JsonKillMonster().ToJson());
+
+        HelperInfo sHelper = Singleton<GameManager>.Instance.SelectHelper;
+        if (null != sHelper && false == sHelper.IsFriend && true == sHelper.IsValid)
+        {
+            bodyform.AddField("friendId", sHelper.iId);
+        }
+
+        request.SetFields(bodyform);
+        request.Send();
+    }
+
+    public override void SetData(string strContent)
+    {
+        base.SetData(strContent);
+
+        if (ResultState.eventWin == m_sGameData.eResultState)
+        {
+            Singleton<GameManager>.Instance.AddClearEventStage(m_sGameData.SendStage);
+        }
+    }
+    
+}
+
+public class WWWContinue : WWWObject
+{
+    public WWWContinue()
+        : base()
+    {        
+    }
+
+    public override void OnStartLoad()
+    {
+        strPath = PlatformConfig.ServerUrl + "v1/game/stages/" + m_sGameData.SendStage.ToString() + "/continue";
+        BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest(new Uri(strPath), BestHTTP.HTTPMethods.Post, OnRequestFinished);
+        Singleton<WWWManager>.Instance.MakeHeaders(request);
+        request.Send();
+    }   
+}
+
+public class WWWEventStageList : WWWObject
+{
+    public WWWEventStageList() : base()
+    {
+    }
+
+    public override void StartLoad()
+    {
+        strPath = PlatformConfig.ServerUrl + "v1/game/eventstage";
+        BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest(new Uri(strPath), OnRequestFinished);
+        Singleton<WWWManager>.Instance.MakeHeaders(request);
+        request.Send();
+    }
+
+    public override void SetData(string strContent)
+    {
+        Dictionary<string, object> dict = MiniJSON.Json.Deserialize(strContent) as Dictionary<string, object>;
+        JsonToEventStage(dict);
+    }
+
+    void JsonToEventStage(Dictionary<string, object> dict)
+    {
+        if (dict.ContainsKey("daily_stages"))
+        {
+            List<EventViewInfo> ListViewEvent = Singleton<DataManager>.Instance.ListViewEvent;
+            ListViewEvent.Clear();
+            List<EventViewInfo> dataList = new List<EventViewInfo>();
+
+            List<object> lost = JsonUtil.GetListValue(dict, "daily_stages");
+            for (int i = 0; i < lost.Count; i++)
+            {
+                EventViewInfo sInfo = new EventViewInfo();
+                Dictionary<string, object> monsterMenu = lost[i] as Dictionary<string, object>;
+                if (monsterMenu.ContainsKey("level"))
+                {
+                    sInfo.iLv = JsonUtil.GetIntValue(monsterMenu, "level");
+                }
+                if (monsterMenu.ContainsKey("stage"))
+                {
+                    sInfo.StageId = JsonUtil.GetIntValue(monsterMenu, "stage");
+                }
+                if (monsterMenu.ContainsKey("week"))
+                {
+                    sInfo.iWeek = JsonUtil.GetIntValue(monsterMenu, "week");
+                }
+                if (monsterMenu.ContainsKey("text_difficulty"))
+                {
+                    sInfo.strDifficulty = JsonUtil.GetStringValue(monsterMenu, "text_difficulty");
+                }
+                if (monsterMenu.ContainsKey("text_name"))
+                {
+                    sInfo.strName = JsonUtil.GetStringValue(monsterMenu, "text_name");
+                }
+                if (monsterMenu.ContainsKey("monster_exp"))
+                {
+                    sInfo.iMonsterExp = JsonUtil.GetIntValue(monsterMenu, "monster_exp");
+                }
+                if(monsterMenu.ContainsKey("exp"))
+                {
+                    sInfo.iExp = JsonUtil.GetIntValue(monsterMenu, "exp");
+                }
+                if(monsterMenu.ContainsKey("gold"))
+                {
+                    sInfo.iGold = JsonUtil.GetIntValue(monsterMenu, "gold");
+                }
+                if(monsterMenu.ContainsKey("energy"))
+                {
+                    sInfo.iEnergy = JsonUtil.GetIntValue(monsterMenu, "energy");
+                }
+
+                dataList.Add(sInfo);
+            }
+
+            if (0 < dataList.Count)
+            {
+                ListViewEvent.Add(dataList[0]);
+            }
+
+            for (int i = 1; i < dataList.Count; i++)
+            {
+                EventViewInfo sInfo = dataList[i];
+                bool bFind = false;
+                for (int j = 0; j < ListViewEvent.Count; j++ )
+                {
+                    EventViewInfo sInfoReal = ListViewEvent[j];
+                    if(sInfo.iLv < sInfoReal.iLv)
+                    {
+                        ListViewEvent.Insert(j, sInfo);
+                        bFind = true;
+                        break;
+                    }
+                }
+
+                if (false == bFind)
+                {
+                    ListViewEvent.Add(sInfo);
+                }
+            }
+        }
+    }
+}
+
+public class WWWRefreshMp : WWWObject
+{
+    public WWWRefreshMp()
+        : base()
+    {        
+    }
+
+    public override void OnStartLoad()
+    {
+        strPath = PlatformConfig.ServerUrl + "v1/game/stages/" + m_sGameData.SendStage.ToString() + "/refresh";
+        BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest(new Uri(strPath), BestHTTP.HTTPMethods.Post, OnRequestFinished);
+        Singleton<WWWManager>.Instance.MakeHeaders(request);
+        request.Send();
+    }
+
+    public override void SetData(string strContent)
+    {
+        Dictionary<string, object> dict = MiniJSON.Json.Deserialize(strContent) as Dictionary<string, object>;
+
+        if(dict.ContainsKey("diamond"))
+        {
+            m_sUserInfo.DP = JsonUtil.GetIntValue(dict, "diamond");
+        }
+    }
+}
+
+public class WWWStageFail : WWWObject
+{
+    public WWWStageFail()
+        : base()
+    {
+    }
+
+    public override void OnStartLoad()
+    {
+        strPath = PlatformConfig.ServerUrl + "v1/game/stages/" + m_sGameData.SendStage.ToString() + "/fail";
+        BestHTTP.HTTPRequest request = new BestHTTP.HTTPRequest(new Uri(strPath), BestHTTP.HTTPMethods.Post, OnRequestFinished);
+        Singleton<WWWManager>.Instance.MakeHeaders(request);
+
+        WWWForm bodyform = new WWWForm();
+        bodyform.AddField("deck", new JsonDeck().ToJson());
+        bodyform.AddField("selected_deck", Singleton<GameManager>.Instance.SelectDeck);
+
+        request.SetFields(bodyform);
+        request.Send();
+    }
+}

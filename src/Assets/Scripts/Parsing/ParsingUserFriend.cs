@@ -1,0 +1,49 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ParsingUserFriend  {
+	public ParsingUserFriend(Dictionary<string, object> dict){
+
+		if(dict.ContainsKey("friends")) {	
+			HelperData Helper = Singleton<GameManager>.Instance.ManagerHelper;
+			Helper.InitFriend ();
+			List<object> friendList = (List<object>)dict["friends"];
+			for(int i =0 ; i < friendList.Count; ++i) {
+				
+				Dictionary<string, object> friendData = friendList[i] as Dictionary<string, object>;
+				HelperInfo hInfo = new HelperInfo ();
+				if(friendData.ContainsKey("id")) {
+					hInfo.iId = JsonUtil.GetIntValue(friendData, "id");
+				}
+				if(friendData.ContainsKey("level")) {
+					hInfo.iLv = JsonUtil.GetIntValue(friendData, "level");
+				}
+				if(friendData.ContainsKey("title_hero")){
+					string strTitleHero = JsonUtil.GetStringValue (friendData,"title_hero");
+					string[] TitleStrData = strTitleHero.Split ('/');
+					hInfo.iHeroLv = int.Parse(TitleStrData[0]);
+					hInfo.strDnaType = TitleStrData[1];
+					hInfo.strElement = TitleStrData[2];
+					
+				}
+				if(friendData.ContainsKey("nickname")) {
+					hInfo.strNickName = friendData["nickname"].ToString();
+				}
+				
+				if(friendData.ContainsKey("updatedAt")) {
+					hInfo.UpdateDateTime = System.DateTime.Parse(JsonUtil.GetStringValue(friendData,"updatedAt"));
+				}
+				if(friendData.ContainsKey("realfriend")){
+					if(JsonUtil.GetBoolValue(friendData,"realfriend")){
+						hInfo.bRealFriend = true;
+					}
+				}
+				Helper.AddFriend(hInfo);
+			}
+			
+		}
+
+		
+
+	}
+}

@@ -1,0 +1,64 @@
+// Stand-in for MiniJSON: Deserialize hands the text to System.Text.Json and returns plain objects, lists and values.
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace MiniJSON
+{
+	public static class Json
+	{
+		public static object Deserialize(string json)
+		{
+			if (json == null)
+			{
+				return null;
+			}
+			try
+			{
+				using (JsonDocument document = JsonDocument.Parse(json))
+				{
+					return Convert(document.RootElement);
+				}
+			}
+			catch (JsonException)
+			{
+				return null;
+			}
+		}
+
+		static object Convert(JsonElement element)
+		{
+			switch (element.ValueKind)
+			{
+				case JsonValueKind.Object:
+					Dictionary<string, object> dict = new Dictionary<string, object>();
+					foreach (JsonProperty property in element.EnumerateObject())
+					{
+						dict[property.Name] = Convert(property.Value);
+					}
+					return dict;
+				case JsonValueKind.Array:
+					List<object> list = new List<object>();
+					foreach (JsonElement item in element.EnumerateArray())
+					{
+						list.Add(Convert(item));
+					}
+					return list;
+				case JsonValueKind.String:
+					return element.GetString();
+				case JsonValueKind.Number:
+					long number;
+					if (element.TryGetInt64(out number))
+					{
+						return number;
+					}
+					return element.GetDouble();
+				case JsonValueKind.True:
+					return true;
+				case JsonValueKind.False:
+					return false;
+				default:
+					return null;
+			}
+		}
+	}
+}

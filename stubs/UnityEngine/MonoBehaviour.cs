@@ -1,0 +1,93 @@
+// Stand-in for UnityEngine.MonoBehaviour: coroutines and Invoke over game time, run by the Engine's frame loop.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken;
+		internal bool started;
+		internal bool enableCalled;
+
+		public bool useGUILayout { get; set; }
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			return Scheduler.Start(this, routine, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName)
+		{
+			return StartCoroutine(methodName, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			object result = Messages.Call(this, methodName, value, value != null);
+			IEnumerator routine = result as IEnumerator;
+			if (routine == null)
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started on " + name);
+				return null;
+			}
+			return Scheduler.Start(this, routine, methodName);
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			Scheduler.Stop(this, c => c.methodName == methodName);
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			Scheduler.Stop(this, c => c.root == routine);
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			Scheduler.Stop(this, c => c == routine);
+		}
+
+		public void StopAllCoroutines()
+		{
+			Scheduler.Stop(this, c => true);
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			Scheduler.AddInvoke(this, methodName, time, -1f);
+		}
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			Scheduler.AddInvoke(this, methodName, time, repeatRate);
+		}
+
+		public void CancelInvoke()
+		{
+			Scheduler.CancelInvoke(this, null);
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			Scheduler.CancelInvoke(this, methodName);
+		}
+
+		public bool IsInvoking()
+		{
+			return Scheduler.IsInvoking(this, null);
+		}
+
+		public bool IsInvoking(string methodName)
+		{
+			return Scheduler.IsInvoking(this, methodName);
+		}
+
+		public static void print(object message)
+		{
+			Debug.Log(message);
+		}
+	}
+}

@@ -1,0 +1,22 @@
+// Stand-in for VoxelBusters' Sharing and MailShareComposer: the mail is composed, nothing is sent or shown.
+using System;
+
+namespace VoxelBusters.NativePlugins
+{
+	public class MailShareComposer
+	{
+		public string Subject { get; set; }
+		public string Body { get; set; }
+		public bool IsHTMLBody { get; set; }
+		public string[] ToRecipients { get; set; }
+		public string[] CCRecipients { get; set; }
+		public string[] BCCRecipients { get; set; }
+	}
+
+	public class Sharing
+	{
+		public void ShowView(MailShareComposer composer, Action onCompletion)
+		{
+		}
+	}
+}

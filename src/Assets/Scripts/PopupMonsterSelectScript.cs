@@ -280,7 +280,7 @@ public class PopupMonsterSelectScript : PopupBaseScript
 		GameObject oControl = oMask.transform.FindChild("Control").gameObject;
 
 		List<MonsterInfo>	arrContainSlot		= Singleton<GameManager>.Instance.GetMonsterSort (Singleton<GameManager>.Instance.MonsterSortState);
-		List<Deck> arrGroupDeck					= Singleton<GameManager>.Instance.GetMonsterGroup(MenuData.MonsterSelectGroup);
+		List<MonsterInfo> arrGroupDeck					= Singleton<GameManager>.Instance.GetMonsterGroup(MenuData.MonsterSelectGroup);
 		for(int n = 0; n < oControl.transform.childCount; ++n)
 		{
 			Destroy(oControl.transform.GetChild(n).gameObject);

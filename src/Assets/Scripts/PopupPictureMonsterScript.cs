@@ -327,7 +327,7 @@ public class PopupPictureMonsterScript : PopupBaseScript
 			txtExp.text = string.Format("MAX Lv {0}", m_sData.MaxLv);
 		}
 		
-		if(m_sData.GetPictureBookState() == PictureState.CantSee)
+		if(m_sData.GetPictureBookState() == PictureBookState.Gray)
 		{
 			txtTreeName.text = "?";
 		}

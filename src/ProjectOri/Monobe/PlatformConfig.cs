@@ -14,6 +14,7 @@ public class PlatformConfig
 
 	private static string FeaturedServer = "http://featured.example/";	
 	private static string LocalServer = "http://192.168.0.230:5858/";			// 로컬서버
+	private static string EnvServer { get { return System.Environment.GetEnvironmentVariable("GAME_SERVER_URL"); } }	// 서버 주소 설정 (GAME_SERVER_URL)
 	// 앱버전
 	public static float Version {
 		get {
@@ -25,6 +26,7 @@ public class PlatformConfig
     {
         get
         {
+			if (!string.IsNullOrEmpty(EnvServer)) return EnvServer;
 			if (Connection == NetConnect.Local) {
 				return LocalServer;
 			}else if (Connection == NetConnect.Dev) {
@@ -44,6 +46,7 @@ public class PlatformConfig
 
     public static string LauncherUrl {
 		get {
+			if (!string.IsNullOrEmpty(EnvServer)) return EnvServer + "launcher/base.txt";
 			// 개발, 로컬서버 경우, 테스트용 런처.
 			if (Connection == NetConnect.Dev ||
 				Connection == NetConnect.Local ||

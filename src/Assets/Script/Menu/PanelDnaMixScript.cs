@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Stamp;
 using System.Collections.Generic;
 
 public class PanelDnaMixScript : PanelBaseScript

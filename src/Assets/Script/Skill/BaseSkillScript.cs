@@ -356,7 +356,7 @@ public class BaseSkillScript : MonoBehaviour
         
         if(sData.eType == DamageSkillEffect.MonsterSkillRate)
         {
-            if(m_sMonsterData.ViewType == MonsterViewType.normal)
+            if(m_sMonsterData.ViewType == MONSTERTYPE.NORMAL)
             {
                 if(m_sMonsterData.ContainMonsterSkill.Count == 0)
                 {

@@ -419,7 +419,7 @@ public class PanelDeckScript : PanelBaseScript {
 			Obj.SendMessage("InitMonsterInfo");
 			Obj.SendMessage("SetViewUpgradeMaterial", sMonsterInfo);
 
-			if(sMonsterInfo.GetMonsterData().GetPictureBookState() == MonsterData.PICTUREBOOKSTATE.Lock &&  
+			if(sMonsterInfo.GetMonsterData().GetPictureBookState() == PictureBookState.Lock &&  
 			   sData.eType == MONSTERTYPE.HERO)
 			{         
 				string sPath = "Textures/Hero" + sMonsterInfo.GetMonsterData().BaseDna.ToString();

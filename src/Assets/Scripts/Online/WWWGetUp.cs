@@ -1,6 +1,5 @@
 using UnityEngine;
 using BestHTTP;
-using BestHTTP.JSON;
 using MiniJSON;
 
 using System;

@@ -22,7 +22,7 @@ public class HeroScript : BaseMonsterScript
 	{
 		m_sBaseSkill.SetManager(this);
 
-        ControlSkill.SpawnEffect();
+        ControlSkill.SpawnEffect(2f);
 		m_sHeroSkill.SetHeroControl(this);
         m_sHeroSkill.PassiveSkill = Singleton<DataManager>.Instance.GetHeroPassive(m_sMonsterData.strDnaType);
 

@@ -438,7 +438,7 @@ public class BaseMonsterScript : MonoBehaviour {
 
         m_sGage.transform.localPosition = m_sMiddleGage.transform.localPosition;
 
-        if (m_sMonsterData.ViewType == MONSTERVIEWTYPE.MONSTER)
+        if (m_sMonsterData.ViewType == MONSTERTYPE.MONSTER)
         {
             Back.color = Color.black;
         }
@@ -811,7 +811,7 @@ public class BaseMonsterScript : MonoBehaviour {
         });
     }
 
-    public virtual void Damage(AttackEffectType eAttackType, float fAttack, ELEMENT eAttack, bool bCritical, ElementAttackState eState, bool bSkill = false)
+    public virtual void Damage(AttackEffectType eAttackType, float fAttack, ELEMENT eAttack, bool bCritical = false, ElementAttackState eState = ElementAttackState.NON, bool bSkill = false)
 	{
         if (m_sBaseData.IsDamageBlock)
         {

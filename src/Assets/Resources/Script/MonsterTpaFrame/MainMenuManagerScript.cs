@@ -19,6 +19,7 @@ public enum AddPopup
     LimitedPurchase,
     BuyFriendLimit,
     DailyEvent,
+    Warning, StageModeGuide, Sort, MessageTwoBtn, FriendSearchSuccess, CommunityList,
     Max
 }
 

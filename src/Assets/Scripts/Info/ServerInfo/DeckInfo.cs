@@ -1,4 +1,3 @@
-using Kakera;
 using System.Collections.Generic;
 
 public class DeckInfo

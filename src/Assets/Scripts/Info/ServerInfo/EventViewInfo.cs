@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Kakera;
 
 public class EventViewInfo
 {

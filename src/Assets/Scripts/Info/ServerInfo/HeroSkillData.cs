@@ -1,4 +1,3 @@
-using Kakera;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Kakera;
 using System;
 using UnityEngine;
 

@@ -38,7 +38,7 @@ public class PopupFriendSearchSuccessScript : AddPopupBaseScript
         if ("BtnOk" == oBtn.name)
         {
             HelperData manager = Singleton<GameManager>.Instance.ManagerHelper;
-            LevelGrowthInfo levelinfo = Singleton<DataManager>.Instance.GetLevel(m_sUserInfo.LEVEL);
+            LevelData levelinfo = Singleton<DataManager>.Instance.GetLevel(m_sUserInfo.LEVEL);
 
             if (levelinfo.Friend > manager.CntFriend())
             {

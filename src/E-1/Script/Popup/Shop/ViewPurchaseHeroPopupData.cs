@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MonsterList;
 
 public class ViewPurchaseHeroPopupData {
 	public int iId;

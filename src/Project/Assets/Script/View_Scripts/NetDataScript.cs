@@ -426,7 +426,7 @@ public class NetDataScript : MonoBehaviour
         Singleton<DataManager>.Instance.TapjoyEvent(TapjoyCategory.Gacha, TapjoyEvent.GachaPullCount, 1);
         Singleton<DataManager>.Instance.TapjoyEvent(TapjoyCategory.Gacha, TapjoyEvent.HeartGacha, 1);
         Singleton<DataManager>.Instance.TapjoyEventParamiter1(TapjoyCategory.Heart, NewTapjoyEvt.HeartConsume.ToString(), TapjoyEvent.UseHeartCount.ToString(), MenuData.Config.GachaFriendOneDp);
-        if (Singleton<GameManager>.Instance.IsQuestIng && (MenuData.GachaState == eGachaState.FRIEND))
+        if (Singleton<GameManager>.Instance.IsQuestIng && (MenuData.GachaState == GACHA.FRIEND))
         {
             Singleton<GameManager>.Instance.ControlQuest.QuestFriendGacha++;
         }
@@ -723,7 +723,7 @@ public class NetDataScript : MonoBehaviour
         QuestData quest = Singleton<DataManager>.Instance.GetQuest(Singleton<GameManager>.Instance.QuestId);
         for (int i = 0; i < quest.AllReward.Count; i++)
         {
-            PvpReward reward = quest.AllReward[i];
+            PvpReward reward = (PvpReward)quest.AllReward[i];
             if (0 < reward.RewardGold)
             {
                 Singleton<DataManager>.Instance.TapjoyEventParamiter1(TapjoyCategory.Gold, NewTapjoyEvt.GoldGet.ToString(), TapjoyEvent.Quest.ToString(), reward.RewardGold);

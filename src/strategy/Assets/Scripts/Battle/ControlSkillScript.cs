@@ -194,7 +194,7 @@ public class ControlSkillScript : MonoBehaviour
                 GameObject oObject = arrAllys[i];
                 BaseMonsterScript sScript = oObject.GetComponent<BaseMonsterScript>();
 
-                if (ViewType.NORMAL == sScript.m_sMonsterData.ViewType)
+                if (MONSTERTYPE.NORMAL == sScript.m_sMonsterData.ViewType)
                 {
                     arrTarget.Add(oObject);                   
                 }
@@ -217,7 +217,7 @@ public class ControlSkillScript : MonoBehaviour
                 GameObject oObject = arrEnemys[i];
                 BaseMonsterScript sScript = oObject.GetComponent<BaseMonsterScript>();
 
-                if (ViewType.NORMAL == sScript.m_sMonsterData.ViewType)
+                if (MONSTERTYPE.NORMAL == sScript.m_sMonsterData.ViewType)
                 {
                     arrTarget.Add(oObject);                   
                 }
@@ -474,7 +474,7 @@ public class ControlSkillScript : MonoBehaviour
     {
         for (int i = 0; i < arrContainElement.Count; ++i)
         {
-            if(mData.BaseElement == (BaseElement)arrContainElement[i])
+            if(mData.BaseElement == (ELEMENT)arrContainElement[i])
             {
                 return true;
             }

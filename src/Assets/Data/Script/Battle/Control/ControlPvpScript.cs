@@ -86,7 +86,7 @@ public class ControlPvpScript : MonoBehaviour
         for (int i = 0; i < mListDeck.Count; i++)
         {
             PvpDeckInfo tPDInfo = mListDeck[i];
-            if (eAtkType.Normal == tPDInfo.MonsterType)
+            if (MONSTERTYPE.NORMAL == tPDInfo.MonsterType)
             {
                 // Product Info Set
                 if (tPDInfo.Slot >= 6)

@@ -211,7 +211,7 @@ public class HeroSkillScript : BaseSkillScript
                     }
 
                     if (pInfo.IsContainAssist)
-                        if (Singleton<GameManager>.Instance.SelectAssist == ASSIST.NON)
+                        if (Singleton<GameManager>.Instance.SelectAssist == AssistType.NON)
                             continue;
 
                     pEffect.IsPassive = true;
@@ -302,7 +302,7 @@ public class HeroSkillScript : BaseSkillScript
     {
         for (int i = 0; i < pInfo.ContainTargetDna.Count; i++)
         {
-            if (mData.BaseDna == pInfo.ContainTargetDna[i])
+            if (mData.BaseDna == (DNA)pInfo.ContainTargetDna[i])
                 return true;
         }
 
@@ -313,7 +313,7 @@ public class HeroSkillScript : BaseSkillScript
     {
         for (int i = 0; i < arrContainElement.Count; i++)
         {
-            if (mData.BaseElement == (HeroElementType)arrContainElement[i])
+            if (mData.BaseElement == (ELEMENT)arrContainElement[i])
                 return true;
         }
         return false;

@@ -33,7 +33,7 @@ public class ReGameSlotScript : MonoBehaviour {
 		}
 
 		UISprite uBg = oIcon.GetComponent<UISprite>();
-		if (bInfo.eStar == eSTAR.eSTAR0){
+		if (bInfo.eStar == STAR.STAR_1){
 			uBg.spriteName = ((int)bInfo.eStar +1).ToString()+"_"+bInfo.GetResourceElement()+"_"+bInfo.eDna.ToString();
 		}else{
 			if (bInfo.Skill != null){

@@ -88,7 +88,7 @@ public class WaveBonus
 {
 	public enum BONUSTYPE
 	{
-		Dna = 0, Monster,Gold, Cash,
+		Dna = 0, Monster,Gold, Cash, DNA = Dna,
 		
 	}
 	

@@ -1,0 +1,8 @@
+// Achievement tabs, parsed by name.
+public enum AchievementCategory
+{
+	STORY,
+	DAILY,
+	BATTLE,
+	MONSTER,
+}

@@ -1,0 +1,7 @@
+// Lane of a monster, parsed by name.
+public enum MONSTERPOSITION
+{
+	UP,
+	MD,
+	DN,
+}

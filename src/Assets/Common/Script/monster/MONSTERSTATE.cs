@@ -1,0 +1,13 @@
+// Battle state of a monster.
+public enum MONSTERSTATE
+{
+	IDLE,
+	MOVE,
+	ATTACK,
+	SKILL,
+	STUN,
+	CONFUSION,
+	DEAD,
+	DEFAULT,
+	STATEINVLID,
+}

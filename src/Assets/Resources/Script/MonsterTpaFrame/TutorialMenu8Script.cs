@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TutorialMenu8Script : TutorialBaseScript
+{
+    private MainMenuManagerScript m_sManager;
+
+    public override void SetManager(GameObject oManager)
+    {
+        base.SetManager(oManager);
+        m_sManager = m_oManager.GetComponent<MainMenuManagerScript>();
+    }
+}

@@ -1,0 +1,7 @@
+// State of the in-game generator.
+public enum GeneratorState
+{
+	None,
+	Ready,
+	Trouble,
+}

@@ -1,0 +1,6 @@
+// Which inventory is bought or shown.
+public enum InventoryState
+{
+	Monster,
+	Dna,
+}

@@ -1,0 +1,7 @@
+// Which owned monsters a list shows.
+public enum MONSTERGROUP
+{
+	ALL,
+	HERO,
+	MONSTER,
+}

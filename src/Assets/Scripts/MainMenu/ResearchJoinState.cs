@@ -1,0 +1,7 @@
+// State of a joined research.
+public enum ResearchJoinState
+{
+	Ready,
+	Ing,
+	End,
+}

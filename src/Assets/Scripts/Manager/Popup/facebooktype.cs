@@ -1,0 +1,6 @@
+// Facebook bonus kinds, sent by name.
+public enum facebooktype
+{
+	connect,
+	invite,
+}

@@ -1,0 +1,10 @@
+// Why the monster select popup is open.
+public enum MonsterSelectState
+{
+	None,
+	Add,
+	Change,
+	LeaderChange,
+	Material,
+	Upgrade,
+}

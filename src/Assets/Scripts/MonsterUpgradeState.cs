@@ -1,0 +1,8 @@
+// Steps of the monster upgrade animation.
+public enum MonsterUpgradeState
+{
+	None,
+	GageUp,
+	Effect,
+	Pause,
+}

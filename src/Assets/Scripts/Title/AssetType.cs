@@ -1,0 +1,6 @@
+// Kinds of asset bundle.
+public enum AssetType
+{
+	File,
+	BackGround,
+}

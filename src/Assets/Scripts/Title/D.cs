@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// Debug log.
+public static class D
+{
+	public static void log(object oMessage)
+	{
+		Debug.Log(oMessage);
+	}
+}

@@ -1,0 +1,7 @@
+// Picture book pages.
+public enum PICTUREBOOK
+{
+	MONSTER,
+	HERO,
+	SKILL,
+}

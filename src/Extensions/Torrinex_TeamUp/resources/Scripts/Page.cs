@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Base of the page scripts.
+public class Page : MonoBehaviour
+{
+}

@@ -1,0 +1,28 @@
+// Analytics categories, sent by name.
+public enum TapjoyCategory
+{
+	Achievement,
+	Costume,
+	Dna,
+	Dp,
+	FreeAds,
+	Friend,
+	Gacha,
+	GameOut,
+	Gold,
+	Growthup,
+	Heart,
+	Inventory,
+	Lv,
+	Monster,
+	Play,
+	Product,
+	Pvp,
+	Research,
+	Shop,
+	Stage,
+	Stamina,
+	Thunder,
+	Usb,
+	UserLv,
+}

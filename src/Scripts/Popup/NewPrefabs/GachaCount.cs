@@ -1,0 +1,6 @@
+// Draws of one gacha.
+public enum GachaCount
+{
+	One,
+	Five,
+}

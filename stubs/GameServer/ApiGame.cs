@@ -1,0 +1,890 @@
+// Stand-in for the game's server: the requests of battle, PvP, monsters, DNA research, gacha, shop and equipment.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+
+namespace GameServerStub
+{
+	static partial class Api
+	{
+		// ---------------------------------------------------------------- stages
+
+		// The daily event stages: data/event_stages.json, or made from the bundle EventStage table.
+		static List<JsonNode> DailyStages()
+		{
+			List<JsonNode> list = new List<JsonNode>();
+			JsonNode table = Tables.Data("event_stages");
+			if (table != null)
+			{
+				foreach (JsonNode row in table.AsArray())
+				{
+					list.Add(row);
+				}
+				return list;
+			}
+			List<int> ids = new List<int>(Tables.EventStages.Keys);
+			ids.Sort();
+			foreach (int id in ids)
+			{
+				JsonNode set = Tables.EventStages[id]["SetData"];
+				int energy = Tables.Int(set, "thunder", 3);
+				int day = Tables.Int(Tables.EventStages[id], "Day", -1);
+				for (int week = 0; week < 6; week++)
+				{
+					if (day >= 0 && day != week)
+					{
+						continue;
+					}
+					list.Add(new JsonObject
+					{
+						["stage"] = id, ["week"] = week, ["level"] = Tables.Int(set, "Level"),
+						["energy"] = energy, ["gold"] = Tables.Int(set, "StageGold", energy * 40), ["exp"] = Tables.Int(set, "Exp", energy * 5),
+						["monster_exp"] = Tables.Int(set, "MonsterExp", energy * 10), ["text_name"] = Tables.Str(Tables.EventStages[id], "Name"),
+						["text_difficulty"] = Tables.Str(set, "Difficult")
+					});
+				}
+			}
+			return list;
+		}
+
+		static JsonNode EventStages(Request r, Match m)
+		{
+			JsonArray list = new JsonArray();
+			DailyStages().ForEach(row => list.Add(row.DeepClone()));
+			return new JsonObject { ["daily_stages"] = list };
+		}
+
+		// Keeps the decks the client sends with a start: deck={"deck":[{index, monsters:[{ref_id, slot}]}]}.
+		static void KeepDeck(Request r, User u)
+		{
+			if (r.Field("deck").Length > 0)
+			{
+				u.deck = JsonNode.Parse(r.Field("deck"))["deck"].ToJsonString();
+			}
+			u.selectedDeck = r.Int("selected_deck", u.selectedDeck);
+			if (u.costumes.Contains(r.Field("selected_costume")))
+			{
+				u.costume = r.Field("selected_costume");
+			}
+		}
+
+		static void LevelAfter(User u, int add, out int level, out int exp)
+		{
+			level = u.level;
+			exp = u.exp + add;
+			while (Tables.Row("levels", "level", level + 1) != null && exp >= Tables.Int(Tables.Level(level), "exp", int.MaxValue))
+			{
+				exp -= Tables.Int(Tables.Level(level), "exp");
+				level++;
+			}
+		}
+
+		static JsonArray MonstersAfter(User u, List<int> deck, int exp)
+		{
+			JsonArray list = new JsonArray();
+			foreach (int id in deck)
+			{
+				Monster now = u.Monster(id);
+				Monster after = new Monster { type = now.type, hero = now.hero, level = now.level, exp = now.exp };
+				Rules.AddMonsterExp(after, exp);
+				list.Add(new JsonObject { ["id"] = id, ["oldLevel"] = now.level, ["oldExp"] = now.exp, ["level"] = after.level, ["exp"] = after.exp });
+			}
+			return list;
+		}
+
+		// Starting a stage takes its energy and works out what a win and a loss will give (stageReward).
+		static JsonNode StageStart(Request r, Match m)
+		{
+			User u = Me(r);
+			int path = int.Parse(m.Groups[1].Value);
+			string type = r.Field("gametype");
+			int played = type == "stageExpect" || type == "stageEvent" ? path + 1 : path;
+			int energy, exp, gold, monsterExp;
+			JsonNode stage = null;
+			if (type == "eventStage")
+			{
+				JsonNode daily = DailyStages().Find(row => Tables.Int(row, "stage") == played);
+				if (daily == null || u.level < Tables.Int(daily, "level"))
+				{
+					throw new Refused(35, "event stage not open");
+				}
+				energy = Tables.Int(daily, "energy");
+				exp = Tables.Int(daily, "exp");
+				gold = Tables.Int(daily, "gold");
+				monsterExp = Tables.Int(daily, "monster_exp");
+				Tables.EventStages.TryGetValue(played, out stage);
+			}
+			else
+			{
+				if (played > u.stage + 1 || (Tables.Stages.Count > 0 && !Tables.Stages.TryGetValue(played, out stage)))
+				{
+					throw new Refused(35, "stage not open");
+				}
+				JsonNode set = stage?["SetData"];
+				energy = Tables.Int(set, "Thunder", 3);
+				exp = Tables.Int(set, "Exp", energy * 5);
+				gold = Tables.Int(set, "Gold", energy * 40);
+				monsterExp = Tables.Int(set, "MonsterExp", energy * 10);
+			}
+			Rules.Regen(u);
+			if (u.energy < energy)
+			{
+				throw new Refused(34, "not enough energy");
+			}
+			u.energy -= energy;
+			KeepDeck(r, u);
+			Pending p = new Pending { stage = path, played = played, gametype = type, exp = exp, gold = gold, monsterExp = monsterExp, failMonsterExp = monsterExp / 3 };
+			p.deck = Rules.DeckIds(u, u.selectedDeck);
+			p.helper = r.Int("helper_id");
+			if (p.helper > 0 && !u.usedHelpers.Contains(p.helper))
+			{
+				u.usedHelpers.Add(p.helper);
+				u.Count("acvUseHelper");
+				u.Count("acvDailyHelper");
+			}
+			JsonArray waveMonsters = new JsonArray(), waveDna = new JsonArray();
+			JsonNode bonus = stage?["bonusdna"];
+			if (bonus != null && Rules.Dice.Next(100) < 50)
+			{
+				Dna dna = Rules.DnaFrom(new JsonObject { ["type"] = Tables.Str(bonus, "DNA"), ["element"] = Tables.Str(bonus, "ELEMENT"), ["grade"] = Tables.Int(bonus, "Grade", 1) - 1 + Rules.StarOne, ["skills"] = bonus["skills"]?.DeepClone() });
+				p.waveDna.Add(dna);
+				waveDna.Add(Rules.Json(dna));
+			}
+			JsonArray view = stage?["view"]?["monsters"] as JsonArray;
+			if (view != null && view.Count > 0 && Rules.Dice.Next(100) < 20)
+			{
+				JsonNode row = view[Rules.Dice.Next(view.Count)];
+				Monster monster = Rules.NewMonster(Tables.Str(row, "DNA"), Tables.Str(row, "ELEMENT"), Math.Max(1, Tables.Int(row, "LV")), false);
+				p.waveMonsters.Add(monster);
+				waveMonsters.Add(new JsonObject { ["type"] = monster.type, ["element"] = monster.element, ["level"] = monster.level });
+			}
+			u.pending = p;
+			u.Count("acvDailyPlayGame");
+			int level, after;
+			LevelAfter(u, exp, out level, out after);
+			JsonObject reward = new JsonObject
+			{
+				["addExp"] = exp, ["addMonsterExp"] = monsterExp, ["failMonsterExp"] = p.failMonsterExp,
+				["waveRewards"] = new JsonObject { ["gold"] = gold, ["listMonster"] = waveMonsters, ["listDna"] = waveDna },
+				["oldExp"] = u.exp, ["oldLevel"] = u.level, ["exp"] = after, ["level"] = level,
+				["updatedMonsters"] = MonstersAfter(u, p.deck, monsterExp), ["updatedFailMonsters"] = MonstersAfter(u, p.deck, p.failMonsterExp)
+			};
+			return Answer(r, new JsonObject { ["stageReward"] = reward });
+		}
+
+		// The highest level of each kind of monster, for the achievements (A human, B dragon, C animal, D giant, heroes).
+		static void LevelAchievements(User u)
+		{
+			foreach (Monster monster in u.monsters)
+			{
+				string key = monster.hero ? "acvHeroLv" : monster.type[0] == 'A' ? "acvHumanLv" : monster.type[0] == 'B' ? "acvDragonLv" : monster.type[0] == 'C' ? "acvAnimalLv" : monster.type[0] == 'D' ? "acvGiantLv" : null;
+				int best;
+				if (key != null && (!u.acv.TryGetValue(key, out best) || best < monster.level))
+				{
+					u.acv[key] = monster.level;
+				}
+			}
+		}
+
+		static void Highest(User u, string key, int value)
+		{
+			int old;
+			if (!u.acv.TryGetValue(key, out old) || old < value)
+			{
+				u.acv[key] = value;
+			}
+		}
+
+		// Clearing (or failing) a started stage gives what its start worked out.
+		static JsonNode StageClear(Request r, Match m)
+		{
+			User u = Me(r);
+			Pending p = u.pending;
+			if (p == null || p.gametype == "pvp" || p.stage != int.Parse(m.Groups[1].Value))
+			{
+				throw new Refused(36, "stage not started");
+			}
+			string result = m.Groups[2].Value == "fail" ? "stageLose" : r.Field("gametype");
+			bool win = result == "stageWin" || result == "eventWin";
+			foreach (int id in p.deck)
+			{
+				Monster monster = u.Monster(id);
+				if (monster != null)
+				{
+					Rules.AddMonsterExp(monster, win ? p.monsterExp : p.failMonsterExp);
+				}
+			}
+			if (win)
+			{
+				Rules.AddExp(u, p.exp);
+				Rules.Give(u, "gold", p.gold);
+				foreach (Dna dna in p.waveDna)
+				{
+					if (u.dnas.Count < Rules.DnaCapacity(u))
+					{
+						r.NewDna.Add(Rules.AddDna(u, dna).id);
+					}
+				}
+				foreach (Monster monster in p.waveMonsters)
+				{
+					if (u.monsters.Count < Rules.MonsterCapacity(u))
+					{
+						r.NewMonsters.Add(Rules.AddMonster(u, monster).id);
+					}
+				}
+				if (p.gametype == "eventStage")
+				{
+					if (!u.eventCleared.Contains(p.played))
+					{
+						u.eventCleared.Add(p.played);
+					}
+					u.Count("acvEventWin");
+				}
+				else if (p.played == u.stage + 1)
+				{
+					u.stage = p.played;
+				}
+				u.Count("acvGameWin");
+			}
+			if (r.Field("achievementKill").Length > 0)
+			{
+				JsonNode kills = JsonNode.Parse(r.Field("achievementKill"));
+				Highest(u, "acvHumanKill", Tables.Int(kills, "a"));
+				Highest(u, "acvDragonKill", Tables.Int(kills, "b"));
+				Highest(u, "acvAnimalKill", Tables.Int(kills, "c"));
+				Highest(u, "acvGiantKill", Tables.Int(kills, "d"));
+			}
+			User helper = Store.ById(p.helper);
+			if (helper != null)
+			{
+				int hearts = Tables.Setting("helper_heart", 5);
+				Rules.Give(u, "heart", hearts);
+				Rules.Give(helper, "heart", hearts);
+			}
+			MaybeBefriend(u, r.Int("friendId"));
+			LevelAchievements(u);
+			u.pending = null;
+			return Answer(r, new JsonObject { ["newmonster"] = Ids(r.NewMonsters), ["newdna"] = Ids(r.NewDna) });
+		}
+
+		// The helper (or PvP opponent) the player chose to keep becomes a friend when there is room.
+		static void MaybeBefriend(User u, int id)
+		{
+			if (id > 0 && !u.friends.Contains(id) && id != u.id && Store.ById(id) != null && u.friends.Count < Tables.Int(Tables.Level(u.level), "friends", 50))
+			{
+				Befriend(u, id);
+			}
+		}
+
+		// ---------------------------------------------------------------- PvP
+
+		static JsonObject TitleParts(User enemy, JsonObject o)
+		{
+			o["id"] = enemy.id;
+			o["nickname"] = enemy.nickname;
+			o["level"] = enemy.level;
+			return o;
+		}
+
+		// Refreshing the opponents costs pvp_enemy_list_gold: three users nearest the player's score.
+		static JsonNode PvpList(Request r, Match m)
+		{
+			User u = Me(r);
+			Rules.Pay(u, "gold", Tables.Setting("pvp_enemy_list_gold"));
+			List<User> others = Store.State.users.FindAll(x => x != u && x.nickname != null && x.monsters.Count > 0);
+			others.Sort((a, b) => Math.Abs(a.pvpScore - u.pvpScore).CompareTo(Math.Abs(b.pvpScore - u.pvpScore)));
+			JsonArray enemies = new JsonArray();
+			foreach (User enemy in others.GetRange(0, Math.Min(3, others.Count)))
+			{
+				int difficulty = enemy.pvpScore < u.pvpScore - 50 ? 0 : enemy.pvpScore > u.pvpScore + 50 ? 2 : 1;
+				enemies.Add(TitleParts(enemy, new JsonObject
+				{
+					["pvp_score"] = enemy.pvpScore, ["pvp_win"] = enemy.pvpWin, ["pvp_lose"] = enemy.pvpLose,
+					["pvp_straight"] = enemy.pvpStreak, ["difficulty"] = difficulty, ["title_hero"] = Rules.TitleHero(enemy)
+				}));
+			}
+			return Answer(r, new JsonObject { ["enemies"] = enemies });
+		}
+
+		static int WinPoints(User u, User enemy)
+		{
+			return Math.Clamp(20 + (enemy.pvpScore - u.pvpScore) / 20, 5, 40);
+		}
+
+		// Starting a match takes one rage and sends the opponent's equipment and deck.
+		static JsonNode PvpStart(Request r, Match m)
+		{
+			User u = Me(r);
+			User enemy = Store.ById(int.Parse(m.Groups[1].Value));
+			if (enemy == null || enemy == u)
+			{
+				throw new Refused(51, "no such user");
+			}
+			Rules.Regen(u);
+			if (u.rage < 1)
+			{
+				throw new Refused(37, "no rage left");
+			}
+			u.rage--;
+			KeepDeck(r, u);
+			int gold = Tables.Setting("pvp_win_gold", 100) * (r.Int("selected_Dif") + 1);
+			u.pending = new Pending { gametype = "pvp", enemy = enemy.id, gold = gold, pvpWin = WinPoints(u, enemy), pvpLose = Math.Clamp(WinPoints(enemy, u) / 2, 1, 20) };
+			JsonArray machines = new JsonArray();
+			foreach (KeyValuePair<int, int> machine in enemy.machines)
+			{
+				machines.Add(new JsonObject { ["index"] = machine.Key, ["level"] = machine.Value });
+			}
+			JsonArray deck = new JsonArray();
+			foreach (JsonNode d in JsonNode.Parse(enemy.deck).AsArray())
+			{
+				if (Tables.Int(d, "index") != enemy.selectedDeck)
+				{
+					continue;
+				}
+				foreach (JsonNode slot in (d["monsters"] as JsonArray) ?? new JsonArray())
+				{
+					Monster monster = enemy.Monster(Tables.Int(slot, "ref_id"));
+					if (monster != null)
+					{
+						deck.Add(new JsonObject { ["slot"] = Tables.Int(slot, "slot"), ["monster"] = Rules.Json(monster) });
+					}
+				}
+			}
+			JsonObject reward = new JsonObject { ["nextWinPvpScore"] = u.pending.pvpWin, ["pvpreward"] = new JsonObject { ["gold"] = gold } };
+			JsonObject enemyJson = TitleParts(enemy, new JsonObject { ["generator"] = enemy.generator, ["mana_generator"] = enemy.manaGenerator, ["machine"] = machines, ["pvpDeck"] = deck });
+			u.Count("acvPvpPlayGame");
+			return Answer(r, new JsonObject { ["stageReward"] = reward, ["enemy"] = enemyJson });
+		}
+
+		static JsonNode PvpClear(Request r, Match m)
+		{
+			User u = Me(r);
+			Pending p = u.pending;
+			if (p == null || p.gametype != "pvp")
+			{
+				throw new Refused(36, "match not started");
+			}
+			User enemy = Store.ById(p.enemy);
+			if (r.Field("gametype") == "pvpWin")
+			{
+				u.pvpScore += p.pvpWin;
+				u.pvpWin++;
+				u.pvpStreak++;
+				Rules.Give(u, "gold", p.gold);
+				u.Count("acvPvpWin");
+				Highest(u, "acvPvpWinStreak", u.pvpStreak);
+				if (enemy != null)
+				{
+					enemy.pvpScore = Math.Max(0, enemy.pvpScore - p.pvpLose);
+				}
+			}
+			else
+			{
+				u.pvpScore = Math.Max(0, u.pvpScore - p.pvpLose);
+				u.pvpLose++;
+				u.pvpStreak = 0;
+				if (enemy != null)
+				{
+					enemy.pvpScore += p.pvpWin / 2;
+				}
+			}
+			MaybeBefriend(u, r.Int("friendId"));
+			u.pending = null;
+			return Answer(r);
+		}
+
+		// ---------------------------------------------------------------- monsters and DNA
+
+		static List<Monster> OwnedMonsters(User u, List<int> ids)
+		{
+			List<Monster> list = new List<Monster>();
+			foreach (int id in ids)
+			{
+				Monster monster = u.Monster(id);
+				if (monster == null || list.Contains(monster))
+				{
+					throw new Refused(44, "monster not owned: " + id);
+				}
+				list.Add(monster);
+			}
+			return list;
+		}
+
+		static List<Dna> OwnedDna(User u, List<int> ids)
+		{
+			List<Dna> list = new List<Dna>();
+			foreach (int id in ids)
+			{
+				Dna dna = u.Dna(id);
+				if (dna == null || list.Contains(dna))
+				{
+					throw new Refused(45, "dna not owned: " + id);
+				}
+				list.Add(dna);
+			}
+			return list;
+		}
+
+		// Upgrading: (level + 1) x 100 gold a material; the materials' exp (x1.5 of the same element, x1.5 when lucky).
+		static JsonNode MonsterUpgrade(Request r, Match m)
+		{
+			User u = Me(r);
+			Monster target = u.Monster(r.Int("id", -1));
+			List<Monster> materials = OwnedMonsters(u, r.Ids("material"));
+			if (target == null || materials.Contains(target) || materials.Count == 0 || materials.Count > 8)
+			{
+				throw new Refused(46, "no such upgrade");
+			}
+			if (target.level >= Rules.MaxLevel(target))
+			{
+				throw new Refused(47, "monster at its highest level");
+			}
+			int gold = materials.Count * (target.level + 1) * 100;
+			Rules.Pay(u, "gold", gold);
+			double exp = 0;
+			foreach (Monster material in materials)
+			{
+				exp += Rules.MaterialExp(material) * (material.element[0] == target.element[0] ? 1.5 : 1.0);
+				u.monsters.Remove(material);
+			}
+			int lucky = Rules.Dice.Next(100) < 10 ? 1 : 0;
+			int add = (int)(exp * (lucky == 1 ? 1.5 : 1.0));
+			JsonObject o = new JsonObject { ["old_level"] = target.level, ["old_exp"] = target.exp, ["add_monster_exp"] = add, ["lucky"] = lucky };
+			Rules.AddMonsterExp(target, add);
+			LevelAchievements(u);
+			return Answer(r, o);
+		}
+
+		static JsonNode MonsterSell(Request r, Match m)
+		{
+			User u = Me(r);
+			List<Monster> sold = OwnedMonsters(u, r.Ids("monster"));
+			if (sold.Count == 0 || sold.Count >= u.monsters.Count)
+			{
+				throw new Refused(48, "nothing to sell or the last monsters");
+			}
+			int gold = 0;
+			foreach (Monster monster in sold)
+			{
+				gold += Rules.SellGold(monster);
+				u.monsters.Remove(monster);
+			}
+			Rules.Give(u, "gold", gold);
+			return Answer(r);
+		}
+
+		static JsonNode DnaSell(Request r, Match m)
+		{
+			User u = Me(r);
+			List<Dna> sold = OwnedDna(u, r.Ids("dna"));
+			if (sold.Count == 0)
+			{
+				throw new Refused(48, "nothing to sell");
+			}
+			int gold = 0;
+			foreach (Dna dna in sold)
+			{
+				gold += Rules.DnaSellGold(dna);
+				u.dnas.Remove(dna);
+			}
+			Rules.Give(u, "gold", gold);
+			return Answer(r);
+		}
+
+		// ---------------------------------------------------------------- research
+
+		// The monster a research makes: the DNA's types and elements in order, their skills; a hero when asked and the tables have one.
+		static JsonObject Researched(Request r, User u, List<Dna> dnas, bool hero)
+		{
+			Rules.RoomForMonsters(u, 1);
+			string type = string.Empty, element = string.Empty;
+			List<Skill> skills = new List<Skill>();
+			foreach (Dna dna in dnas)
+			{
+				type += dna.type;
+				element += dna.element;
+				skills.AddRange(dna.skills);
+			}
+			hero = hero && Tables.Heroes.Exists(h => h[0] == type);
+			Monster monster = Rules.AddMonster(u, Rules.NewMonster(type, element, 1, hero));
+			if (!hero)
+			{
+				monster.skills = skills;
+			}
+			u.Count((hero ? "acvResearchHero" : "acvResearchMon") + type.Length);
+			r.NewMonsters.Add(monster.id);
+			return new JsonObject { ["add_monster"] = new JsonArray(Rules.Json(monster)), ["newmonster"] = Ids(r.NewMonsters) };
+		}
+
+		static JsonNode ResearchStart(Request r, Match m)
+		{
+			User u = Me(r);
+			int slot = r.Int("slot");
+			List<Dna> dnas = OwnedDna(u, r.Ids("dna"));
+			if (dnas.Count == 0 || dnas.Count > 4 || u.research.Exists(x => x.slot == slot))
+			{
+				throw new Refused(65, "research slot busy or no DNA");
+			}
+			Rules.Pay(u, "gold", Tables.Constant("RESEARCH_GOLD", dnas.Count - 1));
+			int seconds = dnas.Count == 1 ? 3 : Tables.Constant("RESEARCH_DURATION", dnas.Count - 1, 60);
+			Research research = new Research { researchId = "r" + Store.NewItemId(), slot = slot, dna = dnas, complete = Rules.Now.AddSeconds(seconds) };
+			dnas.ForEach(d => u.dnas.Remove(d));
+			u.research.Add(research);
+			return Answer(r);
+		}
+
+		// Ending a research; before its time it costs researchHurryMinToCash cash a minute left.
+		static JsonNode ResearchComplete(Request r, Match m)
+		{
+			User u = Me(r);
+			Research research = u.research.Find(x => x.researchId == m.Groups[1].Value);
+			if (research == null)
+			{
+				throw new Refused(66, "no such research");
+			}
+			double minutes = (research.complete - Rules.Now).TotalMinutes;
+			if (minutes > 0)
+			{
+				double rate = Tables.Data("settings")?["researchHurryMinToCash"] != null ? (double)Tables.Data("settings")["researchHurryMinToCash"] : 1.0;
+				Rules.Pay(u, "cash", (int)Math.Ceiling(minutes * rate));
+			}
+			JsonObject o = Researched(r, u, research.dna, r.Int("hero") == 1);
+			u.research.Remove(research);
+			if (research.joined.Count > 0)
+			{
+				research.complete = Rules.Now;
+				u.done.Add(research);
+			}
+			return Answer(r, o);
+		}
+
+		static JsonNode ResearchInstant(Request r, Match m)
+		{
+			User u = Me(r);
+			List<Dna> dnas = OwnedDna(u, r.Ids("dna"));
+			if (dnas.Count == 0 || dnas.Count > 4)
+			{
+				throw new Refused(65, "no DNA");
+			}
+			Rules.Pay(u, "cash", Tables.Constant("RESEARCH_CASH", dnas.Count - 1));
+			JsonObject o = Researched(r, u, dnas, r.Int("hero") == 1);
+			dnas.ForEach(d => u.dnas.Remove(d));
+			return Answer(r, o);
+		}
+
+		// ---------------------------------------------------------------- gacha and shop
+
+		// A pull: a free ticket or the settings' price; the higher grade 20 % of the time (an event's <KIND>GACHA_PER value when one runs).
+		static JsonNode Gacha(Request r, Match m)
+		{
+			User u = Me(r);
+			string kind = m.Groups[1].Value;
+			int count = Math.Max(1, r.Int("count", 1));
+			bool many = count > 1;
+			int higher = 20;
+			foreach (JsonNode e in Tables.List("events"))
+			{
+				if (Tables.Str(e, "event_id") == kind.ToUpper() + "GACHA_PER")
+				{
+					higher = Tables.Int(e, "event_value");
+				}
+			}
+			JsonArray addDna = new JsonArray(), addMonster = new JsonArray();
+			if (kind == "heart")
+			{
+				Rules.RoomForDna(u, count);
+				Rules.Pay(u, "heart", Tables.Setting(many ? "gacha_heart5" : "gacha_heart1"));
+				u.Count("acvUseHeartGacha", count);
+			}
+			else if (kind.StartsWith("dna"))
+			{
+				Rules.RoomForDna(u, count);
+				if (!many && kind == "dna23" && u.freeDna23 > 0)
+				{
+					u.freeDna23--;
+				}
+				else if (!many && kind == "dna34" && u.freeDna34 > 0)
+				{
+					u.freeDna34--;
+				}
+				else
+				{
+					Rules.Pay(u, "cash", Tables.Setting("gacha_" + kind + "_cash" + (many ? 5 : 1)));
+				}
+				u.Count(kind == "dna23" ? "acvUseDnaGacha23" : "acvUseDnaGacha34", count);
+			}
+			else
+			{
+				Rules.RoomForMonsters(u, count);
+				if (!many && kind == "monster23" && u.freeMonster23 > 0)
+				{
+					u.freeMonster23--;
+				}
+				else if (!many && kind == "monster34" && u.freeMonster34 > 0)
+				{
+					u.freeMonster34--;
+				}
+				else
+				{
+					Rules.Pay(u, "cash", Tables.Setting("gacha_" + kind + "_cash" + (many ? 5 : 1)));
+				}
+				if (kind == "monster34")
+				{
+					u.Count("acvUseMonsterGacha34", count);
+				}
+			}
+			for (int i = 0; i < count; i++)
+			{
+				bool high = Rules.Dice.Next(100) < higher;
+				if (kind == "heart" && !high)
+				{
+					Dna dna = Rules.AddDna(u, Rules.RandomDna(1 + Rules.Dice.Next(2)));
+					addDna.Add(Rules.Json(dna));
+					r.NewDna.Add(dna.id);
+				}
+				else if (kind.StartsWith("dna"))
+				{
+					Dna dna = Rules.AddDna(u, Rules.RandomDna((kind == "dna23" ? 2 : 3) + (high ? 1 : 0)));
+					addDna.Add(Rules.Json(dna));
+					r.NewDna.Add(dna.id);
+				}
+				else
+				{
+					int letters = kind == "heart" ? 1 : (kind == "monster23" ? 2 : 3) + (high ? 1 : 0);
+					Monster monster = Rules.AddMonster(u, Rules.RandomMonster(letters));
+					addMonster.Add(Rules.Json(monster));
+					r.NewMonsters.Add(monster.id);
+				}
+			}
+			return Answer(r, new JsonObject { ["add_dna"] = addDna, ["add_monster"] = addMonster, ["newdna"] = Ids(r.NewDna), ["newmonster"] = Ids(r.NewMonsters) });
+		}
+
+		static JsonNode ShopRow(string productId)
+		{
+			foreach (JsonNode row in Tables.List("shop_items"))
+			{
+				if (Tables.Str(row, "product_id") == productId)
+				{
+					return row;
+				}
+			}
+			return null;
+		}
+
+		// Diamonds for gold, energy or rage: the shop item's price in cash, its value (and bonus) in the resource.
+		static JsonNode Exchange(Request r, Match m)
+		{
+			User u = Me(r);
+			JsonNode row = ShopRow(m.Groups[1].Value);
+			string type = Tables.Str(row, "type").ToLower();
+			if (row == null || (type != "gold" && type != "energy" && type != "rage"))
+			{
+				throw new Refused(91, "no such exchange");
+			}
+			Rules.Pay(u, "cash", Tables.Int(row, "price"));
+			Rules.Give(u, type, Tables.Int(row, "value") + Tables.Int(row, "bonus"));
+			return Answer(r);
+		}
+
+		// A store purchase: the product named in the receipt gives its diamonds (or an event package's items), once per transaction.
+		static JsonNode Iap(Request r, Match m)
+		{
+			User u = Me(r);
+			JsonNode row = null;
+			string transaction = null;
+			foreach (string text in new[] { r.Field("rawdata"), r.Field("receipt") })
+			{
+				try
+				{
+					JsonNode receipt = text.Length > 0 ? JsonNode.Parse(text) : null;
+					row = row ?? ShopRow(Tables.Str(receipt, "productId"));
+					transaction = transaction ?? (Tables.Str(receipt, "orderId") + Tables.Str(receipt, "transactionId"));
+				}
+				catch (System.Text.Json.JsonException)
+				{
+				}
+			}
+			row = row ?? ShopRow(r.Field("productId"));
+			transaction = string.IsNullOrEmpty(transaction) ? r.Field("transactionId") + r.Field("receipt") : transaction;
+			string type = Tables.Str(row, "type").ToLower();
+			if (row == null || type == "gold" || type == "energy" || type == "rage")
+			{
+				throw new Refused(92, "no such product");
+			}
+			if (u.transactions.Contains(transaction))
+			{
+				throw new Refused(93, "purchase already counted");
+			}
+			u.transactions.Add(transaction);
+			JsonNode items = row["item"];
+			if (items == null)
+			{
+				Rules.Give(u, "cash", Tables.Int(row, "value") + Tables.Int(row, "bonus"));
+			}
+			else
+			{
+				foreach (KeyValuePair<string, JsonNode> item in items.AsObject())
+				{
+					if (item.Key == "costume")
+					{
+						u.costumes.Add(item.Value.ToString());
+					}
+					else
+					{
+						Rules.Give(u, item.Key, (int)item.Value);
+					}
+				}
+			}
+			return Answer(r);
+		}
+
+		// The hero package of the game's table Tables/ViewPurchasePopup offered at the stage reached (each bought once).
+		static JsonNode ShopHero(Request r, Match m)
+		{
+			User u = Me(r);
+			JsonNode offer = null;
+			foreach (JsonNode row in (Tables.Resource("ViewPurchasePopup") as JsonArray) ?? new JsonArray())
+			{
+				if (Tables.Int(row, "viewstage") <= u.stage + 1 && !u.heroPackages.Contains(Tables.Int(row, "id")) && (offer == null || Tables.Int(row, "viewstage") > Tables.Int(offer, "viewstage")))
+				{
+					offer = row;
+				}
+			}
+			if (offer == null)
+			{
+				throw new Refused(94, "no hero offer");
+			}
+			JsonArray heroes = (offer["heros"] as JsonArray) ?? new JsonArray();
+			Rules.RoomForMonsters(u, heroes.Count);
+			Rules.Pay(u, "cash", Tables.Int(offer, "diamond"));
+			foreach (JsonNode hero in heroes)
+			{
+				r.NewMonsters.Add(Rules.AddMonster(u, Rules.NewMonster(Tables.Str(hero, "type"), Tables.Str(hero, "Element"), Tables.Int(hero, "Lv", 1), true)).id);
+			}
+			Rules.Give(u, "gold", Tables.Int(offer, "gold"));
+			Rules.Give(u, "free_dna23", Tables.Int(offer, "dna23gacha"));
+			u.heroPackages.Add(Tables.Int(offer, "id"));
+			return Answer(r, new JsonObject { ["newmonster"] = Ids(r.NewMonsters) });
+		}
+
+		// ---------------------------------------------------------------- equipment
+
+		static JsonNode Inventory(Request r, Match m)
+		{
+			User u = Me(r);
+			bool dna = m.Groups[1].Value == "dna";
+			JsonArray costs = Tables.List("inventory_costs");
+			int bought = dna ? u.dnaInventory : u.monsterInventory;
+			if (bought >= costs.Count)
+			{
+				throw new Refused(95, "inventory at its largest");
+			}
+			Rules.Pay(u, "cash", (int)costs[bought]);
+			if (dna)
+			{
+				u.dnaInventory++;
+			}
+			else
+			{
+				u.monsterInventory++;
+			}
+			return Answer(r);
+		}
+
+		static JsonNode Costume(Request r, Match m)
+		{
+			User u = Me(r);
+			string id = r.Field("id");
+			JsonNode row = null;
+			foreach (JsonNode assist in Tables.List("assist"))
+			{
+				if (Tables.Str(assist, "index") == id)
+				{
+					row = assist;
+				}
+			}
+			if (row == null || u.costumes.Contains(id))
+			{
+				throw new Refused(96, "no such costume or already owned");
+			}
+			Rules.Pay(u, "cash", Tables.Int(row, "price"));
+			u.costumes.Add(id);
+			return Answer(r);
+		}
+
+		// Buying a machine (data/machines.json): gold from its user level up, or cash.
+		static JsonNode BuyMachine(Request r, Match m)
+		{
+			User u = Me(r);
+			int index = int.Parse(m.Groups[1].Value);
+			JsonNode row = Tables.Row("machines", "index", index);
+			if (row == null || u.machines.ContainsKey(index))
+			{
+				throw new Refused(97, "no such machine or already owned");
+			}
+			if (r.Field("currency") == "gold")
+			{
+				if (u.level < Tables.Int(row, "user_level"))
+				{
+					throw new Refused(98, "level too low");
+				}
+				Rules.Pay(u, "gold", Tables.Int(row, "gold") > 0 ? Tables.Int(row, "gold") : 5000);
+			}
+			else
+			{
+				Rules.Pay(u, "cash", Tables.Int(row, "cash") > 0 ? Tables.Int(row, "cash") : 300);
+			}
+			u.machines[index] = 0;
+			return Answer(r, new JsonObject { ["newmachine"] = index });
+		}
+
+		// Upgrading from level L to L + 1, as the client reads its tables (machine_costs, generators, mana_generators):
+		// the row of level L + 1 must exist, and the costs are those of the row before it.
+		static JsonNode Upgrade(Request r, string what, int index)
+		{
+			User u = Me(r);
+			JsonArray table = Tables.List(what == "machine" ? "machine_costs" : what == "generator" ? "generators" : "mana_generators");
+			int level = what == "generator" ? u.generator : what == "mana" ? u.manaGenerator : u.machines.ContainsKey(index) ? u.machines[index] : -1;
+			int next = -1;
+			for (int i = 0; i < table.Count; i++)
+			{
+				if (Tables.Int(table[i], "level", i) == level + 1)
+				{
+					next = i;
+				}
+			}
+			if (level < 0 || next < 0)
+			{
+				throw new Refused(99, "not owned or at its highest level");
+			}
+			JsonNode row = next > 0 ? table[next - 1] : null;
+			if (r.Field("currency") == "gold")
+			{
+				if (u.level < Tables.Int(row, "user_level"))
+				{
+					throw new Refused(98, "level too low");
+				}
+				Rules.Pay(u, "gold", Tables.Int(row, "gold"));
+			}
+			else
+			{
+				Rules.Pay(u, "cash", Tables.Int(row, "cash"));
+			}
+			if (what == "generator")
+			{
+				u.generator++;
+			}
+			else if (what == "mana")
+			{
+				u.manaGenerator++;
+			}
+			else
+			{
+				u.machines[index] = level + 1;
+				Highest(u, "acvProductLv", level + 1);
+			}
+			return Answer(r);
+		}
+	}
+}

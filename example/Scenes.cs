@@ -189,6 +189,7 @@ public static class Scenes
 		["MainUi/AddPopUp/Warning"] = new[] { ": PopupWarningScript" },
 		["MainUi/AddPopUp/Message"] = new[] { ": PopupMessageScript" },
 		["MainUi/AddPopUp/PurchaseEventPackage"] = new[] { ": PopupPurchasePackageScript" },
+		["Title/PopupNickNameFailMessage"] = new[] { ": PopupNickNameFailMessageScript", "oControl/BtnOk: onClick = PopupNickNameFailMessageScript.PressPopupMessage" },
 		// Slots and pieces that are sent messages after Instantiate.
 		["Common/PanelNetFail"] = new[] { ": NetFailScript", "oControl/{BtnTryAgain,BtnExit}: onClick = NetFailScript.PressNetFail" },
 		["MainUi/PopUp/HeroMonsterSelect"] = new[] { ": PopupHeroMonsterSelect", "{BtnLtInfo,BtnRtInfo}: onClick = PopupHeroMonsterSelect.Press" },

@@ -1,0 +1,69 @@
+// Runs the game from the start as a player does: the README's lines for a job, against the server stand-in on a
+// free loopback port with a state file of its own, and PlayerPrefs in a folder of their own.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameRun : IDisposable
+{
+	readonly string m_sDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	readonly string m_sUrl;
+
+	public GameRun()
+	{
+		GameServer.Stop();
+		Directory.CreateDirectory(m_sDir);
+		m_sUrl = GameServer.Start(0, Path.Combine(m_sDir, "state.json"));
+		Restart();
+	}
+
+	// A start of the same device again: the same PlayerPrefs and server.
+	public void Restart()
+	{
+		Start.Boot(Path.Combine(m_sDir, "prefs"), m_sUrl);
+	}
+
+	public string Run(string lines)
+	{
+		return Start.Run(lines);
+	}
+
+	// The lines the README gives for a job: the code block after its heading "### <id> ...".
+	public string Job(string id)
+	{
+		string[] readme = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "README.md"));
+		int at = Array.FindIndex(readme, l => l.StartsWith("### " + id + " "));
+		Assert.True(at >= 0, "README has no job " + id);
+		int from = Array.FindIndex(readme, at, l => l.StartsWith("```")) + 1;
+		int to = Array.FindIndex(readme, from, l => l.StartsWith("```"));
+		return Run(string.Join("\n", readme.Skip(from).Take(to - from)));
+	}
+
+	// What the server holds: its state file.
+	public JsonNode Server()
+	{
+		return JsonNode.Parse(File.ReadAllText(Path.Combine(m_sDir, "state.json")));
+	}
+
+	public JsonNode User(string nickname)
+	{
+		return Server()["users"].AsArray().First(u => (string)u["nickname"] == nickname);
+	}
+
+	public void Dispose()
+	{
+		GameServer.Stop();
+		UnityEngine.Engine.Reset();
+		try
+		{
+			Directory.Delete(m_sDir, true);
+		}
+		catch (IOException)
+		{
+		}
+	}
+}

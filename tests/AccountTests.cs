@@ -55,4 +55,5 @@ public class AccountTests
 			Assert.Single(game.Server()["users"].AsArray(), u => (string)u["nickname"] == "Tester");
 		}
 	}
+
 }

@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,6 +26,18 @@ public sealed class GameRun : IDisposable
 	public void Restart()
 	{
 		Start.Boot(Path.Combine(m_sDir, "prefs"), m_sUrl);
+	}
+
+	// A new user named so, on a device whose player has finished the tutorials (J39), in MainMenu.
+	public string NewPlayer(string nickname)
+	{
+		Run("wait 10\ntype PopupNickName/Input " + nickname + "\nclick PopupNickName/BtnOk\nwait 8");
+		PlayerPrefs.SetInt("CompleteTutorialInGame", 100);
+		PlayerPrefs.SetInt("CompleteTutorialMenu", 100);
+		PlayerPrefs.SetInt("CompleteTutorialInGamePvp", 1);
+		PlayerPrefs.Save();
+		Restart();
+		return Run("wait 10\nshow");
 	}
 
 	public string Run(string lines)

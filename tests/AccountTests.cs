@@ -55,5 +55,4 @@ public class AccountTests
 			Assert.Single(game.Server()["users"].AsArray(), u => (string)u["nickname"] == "Tester");
 		}
 	}
-
 }

@@ -444,7 +444,7 @@ namespace GameServerStub
 			u.research.Add(r);
 		}
 
-		// A new user: resources, monsters, DNA and machines from data/users.json "new" (or the first level of the tables).
+		// A new user: resources, monsters, DNA, machines and gifts from data/users.json "new" (or the first level of the tables, the gifts of data/gifts.json).
 		public static User NewUser(string nickname)
 		{
 			JsonNode start = Tables.Data("users")?["new"];
@@ -472,6 +472,12 @@ namespace GameServerStub
 					Monster m = AddMonster(u, NewMonster(type, Tables.Elements.Count > 0 ? Tables.Elements[0] : "F", 1, false));
 					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = slots.Count });
 				}
+				if (Tables.Heroes.Count > 0)
+				{
+					// The leader hero of slot 6 that a player has from the start (the tutorials take it as given).
+					Monster hero = AddMonster(u, NewMonster(Tables.Heroes[0][0], new string(Tables.Elements[0][0], Tables.Heroes[0][0].Length), 1, true));
+					slots.Add(new JsonObject { ["ref_id"] = hero.id, ["slot"] = 6 });
+				}
 			}
 			foreach (JsonNode row in (start?["dna"] as JsonArray) ?? new JsonArray())
 			{
@@ -481,7 +487,7 @@ namespace GameServerStub
 			{
 				u.machines[(int)row] = 0;
 			}
-			foreach (JsonNode row in (start?["gifts"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in (start?["gifts"] as JsonArray) ?? Tables.List("gifts"))
 			{
 				AddGift(u, Tables.Str(row, "message"), row["monster"] == null ? Tables.Str(row, "item") : null, Tables.Int(row, "count"), row["monster"] == null ? null : MonsterFrom(row["monster"]));
 			}

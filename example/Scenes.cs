@@ -187,7 +187,7 @@ public static class Scenes
 		["MainUi/AddPopUp/Sort"] = new[] { ": PopupSortListScript" },
 		["MainUi/AddPopUp/StageModeGuide"] = new[] { ": PopupStageModeGuideScript" },
 		["MainUi/AddPopUp/Warning"] = new[] { ": PopupWarningScript" },
-		["MainUi/AddPopUp/Message"] = new[] { ": PopupMessageScript" },
+		["MainUi/AddPopUp/Message"] = new[] { ": PopupMessageScript", "oControl/BtnOk: onClick = PopupMessageScript.PressPopupMessage" },
 		["MainUi/AddPopUp/PurchaseEventPackage"] = new[] { ": PopupPurchasePackageScript" },
 		["Title/PopupNickNameFailMessage"] = new[] { ": PopupNickNameFailMessageScript", "oControl/BtnOk: onClick = PopupNickNameFailMessageScript.PressPopupMessage" },
 		// Slots and pieces that are sent messages after Instantiate.

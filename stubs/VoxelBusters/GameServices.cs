@@ -1,4 +1,4 @@
-// Stand-in for VoxelBusters' GameServices: a signed-in local user; achievement reports succeed, the achievements view closes at once.
+// Stand-in for VoxelBusters' GameServices: a signed-in local user; achievement reports succeed, the achievements view is written to standard error and closes at once.
 using System;
 using UnityEngine;
 
@@ -12,6 +12,7 @@ namespace VoxelBusters.NativePlugins
 
 		public void ShowAchievementsUI(GameServiceViewClosed onCompletion)
 		{
+			Console.Error.WriteLine("[game centre] achievements");
 			if (onCompletion != null)
 			{
 				Engine.Post(() => onCompletion(null));

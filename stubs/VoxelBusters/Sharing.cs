@@ -1,4 +1,4 @@
-// Stand-in for VoxelBusters' Sharing and MailShareComposer: the mail is composed, nothing is sent or shown.
+// Stand-in for VoxelBusters' Sharing and MailShareComposer: the mail composed is written to standard error, nothing is sent.
 using System;
 
 namespace VoxelBusters.NativePlugins
@@ -17,6 +17,7 @@ namespace VoxelBusters.NativePlugins
 	{
 		public void ShowView(MailShareComposer composer, Action onCompletion)
 		{
+			Console.Error.WriteLine("[mail] to " + string.Join(", ", composer.ToRecipients) + ": " + composer.Subject.Replace("\n", " / "));
 		}
 	}
 }

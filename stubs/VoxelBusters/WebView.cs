@@ -1,4 +1,5 @@
-// Stand-in for VoxelBusters' WebView component: nothing is shown; loading a page reports it loaded on the next frame.
+// Stand-in for VoxelBusters' WebView component: a page loaded is written to standard error and reported loaded on the next frame;
+// the device's back key (Escape) closes it.
 using System;
 using UnityEngine;
 
@@ -12,6 +13,8 @@ namespace VoxelBusters.NativePlugins
 
 		public string URL { get; private set; }
 
+		bool shown;
+
 		public void SetFullScreenFrame()
 		{
 		}
@@ -19,6 +22,8 @@ namespace VoxelBusters.NativePlugins
 		public void LoadRequest(string url)
 		{
 			URL = url;
+			shown = true;
+			Console.Error.WriteLine("[web view] " + url);
 			Engine.Post(() =>
 			{
 				if (DidFinishLoadEvent != null)
@@ -26,6 +31,18 @@ namespace VoxelBusters.NativePlugins
 					DidFinishLoadEvent(this);
 				}
 			});
+		}
+
+		void Update()
+		{
+			if (shown && Input.GetKeyDown(KeyCode.Escape))
+			{
+				shown = false;
+				if (DidHideEvent != null)
+				{
+					DidHideEvent(this);
+				}
+			}
 		}
 	}
 }

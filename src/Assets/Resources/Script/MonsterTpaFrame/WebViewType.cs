@@ -1,8 +1,8 @@
-// Pages the main menu opens in a web view.
+// Pages the main menu opens in a web view; the community list's forum is the board page.
 public enum WebViewType
 {
 	Board,
-	Forum,
+	Forum = Board,
 	Facebook,
 	YouTube,
 	AccessTerm,

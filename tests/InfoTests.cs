@@ -1,0 +1,206 @@
+// J31-J38: mailbox gifts, achievements, the assistant's quests, tips, the daily login bonus, notices, help, settings and profile.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+public class InfoTests
+{
+	[Fact]
+	public void J31_GiftsReceivedOneThenAll()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Mailer");
+			var before = game.User("Mailer");
+			Assert.Equal(3, before["gifts"].AsArray().Count);
+			string screens = game.Job("J31");
+			Assert.Contains("txtContent \"3/100\"", screens);
+			Assert.Contains("Gold received!", screens);
+			Assert.Contains("There are no messages.", screens);
+			var user = game.User("Mailer");
+			Assert.Empty(user["gifts"].AsArray());
+			Assert.Equal((int)before["gold"] + 1000, (int)user["gold"]);
+			Assert.Equal((int)before["cash"] + 10, (int)user["cash"]);
+			Assert.Equal((int)before["heart"] + 10, (int)user["heart"]);
+			Assert.Contains("NumGold \"" + (int)user["gold"] + "\"", screens.Substring(screens.LastIndexOf("scene ")));
+
+			// Nothing left: the message says so and nothing is sent.
+			Assert.Contains("There are no gifts.", game.Run("click BtnAllReceive\nwait 1\nshow"));
+			Assert.Equal((int)user["gold"], (int)game.User("Mailer")["gold"]);
+		}
+	}
+
+	[Fact]
+	public void J32_ReachedAchievementRewardedOthersRefused()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Achiever");
+			int gold = (int)game.User("Achiever")["gold"];
+			string screens = game.Job("J32");
+			Assert.Contains("Daily Battles", screens);
+			Assert.Contains("txtCount \"10/10\"", screens);
+			Assert.Contains("This achievement is\\nnot completed yet.", screens);
+			Assert.DoesNotContain("Treasure Hunter", screens.Substring(screens.LastIndexOf("scene ")));
+			var user = game.User("Achiever");
+			Assert.Equal(new[] { 11 }, user["achievementsDone"].AsArray().Select(a => (int)a));
+			Assert.Equal(gold + 500, (int)user["gold"]);
+		}
+	}
+
+	[Fact]
+	public void J33_QuestTakenCompletedByItsStepAndRewarded()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Quester");
+			int gold = (int)game.User("Quester")["gold"];
+			string screens = game.Job("J33");
+			int accept = screens.IndexOf("Take a look at the shop.");
+			int complete = screens.IndexOf("Nice shopping! Take your reward.");
+			Assert.True(0 <= accept && accept < complete);
+			string last = screens.Substring(screens.LastIndexOf("scene "));
+			Assert.Contains("txtTitle \"First Battle\"", last);
+			Assert.Contains("Label \"Accept\"", last);
+			var user = game.User("Quester");
+			Assert.Equal(2, (int)user["questProgress"]);
+			Assert.Equal(gold + 500, (int)user["gold"]);
+		}
+	}
+
+	[Fact]
+	public void J34_TipGivesDiamondsOnlyWhileAllowed()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Tipper");
+			int cash = (int)game.User("Tipper")["cash"];
+			Assert.Contains("You got 1 Diamonds!", game.Job("J34"));
+			Assert.Equal(cash + 1, (int)game.User("Tipper")["cash"]);
+			Assert.Equal(1, (int)game.User("Tipper")["tipDia"]);
+		}
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Tipper");
+			int cash = (int)game.User("Tipper")["cash"];
+			Singleton<GameManager>.Instance.ControlUser.TipDia = 16;
+			string screens = game.Job("J34");
+			Assert.Contains("Label \"OK\"", screens);
+			Assert.DoesNotContain("Diamonds!", screens);
+			Assert.Equal(cash, (int)game.User("Tipper")["cash"]);
+			Assert.Equal(0, (int)game.User("Tipper")["tipDia"]);
+		}
+	}
+
+	[Fact]
+	public void J35_LoginRewardOncePerDay()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Daily");
+			int energy = (int)game.User("Daily")["energy"];
+			LastLoginYesterday(game, "Daily");
+			StartAgain(game);
+			string screens = game.Job("J35");
+			Assert.Contains("txtTitle \"Welcome Gifts\"", screens);
+			Assert.DoesNotContain("DailyEvent", screens.Substring(screens.LastIndexOf("scene ")));
+			var user = game.User("Daily");
+			Assert.Equal(energy + 10, (int)user["energy"]);
+			Assert.Equal(2, (int)user["loginEventDay"]);
+
+			// The same day again: no popup, nothing given.
+			StartAgain(game);
+			Assert.DoesNotContain("DailyEvent", game.Run("show"));
+			Assert.Equal(energy + 10, (int)game.User("Daily")["energy"]);
+		}
+	}
+
+	[Fact]
+	public void J36_NoticesByTabInTheUsersLanguage()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Reader");
+			string[] screens = game.Job("J36").Split("scene ");
+			Assert.Contains("Welcome, commanders!", screens[1]);
+			Assert.Contains("Update 1.1", screens[1]);
+			Assert.DoesNotContain("지휘관", screens[1]);
+			Assert.Contains("Double gold weekend", screens[2]);
+			Assert.DoesNotContain("Update 1.1", screens[2]);
+			Assert.Contains("txtContent \"Every stage gives double gold this weekend.\"", screens[3]);
+		}
+	}
+
+	[Fact]
+	public void J37_HelpTopicOpensItsGuide()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Helped");
+			string screen = game.Job("J37");
+			Assert.Contains("txtTitle \"Team\"", screen);
+			Assert.Contains("Guide \"Monsters are made from DNA.", screen);
+			Assert.DoesNotContain("Upgrading Monsters", screen);
+		}
+	}
+
+	[Fact]
+	public void J38_SettingsKeptLanguageSwitchedPagesMailAndProfile()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Setter");
+			TextWriter stderr = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			string[] screens;
+			try
+			{
+				screens = game.Job("J38").Split("scene ");
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
+			Assert.Contains("txtLanguage \"日本語\"", screens[1]);
+			Assert.Contains("BtnRt0Name \"ヘルプ\"", screens[1]);
+			Assert.Contains("BtnForum", screens[2]);
+			Assert.Contains("txtName \"Setter\"", screens[3]);
+			Assert.Contains("txtUserLvNum \"LV 1\"", screens[3]);
+			Assert.Contains("[web view] http://studio.example/en/terms-of-use", log.ToString());
+			Assert.Contains("[web view] http://studio.example/en/privacy-policy/MB", log.ToString());
+			Assert.Contains("[web view] https://forum.example", log.ToString());
+			Assert.Contains("[mail] to help@studio.example", log.ToString());
+
+			StartAgain(game);
+			Assert.False(Singleton<SoundManager>.Instance.OptionBgm);
+			Assert.False(Singleton<SoundManager>.Instance.OptionEffect);
+			Assert.False(Singleton<GameManager>.Instance.OptionPush);
+			Assert.Equal(LanguageCode.JA, Language.CurrentLanguage());
+		}
+	}
+
+	// A new start of the app (its statics start afresh) on the same device, up to the MainMenu.
+	static void StartAgain(GameRun game)
+	{
+		ConstData.m_bLogin = false;
+		game.Restart();
+		game.Run("wait 10");
+	}
+
+	// The server's record of the user's last login moved a day back: the next login is on a new day.
+	static void LastLoginYesterday(GameRun game, string nickname)
+	{
+		string file = Path.Combine((string)typeof(GameRun).GetField("m_sDir", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game), "state.json");
+		int port = new Uri(GameServer.BaseUrl).Port;
+		GameServer.Stop();
+		JsonNode state = JsonNode.Parse(File.ReadAllText(file));
+		state["users"].AsArray().First(u => (string)u["nickname"] == nickname)["lastLogin"] = DateTime.UtcNow.AddDays(-1);
+		File.WriteAllText(file, state.ToJsonString());
+		GameServer.Start(port, file);
+	}
+}

@@ -403,10 +403,14 @@ namespace GameServerStub
 			return Answer(r, new JsonObject { ["removeFriend"] = id });
 		}
 
-		// The researches the user may join (its friends' and the tables' users', running, with room) and those it joined.
 		static JsonNode FriendResearches(Request r, Match m)
 		{
-			User u = Me(r);
+			return Answer(r, new JsonObject { ["listFriendResearch"] = Joinable(Me(r)) });
+		}
+
+		// The researches the user may join (its friends' and the tables' users', running, with room) and those it joined.
+		static JsonArray Joinable(User u)
+		{
 			JsonArray list = new JsonArray();
 			foreach (User other in Store.State.users)
 			{
@@ -426,7 +430,7 @@ namespace GameServerStub
 					}
 				}
 			}
-			return Answer(r, new JsonObject { ["listFriendResearch"] = list });
+			return list;
 		}
 
 		static JsonNode JoinResearch(Request r, Match m)
@@ -449,7 +453,14 @@ namespace GameServerStub
 			research.joined.Add(u.id);
 			u.joined.Add(new Joined { researchId = research.researchId, owner = owner.id });
 			u.Count("acvDailyJoinResearch");
-			return Answer(r);
+			// A user of the tables, once joined, hurries its research (as a player paying cash does): the joiner collects now.
+			if (owner.npc)
+			{
+				research.complete = Rules.Now;
+				owner.research.Remove(research);
+				owner.done.Add(research);
+			}
+			return Answer(r, new JsonObject { ["listFriendResearch"] = Joinable(u) });
 		}
 
 		// Ending a joined research: one DNA like those researched (or gold when the DNA inventory is full).
@@ -483,7 +494,7 @@ namespace GameServerStub
 			{
 				owner.done.Remove(research);
 			}
-			return Answer(r, new JsonObject { ["social_research_reward"] = reward, ["newdna"] = Ids(r.NewDna) });
+			return Answer(r, new JsonObject { ["social_research_reward"] = reward, ["newdna"] = Ids(r.NewDna), ["listFriendResearch"] = Joinable(u) });
 		}
 
 		// ---------------------------------------------------------------- gifts, achievements, quests, bonuses

@@ -397,7 +397,7 @@ namespace GameServerStub
 						monsters.Add(new JsonObject { ["type"] = dna, ["element"] = element, ["level"] = 2 + i * 2, ["slot"] = k });
 						research.Add(new JsonObject { ["type"] = dna, ["element"] = element, ["grade"] = StarOne + 1 });
 					}
-					others.Add(new JsonObject { ["nickname"] = "Rival" + (i + 1), ["level"] = 2 + i * 2, ["pvp_score"] = 900 + i * 150, ["monsters"] = monsters, ["research"] = research });
+					others.Add(new JsonObject { ["nickname"] = "Rival" + (i + 1), ["level"] = 10 + i * 2, ["pvp_score"] = 900 + i * 150, ["monsters"] = monsters, ["research"] = research });
 				}
 			}
 			foreach (JsonNode row in others ?? new JsonArray())
@@ -428,7 +428,8 @@ namespace GameServerStub
 			}
 		}
 
-		// A user of the tables keeps a research going with the DNA it lists (renewed when it ends and nobody waits on it).
+		// A user of the tables keeps a research going with the DNA it lists (renewed when it ends and nobody waits on it),
+		// for a day: the client offers only researches with three hours or more left to join.
 		public static void StartNpcResearch(User u)
 		{
 			u.research.RemoveAll(r => r.complete <= Now && r.joined.Count == 0);
@@ -436,7 +437,7 @@ namespace GameServerStub
 			{
 				return;
 			}
-			Research r = new Research { researchId = "r" + Store.NewItemId(), complete = Now.AddSeconds(Tables.Constant("RESEARCH_DURATION", u.dnas.Count - 1, 3600)) };
+			Research r = new Research { researchId = "r" + Store.NewItemId(), complete = Now.AddDays(1) };
 			foreach (Dna d in u.dnas)
 			{
 				r.dna.Add(new Dna { id = Store.NewItemId(), type = d.type, element = d.element, grade = d.grade, identified = true, skills = d.skills });

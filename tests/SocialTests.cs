@@ -1,6 +1,7 @@
 // J26-J30: friends found, added and removed, a friend's research joined and collected, PvP matches and the weekly rank rewards.
 using System.Linq;
 using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 
 public class SocialTests
@@ -62,6 +63,55 @@ public class SocialTests
 			Assert.Equal(dna + 1, user["dnas"].AsArray().Count);
 			Assert.Empty(user["joined"].AsArray());
 			Assert.Equal(1, (int)user["acv"]["acvDailyJoinResearch"]);
+		}
+	}
+
+	[Fact]
+	public void J29_PvpMatchAgainstTheOpponentsDeck()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Tester");
+			string screen = game.Job("J29");
+			string[] screens = screen.Split("scene ");
+			// Before the battle: the PvP team and the opponent with the deck the server sent.
+			Assert.Contains("OnSlot", screens[1].Substring(screens[1].IndexOf("EnemyTeam")));
+			Assert.Contains("txtNickName \"Rival", screens[1]);
+			Assert.StartsWith("Game", screens[2]);
+			Assert.Contains("PopupResultFail", screens[2]);
+			Assert.Contains("txtPvpBattleScore \"0W 1L\"", screens[3]);
+			JsonNode user = game.User("Tester");
+			Assert.Equal(4, (int)user["rage"]);
+			Assert.Equal(1, (int)user["pvpLose"]);
+			Assert.Equal(0, (int)user["pvpScore"]);
+			Assert.Equal(3000 - 100, (int)user["gold"]);
+			Assert.Null(user["pending"]);
+			// The opponent kept as a friend (friendId of the clear).
+			Assert.Single(Friends(game, "Tester"));
+		}
+	}
+
+	[Fact]
+	public void PvpRefusedBelowItsLevelAndWithoutGoldOrRage()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Tester");
+			Singleton<DataManager>.Instance.Config.PvpOpenLevel = 1;
+			Assert.Contains("PvP opens at a higher level.", game.Run("click BtnPvp\nwait 1\nshow"));
+			Singleton<DataManager>.Instance.Config.PvpOpenLevel = 0;
+			ControlUserInfo user = Singleton<GameManager>.Instance.ControlUser;
+			user.Gold = 50;
+			user.Usb = 0;
+			string screen = game.Run("click Message(Clone)/oControl/BtnOk\nclick BtnPvp\nwait 1\nclick BtnTabPvpEnter\nwait 1\nclick BtnRefresh\nwait 1\nshow\n"
+				+ "click Message(Clone)/oControl/BtnOk\nclick PvpSlot0\nwait 1\nclick UseUsb/Control/BtnOk\nwait 1\nshow");
+			Assert.Contains("Not enough Gold.", screen);
+			Assert.Contains("Not enough Rage.", screen);
+			Assert.DoesNotContain("scene Game", screen);
+			JsonNode server = game.User("Tester");
+			Assert.Equal(3000, (int)server["gold"]);
+			Assert.Equal(5, (int)server["rage"]);
+			Assert.Null(server["pending"]);
 		}
 	}
 

@@ -416,7 +416,13 @@ namespace GameServerStub
 				foreach (JsonNode monster in (row["monsters"] as JsonArray) ?? new JsonArray())
 				{
 					Monster m = AddMonster(u, MonsterFrom(monster));
-					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = Tables.Int(monster, "slot", slots.Count) });
+					int slot = Tables.Int(monster, "slot", slots.Count);
+					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = slot });
+					// A machine of the first level of the tables (machine_costs) for each monster slot, so that its monsters come out in PvP.
+					if (slot < 6)
+					{
+						u.machines[slot] = 1;
+					}
 				}
 				u.deck = new JsonArray(new JsonObject { ["index"] = 0, ["monsters"] = slots }).ToJsonString();
 				u.dnas.Clear();

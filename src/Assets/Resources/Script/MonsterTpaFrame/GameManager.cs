@@ -583,9 +583,10 @@ public class GameManager : Singleton<GameManager>
 		return dInfo;
 	}
 
+	// The selected battle deck; in PvP, the PvP deck (the last, Team4 of the team panel).
 	public DeckInfo CurrentDeck
 	{
-		get { return GetDeckInfo(SelectDeck); }
+		get { return GetDeckInfo(IsPvp ? DECKCOUNT - 1 : SelectDeck); }
 	}
 
 	// The decks are kept in PlayerPrefs, in the form the server sends them.

@@ -397,7 +397,7 @@ namespace GameServerStub
 						monsters.Add(new JsonObject { ["type"] = dna, ["element"] = element, ["level"] = 2 + i * 2, ["slot"] = k });
 						research.Add(new JsonObject { ["type"] = dna, ["element"] = element, ["grade"] = StarOne + 1 });
 					}
-					others.Add(new JsonObject { ["nickname"] = "Rival" + (i + 1), ["level"] = 2 + i * 2, ["pvp_score"] = 900 + i * 150, ["monsters"] = monsters, ["research"] = research });
+					others.Add(new JsonObject { ["nickname"] = "Rival" + (i + 1), ["level"] = 10 + i * 2, ["pvp_score"] = 900 + i * 150, ["monsters"] = monsters, ["research"] = research });
 				}
 			}
 			foreach (JsonNode row in others ?? new JsonArray())
@@ -416,7 +416,13 @@ namespace GameServerStub
 				foreach (JsonNode monster in (row["monsters"] as JsonArray) ?? new JsonArray())
 				{
 					Monster m = AddMonster(u, MonsterFrom(monster));
-					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = Tables.Int(monster, "slot", slots.Count) });
+					int slot = Tables.Int(monster, "slot", slots.Count);
+					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = slot });
+					// A machine of the first level of the tables (machine_costs) for each monster slot, so that its monsters come out in PvP.
+					if (slot < 6)
+					{
+						u.machines[slot] = 1;
+					}
 				}
 				u.deck = new JsonArray(new JsonObject { ["index"] = 0, ["monsters"] = slots }).ToJsonString();
 				u.dnas.Clear();
@@ -428,7 +434,8 @@ namespace GameServerStub
 			}
 		}
 
-		// A user of the tables keeps a research going with the DNA it lists (renewed when it ends and nobody waits on it).
+		// A user of the tables keeps a research going with the DNA it lists (renewed when it ends and nobody waits on it),
+		// for a day: the client offers only researches with three hours or more left to join.
 		public static void StartNpcResearch(User u)
 		{
 			u.research.RemoveAll(r => r.complete <= Now && r.joined.Count == 0);
@@ -436,7 +443,7 @@ namespace GameServerStub
 			{
 				return;
 			}
-			Research r = new Research { researchId = "r" + Store.NewItemId(), complete = Now.AddSeconds(Tables.Constant("RESEARCH_DURATION", u.dnas.Count - 1, 3600)) };
+			Research r = new Research { researchId = "r" + Store.NewItemId(), complete = Now.AddDays(1) };
 			foreach (Dna d in u.dnas)
 			{
 				r.dna.Add(new Dna { id = Store.NewItemId(), type = d.type, element = d.element, grade = d.grade, identified = true, skills = d.skills });

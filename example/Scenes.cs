@@ -15,7 +15,7 @@ public static class Scenes
 	// A line is "path: items". The path goes from a root object, '/' between names; a name starting with '-'
 	// starts inactive; "{0-3}" or "{a,b}" repeats the line (the same group written twice takes the same value).
 	// Items: "Type" puts the script on the object; "Type.field = path" fills an inspector field with the object
-	// at path (or its component of the field's type), "= @Res/Path" with what Resources.Load gives;
+	// at path (or its component of the field's type), "= @Res/Path" with what Resources.Load gives, "= \"text\"" with the value;
 	// "onClick = Type.Method" wires the button's UIEventTrigger to that script above it (the button as argument);
 	// "Type.Method()" is called once the scene is built and awake.
 	static readonly Dictionary<string, string[]> SceneTable = new Dictionary<string, string[]>
@@ -96,6 +96,7 @@ public static class Scenes
 			"UI Root/Camera/-PanelPvp: PanelPvpScript",
 			"UI Root/Camera/-PanelFreeCharge: PanelFreeChargeScript",
 			// Inside the panels: what the panels send messages to, and the buttons they look up by name.
+			"UI Root/Camera/PanelGachaMain/{GachaDna2_3,GachaDna3_4,GachaMonster,GachaMonster_Premium}: SkeletonAnimation, SkeletonAnimation._animationName = \"idle\", SkeletonAnimation.loop = \"true\"",
 			"UI Root/Camera/PanelMain/PanelProductObject/Machine{0-5}: UiProductMachineScript",
 			"UI Root/Camera/PanelMain/PanelProductObject/Generator: UiGeneratorScript",
 			"UI Root/Camera/PanelMain/PanelProductObject/MpGenerator: UiMpGeneratorScript",
@@ -187,7 +188,7 @@ public static class Scenes
 		["MainUi/AddPopUp/Sort"] = new[] { ": PopupSortListScript" },
 		["MainUi/AddPopUp/StageModeGuide"] = new[] { ": PopupStageModeGuideScript" },
 		["MainUi/AddPopUp/Warning"] = new[] { ": PopupWarningScript" },
-		["MainUi/AddPopUp/Message"] = new[] { ": PopupMessageScript" },
+		["MainUi/AddPopUp/Message"] = new[] { ": PopupMessageScript", "oControl/BtnOk: onClick = PopupMessageScript.PressPopupMessage" },
 		["MainUi/AddPopUp/PurchaseEventPackage"] = new[] { ": PopupPurchasePackageScript" },
 		["Title/PopupNickNameFailMessage"] = new[] { ": PopupNickNameFailMessageScript", "oControl/BtnOk: onClick = PopupNickNameFailMessageScript.PressPopupMessage" },
 		// Slots and pieces that are sent messages after Instantiate.
@@ -195,6 +196,7 @@ public static class Scenes
 		["MainUi/PopUp/HeroMonsterSelect"] = new[] { ": PopupHeroMonsterSelect", "{BtnLtInfo,BtnRtInfo}: onClick = PopupHeroMonsterSelect.Press" },
 		["Game/Dna"] = new[] { ": DnaScript" },
 		["MainUi/MonsterInfoSlot"] = new[] { ": MonsterInfoSlotScript" },
+		["MainUi/ShopCardSlot"] = new[] { ": ShopCardSlotScripts" },
 		["MainUi/Achievement"] = new[] { ": AchievementSlotScript" },
 		["MainUi/EtcHelpSlot"] = new[] { ": EtcHelpScripts" },
 		["MainUi/FreeChargeSlot"] = new[] { ": FreeChargeSlotScript" },
@@ -364,7 +366,11 @@ public static class Scenes
 	{
 		FieldInfo field = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		object value;
-		if (target.StartsWith("@"))
+		if (target.StartsWith("\""))
+		{
+			value = Convert.ChangeType(target.Trim('"'), field.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		else if (target.StartsWith("@"))
 		{
 			value = field.FieldType == typeof(GameObject) ? Resources.Load(target.Substring(1)) : Resources.Load(target.Substring(1), field.FieldType);
 		}

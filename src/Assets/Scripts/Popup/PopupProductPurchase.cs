@@ -113,7 +113,7 @@ public class PopupProductPurchaseScript : PopupBaseScript
 			{
 				string message = Language.Get("UseDiamondPurchase", "Ui");
 
-				message = string.Format(message, 200).Replace("\\n", "\n");
+				message = string.Format(message, m_iPurchaseCash).Replace("\\n", "\n");
 				
 				m_sManager.CreatePopupException(gameObject, PurchaseDpOk, OnTouch, message);
 			}

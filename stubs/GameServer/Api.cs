@@ -616,8 +616,8 @@ namespace GameServerStub
 			return Answer(r, new JsonObject { ["diabonus"] = bonus });
 		}
 
-		// A watched advertisement: cash, a DNA or a gacha ticket, each once per interval; all three in a day (advertise_completed
-		// holds the AdBonus names) give the complete bonus.
+		// A watched advertisement: cash, a DNA or a free DNA summon, each once per interval; the third kind watched in a day
+		// (advertise_completed holds the AdBonus names) also gives the complete bonus, which the client reads from that answer.
 		static JsonNode Advertise(Request r, Match m)
 		{
 			User u = Me(r);
@@ -663,13 +663,24 @@ namespace GameServerStub
 			}
 			else
 			{
-				u.freeDna23++;
+				// The free summon is drawn at once, as the 2-3 star DNA summon draws: the client shows a reward, it has no ticket to show.
+				Rules.RoomForDna(u, 1);
+				Dna dna = Rules.AddDna(u, Rules.RandomDna(Rules.Dice.Next(100) < 20 ? 3 : 2));
+				reward["dna"] = Rules.Json(dna);
+				r.NewDna.Add(dna.id);
 				u.adGacha = next;
 			}
 			string name = char.ToUpper(kind[0]) + kind.Substring(1);
 			if (!u.adCompleted.Contains(name))
 			{
 				u.adCompleted.Add(name);
+			}
+			if (u.adCompleted.Count >= 3 && !u.adComplete)
+			{
+				u.adComplete = true;
+				int cash = Tables.Setting("advertise_complete_cash", 5);
+				Rules.Give(u, "cash", cash);
+				o["advertise_complete_reward"] = new JsonObject { ["cash"] = cash };
 			}
 			o["newdna"] = Ids(r.NewDna);
 			return Answer(r, o);

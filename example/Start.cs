@@ -174,13 +174,24 @@ public static class Start
 
 	// The active object at a '/' path: from a root when the path starts with '/', else the names of the object
 	// and of some of its parents, in order. The first in tree order; for a tap, one with click handlers comes first.
+	// A path ending in "[n]" takes the n-th (from 0) of the active objects there, in tree order.
 	static GameObject FindActive(string path, bool tap)
 	{
+		int index = -1;
+		if (path.EndsWith("]") && path.LastIndexOf('[') > 0)
+		{
+			index = int.Parse(path.Substring(path.LastIndexOf('[') + 1).TrimEnd(']'));
+			path = path.Substring(0, path.LastIndexOf('['));
+		}
 		string[] names = path.Trim('/').Split('/');
 		List<GameObject> found = new List<GameObject>();
 		foreach (GameObject root in Engine.RootObjects)
 		{
 			Collect(root, names, path.StartsWith("/"), found);
+		}
+		if (index >= 0)
+		{
+			return index < found.Count ? found[index] : null;
 		}
 		GameObject handled = found.FirstOrDefault(go => go.GetComponents<UIEventTrigger>().Any(t => t.onClick != null && t.onClick.Count > 0));
 		return tap && (object)handled != null ? handled : found.FirstOrDefault();

@@ -13,11 +13,17 @@ public static class Start
 
 	public static bool Quit { get; private set; }
 
+	// The game's time since the first boot, on the wall clock of that boot: the clock of a server stand-in run here.
+	static readonly DateTime clockStart = DateTime.UtcNow;
+	static double clockBefore;
+
 	// Picks the server (the given URL, else GAME_SERVER_URL, else one answering on the default port,
 	// else the stand-in started here), points the game at it and loads the first scene.
 	public static string Boot(string prefsDir, string serverUrl, string stateFile = null)
 	{
+		clockBefore += Time.realtimeSinceStartup;
 		Engine.Reset();
+		GameServer.Clock = () => clockStart.AddSeconds(clockBefore + Time.realtimeSinceStartup);
 		Quit = false;
 		string url = serverUrl ?? Environment.GetEnvironmentVariable("GAME_SERVER_URL");
 		if (url == null)

@@ -17,6 +17,10 @@ public static class GameServer
 
 	public static string BaseUrl { get; private set; }
 
+	// The clock the server answers by (UTC): the wall clock, or the one its host sets (the start: the game's own time,
+	// so that a timer the game shows, such as a research's, ends on both sides at once).
+	public static Func<DateTime> Clock = () => DateTime.UtcNow;
+
 	// Starts the server (port 0: a free port) and returns its base URL "http://127.0.0.1:<port>/".
 	public static string Start(int port = 0, string stateFile = null)
 	{

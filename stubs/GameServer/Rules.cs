@@ -23,7 +23,7 @@ namespace GameServerStub
 			return d.grade - StarOne + 1;
 		}
 
-		public static DateTime Now { get { return DateTime.UtcNow; } }
+		public static DateTime Now { get { return GameServer.Clock(); } }
 
 		public static string Time(DateTime time)
 		{

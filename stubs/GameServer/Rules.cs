@@ -16,7 +16,7 @@ namespace GameServerStub
 		public const int LoginNone = 0, LoginDaily = 1, LoginNew = 2, LoginComeBack = 3;
 
 		// The "grade" number of a one-star DNA (the client's STAR_1); DNA grades are kept and sent in that scale.
-		public const int StarOne = 1;
+		public const int StarOne = 0;
 
 		public static int Stars(Dna d)
 		{
@@ -255,7 +255,7 @@ namespace GameServerStub
 		static int MonsterTotalExp(Monster m, int level)
 		{
 			int star = m.type.Length - 1;
-			double factor = star == 1 ? 7 : star == 2 ? (m.hero ? 13 : 10) : star == 3 ? (m.hero ? 22 : 17) : (m.hero ? 35 : 27);
+			double factor = star == StarOne ? 7 : star == StarOne + 1 ? (m.hero ? 13 : 10) : star == StarOne + 2 ? (m.hero ? 22 : 17) : (m.hero ? 35 : 27);
 			return (int)Math.Round(Math.Pow(level * 50.0 / 49.0, 2.4) * factor);
 		}
 

@@ -1,9 +1,9 @@
-// DNA filter: ALL = 0, STARn = n (cast from STAR).
+// DNA filter: STARn = the STAR of n stars (cast from and to STAR), ALL after them.
 public enum DNAGROUP
 {
-	ALL,
 	STAR1,
 	STAR2,
 	STAR3,
 	STAR4,
+	ALL,
 }

@@ -1,7 +1,7 @@
-// DNA and monster grade: STAR_n = n ((STAR)grade, (STAR)dnaLength), parsed by name.
+// DNA and monster grade: STAR_1 = 0 ((STAR)grade, (STAR)(dnaLength - 1), (STAR)(tableGrade - 1)), parsed by name.
 public enum STAR
 {
-	STAR_1 = 1,
+	STAR_1,
 	STAR_2,
 	STAR_3,
 	STAR_4,

@@ -534,7 +534,8 @@ namespace GameServerStub
 			return Answer(r);
 		}
 
-		// Ending a research; before its time it costs researchHurryMinToCash cash a minute left.
+		// Ending a research; before its time it costs researchHurryMinToCash cash a minute left (begun), a two-DNA one RESEARCH_2STAR_FIXCASH
+		// (the client's ResearchInfo.GetResearchRemainCash).
 		static JsonNode ResearchComplete(Request r, Match m)
 		{
 			User u = Me(r);
@@ -547,7 +548,8 @@ namespace GameServerStub
 			if (minutes > 0)
 			{
 				double rate = Tables.Data("settings")?["researchHurryMinToCash"] != null ? (double)Tables.Data("settings")["researchHurryMinToCash"] : 1.0;
-				Rules.Pay(u, "cash", (int)Math.Ceiling(minutes * rate));
+				int cash = research.dna.Count == 2 ? Tables.Int(Tables.Data("constants"), "RESEARCH_2STAR_FIXCASH") : (int)Math.Ceiling(Math.Ceiling(minutes) * rate);
+				Rules.Pay(u, "cash", cash);
 			}
 			JsonObject o = Researched(r, u, research.dna, r.Int("hero") == 1);
 			u.research.Remove(research);

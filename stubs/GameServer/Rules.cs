@@ -329,6 +329,7 @@ namespace GameServerStub
 			return exp;
 		}
 
+		// Gold for selling a DNA (the client's DataManager.GetDnaGold): twice the price when it carries a skill.
 		public static int DnaSellGold(Dna d)
 		{
 			if (d.type == "O")
@@ -339,7 +340,7 @@ namespace GameServerStub
 			{
 				return Tables.Int(Tables.Data("constants"), "DNA_TYPE_G_SELL_GOLD");
 			}
-			return Tables.Constant("DNA_SELL_GOLD", Stars(d) - 1);
+			return Tables.Constant("DNA_SELL_GOLD", Stars(d) - 1) * (d.skills.Count > 0 ? 2 : 1);
 		}
 
 		// The leader a user shows to others: "level/type/element" of the best hero (or monster).
@@ -444,7 +445,8 @@ namespace GameServerStub
 			u.research.Add(r);
 		}
 
-		// A new user: resources, monsters, DNA and machines from data/users.json "new" (or the first level of the tables).
+		// A new user: resources, monsters, DNA and machines from data/users.json "new" (or the first level of the tables,
+		// with the monsters of data/new_monsters.json and the DNA of data/new_dna.json).
 		public static User NewUser(string nickname)
 		{
 			JsonNode start = Tables.Data("users")?["new"];
@@ -457,7 +459,7 @@ namespace GameServerStub
 			u.questProgress = Tables.Int((Tables.Resource("Quest") as JsonArray)?[0], "id", 1);
 			u.updatedAt = u.lastLogin = Now;
 			JsonArray slots = new JsonArray();
-			foreach (JsonNode row in (start?["monsters"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in (start?["monsters"] as JsonArray) ?? Tables.List("new_monsters"))
 			{
 				Monster m = AddMonster(u, MonsterFrom(row));
 				if (row["slot"] != null)
@@ -473,7 +475,7 @@ namespace GameServerStub
 					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = slots.Count });
 				}
 			}
-			foreach (JsonNode row in (start?["dna"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in (start?["dna"] as JsonArray) ?? Tables.List("new_dna"))
 			{
 				AddDna(u, DnaFrom(row));
 			}

@@ -15,7 +15,7 @@ public static class Scenes
 	// A line is "path: items". The path goes from a root object, '/' between names; a name starting with '-'
 	// starts inactive; "{0-3}" or "{a,b}" repeats the line (the same group written twice takes the same value).
 	// Items: "Type" puts the script on the object; "Type.field = path" fills an inspector field with the object
-	// at path (or its component of the field's type), "= @Res/Path" with what Resources.Load gives;
+	// at path (or its component of the field's type), "= @Res/Path" with what Resources.Load gives, "= 'text'" with that value;
 	// "onClick = Type.Method" wires the button's UIEventTrigger to that script above it (the button as argument);
 	// "Type.Method()" is called once the scene is built and awake.
 	static readonly Dictionary<string, string[]> SceneTable = new Dictionary<string, string[]>
@@ -112,7 +112,7 @@ public static class Scenes
 			"UI Root/Camera/PanelEtcConfig/{bgm/onbgm,bgm/offbgm,effect/oneffect,effect/offeffect,push/onpush,push/offpush}: onClick = PanelConfigScript.Press",
 			"UI Root/Camera/PanelEtcConfig/language/{LtDir,RtDir}: onClick = PanelConfigScript.Press",
 			"UI Root/Camera/PanelFreeCharge/BtnOfferWall: onClick = PanelFreeChargeScript.Press",
-			"UI Root/Camera/PanelMonsterUpgrade/InfoBack: onClick = PanelMonsterUpgradeScript.Press",
+			"UI Root/Camera/PanelMonsterUpgrade/{InfoBack,BtnUpgrade}: onClick = PanelMonsterUpgradeScript.Press",
 			"UI Root/Camera/PanelDnaMix/DnaMiX/slot{0-3}: DnaScript",
 			"UI Root/Camera/PanelMonsterTeam/ControlTeam/Team{0-4}/Slot{0-5}/OnSlot/Icon: MonsterInfoSlotScript",
 			"UI Root/Camera/PanelMonsterTeam/ControlTeam/Team{0-4}/HeroSlot{6-8}/OnHeroSlot/Icon: MonsterInfoSlotScript",
@@ -165,7 +165,7 @@ public static class Scenes
 		["MainUi/PopUp/Notice"] = new[] { ": PopupNoticeScript" },
 		["MainUi/PopUp/PackageList"] = new[] { ": PopupPackageListScript" },
 		["MainUi/PopUp/PictureBookHero"] = new[] { ": PopupPictureHeroScript" },
-		["MainUi/PopUp/PictureBookMonster"] = new[] { ": PopupPictureMonsterScript" },
+		["MainUi/PopUp/PictureBookMonster"] = new[] { ": PopupPictureMonsterScript, PopupPictureMonsterScript.AllBezelSkill = @Game/Icon/NormalSkill" },
 		["MainUi/PopUp/PictureSkill"] = new[] { ": PopupPictureSkillScript" },
 		["MainUi/PopUp/PopupFaceBook"] = new[] { ": PopupFaceBookScript" },
 		["MainUi/PopUp/ProductPurchase"] = new[] { ": PopupProductPurchaseScript" },
@@ -187,12 +187,13 @@ public static class Scenes
 		["MainUi/AddPopUp/Sort"] = new[] { ": PopupSortListScript" },
 		["MainUi/AddPopUp/StageModeGuide"] = new[] { ": PopupStageModeGuideScript" },
 		["MainUi/AddPopUp/Warning"] = new[] { ": PopupWarningScript" },
-		["MainUi/AddPopUp/Message"] = new[] { ": PopupMessageScript" },
+		["MainUi/AddPopUp/Message"] = new[] { ": PopupMessageScript", "oControl/BtnOk: onClick = PopupMessageScript.PressPopupMessage" },
 		["MainUi/AddPopUp/PurchaseEventPackage"] = new[] { ": PopupPurchasePackageScript" },
 		["Title/PopupNickNameFailMessage"] = new[] { ": PopupNickNameFailMessageScript", "oControl/BtnOk: onClick = PopupNickNameFailMessageScript.PressPopupMessage" },
 		// Slots and pieces that are sent messages after Instantiate.
 		["Common/PanelNetFail"] = new[] { ": NetFailScript", "oControl/{BtnTryAgain,BtnExit}: onClick = NetFailScript.PressNetFail" },
-		["MainUi/PopUp/HeroMonsterSelect"] = new[] { ": PopupHeroMonsterSelect", "{BtnLtInfo,BtnRtInfo}: onClick = PopupHeroMonsterSelect.Press" },
+		["Common/LoadingGage"] = new[] { ": LoadingGae, LoadingGae.m_sGage = Gage, LoadingGae.m_tGage = txtGage" },
+		["MainUi/PopUp/HeroMonsterSelect"] = new[] { ": PopupHeroMonsterSelect", "{BtnLtInfo,BtnRtInfo}: onClick = PopupHeroMonsterSelect.Press", "Effect: SkeletonAnimation, SkeletonAnimation._animationName = 'A'", "ControlSelect/{LtSlot,RtSlot}/Control/Element/Star{0-3}" },
 		["Game/Dna"] = new[] { ": DnaScript" },
 		["MainUi/MonsterInfoSlot"] = new[] { ": MonsterInfoSlotScript" },
 		["MainUi/Achievement"] = new[] { ": AchievementSlotScript" },
@@ -364,7 +365,11 @@ public static class Scenes
 	{
 		FieldInfo field = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		object value;
-		if (target.StartsWith("@"))
+		if (target.StartsWith("'"))
+		{
+			value = Convert.ChangeType(target.Trim('\''), field.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		else if (target.StartsWith("@"))
 		{
 			value = field.FieldType == typeof(GameObject) ? Resources.Load(target.Substring(1)) : Resources.Load(target.Substring(1), field.FieldType);
 		}
@@ -372,6 +377,14 @@ public static class Scenes
 		{
 			GameObject go = Make(root, target);
 			value = field.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(field.FieldType);
+		}
+		if (field.FieldType.IsArray && target.StartsWith("@"))
+		{
+			// An array (of sprites...): what Resources.LoadAll gives for the folder.
+			UnityEngine.Object[] all = Resources.LoadAll(target.Substring(1), field.FieldType.GetElementType());
+			Array array = Array.CreateInstance(field.FieldType.GetElementType(), all.Length);
+			Array.Copy(all, array, all.Length);
+			value = array;
 		}
 		field.SetValue(owner, value);
 	}

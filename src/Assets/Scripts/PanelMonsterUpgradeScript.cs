@@ -140,7 +140,7 @@ public class PanelMonsterUpgradeScript : PanelBaseScript {
 			oEmptyGroup.SetActive(false);
 			oElementImg.SetActive(true);
 			MonsterData mData = MenuData.DeckUpgradeMonster.GetMonsterData();
-			uMonsterName.text = mData.Name;
+			uMonsterName.text = mData.GetName;
 			SetUpgradeMonster(mData);
 			SetMonsterState(mData, mData.Lv);
 

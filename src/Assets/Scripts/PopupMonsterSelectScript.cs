@@ -21,7 +21,7 @@ public class PopupMonsterSelectScript : PopupBaseScript
 	private MONSTERGROUP m_MonsterGroup	= MONSTERGROUP.ALL;
 	private bool IsMonsterType(MonsterData mData)
 	{
-		if(MONSTERGROUP.ALL == m_MonsterGroup)
+		if(MONSTERGROUP.MONSTER == m_MonsterGroup)
 		{
 			if(MONSTERTYPE.NORMAL != mData.ViewType){
 				return false;
@@ -556,7 +556,7 @@ public class PopupMonsterSelectScript : PopupBaseScript
 
 		else if(oBtn.name.Contains("Slot")){
 			if(MenuData.IsState(STATE.MonsterUpgrade)){
-				if(MonsterSelectState.None == MenuData.SelectMonsterState){
+				if(MonsterSelectState.Upgrade == MenuData.SelectMonsterState){
 			   		MonsterInfoSlotScript oScript = oBtn.GetComponent<MonsterInfoSlotScript>();
 					if(oScript.Info.MonsterType == MONSTERTYPE.HERO && !ConstData.IsContainHeroMosnter(oScript.Info.GetMonsterData())){
 						return;

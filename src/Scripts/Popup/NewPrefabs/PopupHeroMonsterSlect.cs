@@ -142,7 +142,7 @@ public class PopupHeroMonsterSelect : PopupBaseScript {
                 uLtAtk.text = iAttack.ToString();
                 uLtDef.text = iDefence.ToString();
 
-                uName.text = odMon.Name;
+                uName.text = odMon.GetName;
                 if( odMon.BaseElement == ELEMENT.FIRE ) {
                     uElement.spriteName = "IconFire";
                 }
@@ -167,7 +167,7 @@ public class PopupHeroMonsterSelect : PopupBaseScript {
                 uRtHp.text = odHero.Hp.ToString();
                 uRtAtk.text = odHero.Attack.ToString();
                 uRtDef.text = odHero.Defence.ToString();
-                uName.text = odHero.Name;
+                uName.text = odHero.GetName;
 
                 if( odHero.BaseElement == ELEMENT.FIRE ) {
                     uElement.spriteName = "IconFire";

@@ -79,6 +79,7 @@ public class PopupSortListScript : AddPopupBaseScript
 			}
 
 			Exit();
+			m_oControl.SendMessage( "OnInit" );
 		}
 	}
    

@@ -426,7 +426,8 @@ namespace GameServerStub
 			return list;
 		}
 
-		// Upgrading: (level + 1) x 100 gold a material; the materials' exp (x1.5 of the same element, x1.5 when lucky).
+		// Upgrading: (level + 1) x 100 gold a material; the materials' exp (x1.5 of the same element, x1.5 when lucky:
+		// the client's lucky 2, its 1 being x2).
 		static JsonNode MonsterUpgrade(Request r, Match m)
 		{
 			User u = Me(r);
@@ -448,8 +449,8 @@ namespace GameServerStub
 				exp += Rules.MaterialExp(material) * (material.element[0] == target.element[0] ? 1.5 : 1.0);
 				u.monsters.Remove(material);
 			}
-			int lucky = Rules.Dice.Next(100) < 10 ? 1 : 0;
-			int add = (int)(exp * (lucky == 1 ? 1.5 : 1.0));
+			int lucky = Rules.Dice.Next(100) < 10 ? 2 : 0;
+			int add = (int)(exp * (lucky == 2 ? 1.5 : 1.0));
 			JsonObject o = new JsonObject { ["old_level"] = target.level, ["old_exp"] = target.exp, ["add_monster_exp"] = add, ["lucky"] = lucky };
 			Rules.AddMonsterExp(target, add);
 			LevelAchievements(u);

@@ -116,6 +116,7 @@ public class ShopTests
 		using (GameRun game = new GameRun())
 		{
 			game.NewPlayer("Hoarder");
+			int dna = game.User("Hoarder")["dnas"].AsArray().Count;
 			GameManager manager = Singleton<GameManager>.Instance;
 			manager.ControlUser.HEART = 10;
 			string hearts = game.Run("click NumHeart\nwait 1\nclick Gacha/BtnDp\nwait 1\nshow");
@@ -132,7 +133,7 @@ public class ShopTests
 			JsonNode user = game.User("Hoarder");
 			Assert.Equal(20, (int)user["heart"]);
 			Assert.Equal(60, (int)user["cash"]);
-			Assert.Empty(user["dnas"].AsArray());
+			Assert.Equal(dna, user["dnas"].AsArray().Count);
 		}
 	}
 

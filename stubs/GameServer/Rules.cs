@@ -16,14 +16,14 @@ namespace GameServerStub
 		public const int LoginNone = 0, LoginDaily = 1, LoginNew = 2, LoginComeBack = 3;
 
 		// The "grade" number of a one-star DNA (the client's STAR_1); DNA grades are kept and sent in that scale.
-		public const int StarOne = 1;
+		public const int StarOne = 0;
 
 		public static int Stars(Dna d)
 		{
 			return d.grade - StarOne + 1;
 		}
 
-		public static DateTime Now { get { return DateTime.UtcNow; } }
+		public static DateTime Now { get { return GameServer.Clock(); } }
 
 		public static string Time(DateTime time)
 		{
@@ -255,7 +255,7 @@ namespace GameServerStub
 		static int MonsterTotalExp(Monster m, int level)
 		{
 			int star = m.type.Length - 1;
-			double factor = star == 1 ? 7 : star == 2 ? (m.hero ? 13 : 10) : star == 3 ? (m.hero ? 22 : 17) : (m.hero ? 35 : 27);
+			double factor = star == StarOne ? 7 : star == StarOne + 1 ? (m.hero ? 13 : 10) : star == StarOne + 2 ? (m.hero ? 22 : 17) : (m.hero ? 35 : 27);
 			return (int)Math.Round(Math.Pow(level * 50.0 / 49.0, 2.4) * factor);
 		}
 
@@ -329,6 +329,7 @@ namespace GameServerStub
 			return exp;
 		}
 
+		// Gold for selling a DNA (the client's DataManager.GetDnaGold): twice the price when it carries a skill.
 		public static int DnaSellGold(Dna d)
 		{
 			if (d.type == "O")
@@ -339,7 +340,7 @@ namespace GameServerStub
 			{
 				return Tables.Int(Tables.Data("constants"), "DNA_TYPE_G_SELL_GOLD");
 			}
-			return Tables.Constant("DNA_SELL_GOLD", Stars(d) - 1);
+			return Tables.Constant("DNA_SELL_GOLD", Stars(d) - 1) * (d.skills.Count > 0 ? 2 : 1);
 		}
 
 		// The leader a user shows to others: "level/type/element" of the best hero (or monster).
@@ -451,7 +452,8 @@ namespace GameServerStub
 			u.research.Add(r);
 		}
 
-		// A new user: resources, monsters, DNA, machines and gifts from data/users.json "new" (or the first level of the tables, the gifts of data/gifts.json).
+		// A new user: resources, monsters, DNA, machines and gifts from data/users.json "new" (or the first level of the tables,
+		// with the monsters of data/new_monsters.json, the DNA of data/new_dna.json and the gifts of data/gifts.json).
 		public static User NewUser(string nickname)
 		{
 			JsonNode start = Tables.Data("users")?["new"];
@@ -464,7 +466,7 @@ namespace GameServerStub
 			u.questProgress = Tables.Int((Tables.Resource("Quest") as JsonArray)?[0], "id", 1);
 			u.updatedAt = u.lastLogin = Now;
 			JsonArray slots = new JsonArray();
-			foreach (JsonNode row in (start?["monsters"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in (start?["monsters"] as JsonArray) ?? Tables.List("new_monsters"))
 			{
 				Monster m = AddMonster(u, MonsterFrom(row));
 				if (row["slot"] != null)
@@ -486,7 +488,7 @@ namespace GameServerStub
 					slots.Add(new JsonObject { ["ref_id"] = hero.id, ["slot"] = 6 });
 				}
 			}
-			foreach (JsonNode row in (start?["dna"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in (start?["dna"] as JsonArray) ?? Tables.List("new_dna"))
 			{
 				AddDna(u, DnaFrom(row));
 			}

@@ -15,7 +15,7 @@ public static class Scenes
 	// A line is "path: items". The path goes from a root object, '/' between names; a name starting with '-'
 	// starts inactive; "{0-3}" or "{a,b}" repeats the line (the same group written twice takes the same value).
 	// Items: "Type" puts the script on the object; "Type.field = path" fills an inspector field with the object
-	// at path (or its component of the field's type), "= @Res/Path" with what Resources.Load gives;
+	// at path (or its component of the field's type), "= @Res/Path" with what Resources.Load gives, "= 'text'" with that value;
 	// "onClick = Type.Method" wires the button's UIEventTrigger to that script above it (the button as argument);
 	// "Type.Method()" is called once the scene is built and awake.
 	static readonly Dictionary<string, string[]> SceneTable = new Dictionary<string, string[]>
@@ -145,7 +145,8 @@ public static class Scenes
 	};
 
 	// What the prefabs that the code loads by path carried, where the code asks the instance for a base class,
-	// sends it a message, or reads an inspector field. Paths as Resources.Load is given them (case does not matter);
+	// sends it a message, or reads an inspector field. Paths as Resources.Load is given them (case does not matter,
+	// "{0-10}" repeats a path as in the scene table);
 	// line paths start at the prefab itself ("" is the prefab). A concrete script the code asks for by type is
 	// added by the engine and needs no line.
 	static readonly Dictionary<string, string[]> PrefabTable = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase)
@@ -192,6 +193,8 @@ public static class Scenes
 		["Title/PopupNickNameFailMessage"] = new[] { ": PopupNickNameFailMessageScript", "oControl/BtnOk: onClick = PopupNickNameFailMessageScript.PressPopupMessage" },
 		// Slots and pieces that are sent messages after Instantiate.
 		["Common/PanelNetFail"] = new[] { ": NetFailScript", "oControl/{BtnTryAgain,BtnExit}: onClick = NetFailScript.PressNetFail" },
+		["Common/ProductMachine/Machine{0-10}"] = new[] { ": SkeletonAnimation, SkeletonAnimation._animationName = 'idle', SkeletonAnimation.loop = 'true'" },
+		["Common/LoadingGage"] = new[] { ": LoadingGae, LoadingGae.m_sGage = Gage, LoadingGae.m_tGage = txtGage" },
 		["MainUi/PopUp/HeroMonsterSelect"] = new[] { ": PopupHeroMonsterSelect", "{BtnLtInfo,BtnRtInfo}: onClick = PopupHeroMonsterSelect.Press" },
 		["Game/Dna"] = new[] { ": DnaScript" },
 		["MainUi/MonsterInfoSlot"] = new[] { ": MonsterInfoSlotScript" },
@@ -211,11 +214,12 @@ public static class Scenes
 		["MainUi/SelectMap"] = new[] { ": MapSlotScript", "Animation", "Label: UILabel", "ModeIcon: UISprite" },
 		["Game/PvpReward"] = new[] { "Dna: DnaScript" },
 		// Game scene popups.
-		["Game/Popup/PanelHelper"] = new[] { ": PopupHelperScript", "FriendListSlot: FriendListSlotScript" },
-		["Game/Popup/PopupLevelUp"] = new[] { ": PopupLevelUpScript" },
+		["Game/Popup/PanelHelper"] = new[] { ": PopupHelperScript", "FriendListSlot: FriendListSlotScript", "{BtnTabYes,BtnTabNo}: onClick = PopupHelperScript.PressHelper" },
+		["Game/Popup/PopupLevelUp"] = new[] { ": PopupLevelUpScript", "BtnTabOk: onClick = PopupLevelUpScript.PressLevelUp" },
 		["Game/PopUp/PopupLevelUpMessage"] = new[] { ": PopupLevelUpMessageScript" },
 		["Game/Popup/PopupInGameShop"] = new[] { ": PopupInGameShop" },
 		["Game/Popup/PopupContinue"] = new[] { ": PopupContinueScript" },
+		["Game/Popup/PopupResultSuccess"] = new[] { ": PopupSuccessScript", "txtUserBonus: UILabel" },
 		["Game/Popup/PopupExp"] = new[] { ": PopupExpScript, PopupExpScript.EXPSLOT = @Game/ExpSlot" },
 		["Game/ExpSlot"] = new[] { ": ExpSlotScript", "Exp: UISprite" },
 		["Game/Effect/Damage/EffCri"] = new[] { ": LaberCriDamageScript", "Label: UnityEngine.UI.Text" },
@@ -231,6 +235,10 @@ public static class Scenes
 			string[] lines = scene.Value;
 			string name = scene.Key;
 			Engine.Scenes[name] = () => BuildScene(name, lines);
+		}
+		foreach (string key in PrefabTable.Keys.Where(k => k.Contains("{")).ToList())
+		{
+			Expand(new[] { key }).ForEach(one => PrefabTable[one] = PrefabTable[key]);
 		}
 		Engine.PrefabBuilder = (path, prefab) =>
 		{
@@ -364,7 +372,11 @@ public static class Scenes
 	{
 		FieldInfo field = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		object value;
-		if (target.StartsWith("@"))
+		if (target.StartsWith("'"))
+		{
+			value = Convert.ChangeType(target.Trim('\''), field.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		else if (target.StartsWith("@"))
 		{
 			value = field.FieldType == typeof(GameObject) ? Resources.Load(target.Substring(1)) : Resources.Load(target.Substring(1), field.FieldType);
 		}

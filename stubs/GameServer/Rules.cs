@@ -470,7 +470,17 @@ namespace GameServerStub
 				foreach (string type in Tables.MonsterTypes.GetRange(0, Math.Min(3, Tables.MonsterTypes.Count)))
 				{
 					Monster m = AddMonster(u, NewMonster(type, Tables.Elements.Count > 0 ? Tables.Elements[0] : "F", 1, false));
-					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = slots.Count });
+					if (slots.Count == 0)
+					{
+						slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = 0 });
+					}
+				}
+				// Only machine 0 is owned, so one monster in its slot; the leader of the first deck: the hero DA the menu tutorial expects (TutorialMenu1Script), else the table's first.
+				string[] leader = Tables.Heroes.Find(h => h[0] == "DA") ?? (Tables.Heroes.Count > 0 ? Tables.Heroes[0] : null);
+				if (leader != null)
+				{
+					Monster hero = AddMonster(u, NewMonster(leader[0], new string(Tables.Elements.Count > 0 ? Tables.Elements[0][0] : 'F', leader[0].Length), 1, true));
+					slots.Add(new JsonObject { ["ref_id"] = hero.id, ["slot"] = 6 });
 				}
 			}
 			foreach (JsonNode row in (start?["dna"] as JsonArray) ?? new JsonArray())

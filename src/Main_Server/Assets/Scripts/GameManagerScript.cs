@@ -396,6 +396,10 @@ public class GameManagerScript : Scene
             {
                 m_sGameData.eResultState = ResultState.pvpWin;
             }            
+            else if (StageType.eventStage == m_sGameData.GameType)
+            {
+                m_sGameData.eResultState = ResultState.eventWin;
+            }
         }
         else
         {

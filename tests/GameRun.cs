@@ -67,6 +67,19 @@ public sealed class GameRun : IDisposable
 		return Server()["users"].AsArray().First(u => (string)u["nickname"] == nickname);
 	}
 
+	// Changes what the server holds for the user (the server stopped meanwhile), then starts the device again: the game logs in anew.
+	public void ChangeUser(string nickname, Action<JsonNode> change)
+	{
+		string file = Path.Combine(m_sDir, "state.json");
+		GameServer.Stop();
+		JsonNode state = JsonNode.Parse(File.ReadAllText(file));
+		change(state["users"].AsArray().First(u => (string)u["nickname"] == nickname));
+		File.WriteAllText(file, state.ToJsonString());
+		GameServer.Start(new Uri(m_sUrl).Port, file);
+		Restart();
+		Run("wait 10");
+	}
+
 	public void Dispose()
 	{
 		GameServer.Stop();

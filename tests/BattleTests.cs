@@ -8,8 +8,6 @@ using Xunit;
 
 public class BattleTests
 {
-	const string Stage10Loss = "click BtnMain\nwait 2\nclick World/LONDON/LONDON\nwait 1\nclick BtnReady\nwait 2\nclick BtnStart\nwait 20\nclick HeroSlot_6\nclick Combine0\nwait 8\nclick Combine0\nwait 60";
-
 	static GameRun Player(string name, Action<JsonNode> change = null)
 	{
 		GameRun game = new GameRun();
@@ -187,12 +185,14 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void J9_TooFewDiamondsOpenTheInGameShop()
+	public void J9_TooFewDiamondsOpenTheInGameShopAndHideTheMpRefill()
 	{
 		using (GameRun game = Player("Broke", u => { u["cash"] = 5; u["stage"] = 9; }))
 		{
-			string screens = game.Run(Stage10Loss + "\nclick BtnTabYes\nwait 1\nshow\nclick PopupInGameSelectMessage(Clone)/BtnOk\nwait 2\nshow");
+			string loss = Block("J9");
+			string screens = game.Run(loss.Substring(0, loss.IndexOf("\nshow")) + "\nclick BtnTabYes\nwait 1\nshow\nclick PopupInGameSelectMessage(Clone)/BtnOk\nwait 2\nshow");
 			InOrder(screens, "Not enough Diamonds.", "PopupInGameShop", "ShopCard0");
+			Assert.DoesNotContain("BtnMpFull", screens);
 			JsonNode user = game.User("Broke");
 			Assert.Equal(5, (int)user["cash"]);
 			Assert.NotNull(user["pending"]);

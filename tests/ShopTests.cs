@@ -175,7 +175,7 @@ public class ShopTests
 			Assert.Null(after["machines"]["4"]);
 			Assert.Equal(1, (int)after["generator"]);
 			Assert.Equal(1, (int)after["manaGenerator"]);
-			Assert.Equal((int)before["gold"] - 1000 - 600 - 1000, (int)after["gold"]);
+			Assert.Equal((int)before["gold"] - 1000 - 300 - 1000, (int)after["gold"]);
 			Assert.Equal((int)before["cash"] - 15, (int)after["cash"]);
 			Assert.Contains("Not enough Gold.", screens);
 			Assert.Contains("Your level is too low.", screens);

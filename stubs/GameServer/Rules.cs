@@ -479,12 +479,16 @@ namespace GameServerStub
 				foreach (string type in Tables.MonsterTypes.GetRange(0, Math.Min(3, Tables.MonsterTypes.Count)))
 				{
 					Monster m = AddMonster(u, NewMonster(type, Tables.Elements.Count > 0 ? Tables.Elements[0] : "F", 1, false));
-					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = slots.Count });
+					if (slots.Count == 0)
+					{
+						slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = 0 });
+					}
 				}
-				if (Tables.Heroes.Count > 0)
+				// Only machine 0 is owned, so one monster in its slot; the leader of the first deck: the hero DA the menu tutorial expects (TutorialMenu1Script), else the table's first.
+				string[] leader = Tables.Heroes.Find(h => h[0] == "DA") ?? (Tables.Heroes.Count > 0 ? Tables.Heroes[0] : null);
+				if (leader != null)
 				{
-					// The leader hero of slot 6 that a player has from the start (the tutorials take it as given).
-					Monster hero = AddMonster(u, NewMonster(Tables.Heroes[0][0], new string(Tables.Elements[0][0], Tables.Heroes[0][0].Length), 1, true));
+					Monster hero = AddMonster(u, NewMonster(leader[0], new string(Tables.Elements.Count > 0 ? Tables.Elements[0][0] : 'F', leader[0].Length), 1, true));
 					slots.Add(new JsonObject { ["ref_id"] = hero.id, ["slot"] = 6 });
 				}
 			}

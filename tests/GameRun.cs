@@ -22,9 +22,10 @@ public sealed class GameRun : IDisposable
 		Restart();
 	}
 
-	// A start of the same device again: the same PlayerPrefs and server.
+	// A start of the same device again: the same PlayerPrefs and server; the app's statics start afresh.
 	public void Restart()
 	{
+		ConstData.m_bLogin = false;
 		Start.Boot(Path.Combine(m_sDir, "prefs"), m_sUrl);
 	}
 

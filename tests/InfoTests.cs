@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -103,8 +102,7 @@ public class InfoTests
 		{
 			game.NewPlayer("Daily");
 			int energy = (int)game.User("Daily")["energy"];
-			LastLoginYesterday(game, "Daily");
-			StartAgain(game);
+			game.ChangeUser("Daily", u => u["lastLogin"] = DateTime.UtcNow.AddDays(-1));
 			string screens = game.Job("J35");
 			Assert.Contains("txtTitle \"Welcome Gifts\"", screens);
 			Assert.DoesNotContain("DailyEvent", screens.Substring(screens.LastIndexOf("scene ")));
@@ -113,7 +111,8 @@ public class InfoTests
 			Assert.Equal(2, (int)user["loginEventDay"]);
 
 			// The same day again: no popup, nothing given.
-			StartAgain(game);
+			game.Restart();
+			game.Run("wait 10");
 			Assert.DoesNotContain("DailyEvent", game.Run("show"));
 			Assert.Equal(energy + 10, (int)game.User("Daily")["energy"]);
 		}
@@ -176,31 +175,12 @@ public class InfoTests
 			Assert.Contains("[web view] https://forum.example", log.ToString());
 			Assert.Contains("[mail] to help@studio.example", log.ToString());
 
-			StartAgain(game);
+			game.Restart();
+			game.Run("wait 10");
 			Assert.False(Singleton<SoundManager>.Instance.OptionBgm);
 			Assert.False(Singleton<SoundManager>.Instance.OptionEffect);
 			Assert.False(Singleton<GameManager>.Instance.OptionPush);
 			Assert.Equal(LanguageCode.JA, Language.CurrentLanguage());
 		}
-	}
-
-	// A new start of the app (its statics start afresh) on the same device, up to the MainMenu.
-	static void StartAgain(GameRun game)
-	{
-		ConstData.m_bLogin = false;
-		game.Restart();
-		game.Run("wait 10");
-	}
-
-	// The server's record of the user's last login moved a day back: the next login is on a new day.
-	static void LastLoginYesterday(GameRun game, string nickname)
-	{
-		string file = Path.Combine((string)typeof(GameRun).GetField("m_sDir", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game), "state.json");
-		int port = new Uri(GameServer.BaseUrl).Port;
-		GameServer.Stop();
-		JsonNode state = JsonNode.Parse(File.ReadAllText(file));
-		state["users"].AsArray().First(u => (string)u["nickname"] == nickname)["lastLogin"] = DateTime.UtcNow.AddDays(-1);
-		File.WriteAllText(file, state.ToJsonString());
-		GameServer.Start(port, file);
 	}
 }

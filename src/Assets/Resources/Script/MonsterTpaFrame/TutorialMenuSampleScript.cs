@@ -9,4 +9,12 @@ public class TutorialMenuSampleScript : TutorialBaseScript
         base.SetManager(oManager);
         m_sManager = m_oManager.GetComponent<MainMenuManagerScript>();
     }
+
+    // 샘플 게임으로
+    void SetStateGame()
+    {
+        Destroy(gameObject);
+
+        m_sManager.StartGame();
+    }
 }

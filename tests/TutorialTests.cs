@@ -1,0 +1,55 @@
+// J39: a new user's first tutorials (the MenuSample lines, the sample battle, Menu1), recorded so that they do not come back.
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+	static void InOrder(string screens, params string[] marks)
+	{
+		int at = 0;
+		foreach (string mark in marks)
+		{
+			at = screens.IndexOf(mark, at);
+			Assert.True(at >= 0, "missing, or out of order: " + mark);
+		}
+	}
+
+	[Fact]
+	public void J39_FirstStartRunsTheSampleBattleAndMenu1ThenNotAgain()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.Job("J3");
+			UnityEngine.Random.InitState(7);
+			string screens = game.Job("J39");
+			InOrder(screens, "From here you can manage monsters",
+				"scene Game", "Welcome, commander!", "HERO_AA_FIRE001", "HERO_CC_FIRE001", "Well done!",
+				"scene MainMenu", "Let's go to battle!", "PanelDeck", "Choose your team and press Start.");
+			string last = screens.Substring(screens.LastIndexOf("scene "));
+			Assert.Contains("PanelDeck", last);
+			Assert.DoesNotContain("PopupTutorial", last);
+			Assert.Equal(0, PlayerPrefs.GetInt("CompleteTutorialInGame"));
+			Assert.Equal(1, PlayerPrefs.GetInt("CompleteTutorialMenu"));
+
+			game.Restart();
+			string second = game.Run("wait 10\nshow");
+			Assert.StartsWith("scene MainMenu", second);
+			Assert.DoesNotContain("PopupTutorial", second);
+		}
+	}
+
+	// Skipping the sample battle records it done and leads to Menu1.
+	[Fact]
+	public void SampleBattleSkipRecordsItAndLeadsToMenu1()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.Job("J3");
+			string screen = game.Run("wait 2\nclick PopupTutorial(Clone)/Btn\nwait 1\nclick PopupTutorial(Clone)/Btn\nwait 10\n"
+				+ "click PopupTutorial(Clone)/BtnSkip\nwait 3\nshow");
+			Assert.StartsWith("scene MainMenu", screen);
+			Assert.Contains("Let's go to battle!", screen);
+			Assert.Equal(0, PlayerPrefs.GetInt("CompleteTutorialInGame"));
+		}
+	}
+}

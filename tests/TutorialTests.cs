@@ -52,4 +52,22 @@ public class TutorialTests
 			Assert.Equal(0, PlayerPrefs.GetInt("CompleteTutorialInGame"));
 		}
 	}
+
+	// PvP's tutorials (the list's, the game's) leave the team and list screens to their own buttons; the game's records them done.
+	[Fact]
+	public void PvpTutorialsRunOnTheListAndInTheGameThenAreRecorded()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Tester");
+			PlayerPrefs.SetInt("CompleteTutorialInGamePvp", 0);
+			game.Restart();
+			string screens = game.Run("wait 10\nclick BtnPvp\nwait 1\nclick Team4/Slot0/EmptySlot\nwait 1\nclick MonsterSelect/Slot[2]\n"
+				+ "wait 1\nclick BtnTabPvpEnter\nwait 2\nshow\nclick PvpSlot0\nwait 1\nclick UseUsb/Control/BtnOk\nwait 1\nclick BtnStart\n"
+				+ "wait 15\nshow\nclick PopupTutorial(Clone)/Btn\nwait 1\nclick PopupTutorial(Clone)/Btn\nwait 1\nshow");
+			InOrder(screens, "Pick an opponent from the list.", "scene Game", "This is a PvP battle");
+			Assert.DoesNotContain("PopupTutorial", screens.Substring(screens.LastIndexOf("scene ")));
+			Assert.Equal(1, PlayerPrefs.GetInt("CompleteTutorialInGamePvp"));
+		}
+	}
 }

@@ -428,7 +428,7 @@ public class GameManager : Singleton<GameManager>
 
 	public bool IsMenuTutorialStage
 	{
-		get { return false == IsClearSampleStage || IsMenuStageTutorial || (IsPvp && IsPvpTutorial); }
+		get { return false == IsClearSampleStage || IsMenuStageTutorial; }
 	}
 
 	public bool IsGameTutorialStage

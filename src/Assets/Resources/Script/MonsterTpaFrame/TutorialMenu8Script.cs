@@ -2,11 +2,16 @@ using UnityEngine;
 
 public class TutorialMenu8Script : TutorialBaseScript
 {
-    private MainMenuManagerScript m_sManager;
-
-    public override void SetManager(GameObject oManager)
+    // 친구 버튼으로 화살표
+    void ArrowFriend()
     {
-        base.SetManager(oManager);
-        m_sManager = m_oManager.GetComponent<MainMenuManagerScript>();
+        BackFadeOutBtn();
+
+        Transform oBtn = ConstData.GetChildTransform(m_oManager.transform, "BtnRt2");
+        ConstData.ChangeLayersRecursively(oBtn, "View");
+
+        m_oArrow.SetActive(true);
+        m_oArrow.transform.position = oBtn.position;
+        m_oArrow.transform.localPosition += new Vector3(0.0f, 44.5f, 0f);
     }
 }

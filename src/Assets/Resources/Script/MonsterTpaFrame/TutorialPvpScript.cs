@@ -1,12 +1,3 @@
-using UnityEngine;
-
 public class TutorialPvpScript : TutorialBaseScript
 {
-    private MainMenuManagerScript m_sManager;
-
-    public override void SetManager(GameObject oManager)
-    {
-        base.SetManager(oManager);
-        m_sManager = m_oManager.GetComponent<MainMenuManagerScript>();
-    }
 }

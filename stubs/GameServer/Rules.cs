@@ -234,9 +234,10 @@ namespace GameServerStub
 			return d;
 		}
 
+		// A monster of a table row: type, element, level and isHero (the key the settings' PvP rewards have for the client).
 		public static Monster MonsterFrom(JsonNode row)
 		{
-			bool hero = (row["hero"] ?? row["isHero"]) != null && (bool)(row["hero"] ?? row["isHero"]);
+			bool hero = row["isHero"] != null && (bool)row["isHero"];
 			return NewMonster(Tables.Str(row, "type"), Tables.Str(row, "element"), Tables.Int(row, "level", 1), hero);
 		}
 
@@ -377,60 +378,15 @@ namespace GameServerStub
 			return ids;
 		}
 
-		// ---------------------------------------------------------------- other users
+		// ---------------------------------------------------------------- users of the tables
 
-		// The users the tables describe (data/users.json "others"; without it, one for each of the first heroes of the hero table),
-		// so that friends, helpers, PvP and joint research find someone.
+		// The users data/users.json "others" describes, so that friends, helpers, PvP and joint research find someone.
 		public static void MakeOthers()
 		{
-			JsonArray others = Tables.Data("users")?["others"] as JsonArray;
-			if (others == null && Tables.MonsterTypes.Count > 0)
+			foreach (JsonNode row in Tables.Data("users")["others"].AsArray())
 			{
-				others = new JsonArray();
-				for (int i = 0; i < Math.Min(4, Tables.Heroes.Count); i++)
-				{
-					string type = Tables.Heroes[i][0], element = Tables.Elements[i % Tables.Elements.Count];
-					JsonArray monsters = new JsonArray { new JsonObject { ["type"] = type, ["element"] = new string(element[0], type.Length), ["level"] = 3 + i * 2, ["hero"] = true, ["slot"] = 6 } };
-					JsonArray research = new JsonArray();
-					for (int k = 0; k < 3; k++)
-					{
-						string dna = Tables.MonsterTypes[(i + k) % Tables.MonsterTypes.Count];
-						monsters.Add(new JsonObject { ["type"] = dna, ["element"] = element, ["level"] = 2 + i * 2, ["slot"] = k });
-						research.Add(new JsonObject { ["type"] = dna, ["element"] = element, ["grade"] = StarOne + 1 });
-					}
-					others.Add(new JsonObject { ["nickname"] = "Rival" + (i + 1), ["level"] = 10 + i * 2, ["pvp_score"] = 900 + i * 150, ["monsters"] = monsters, ["research"] = research });
-				}
-			}
-			foreach (JsonNode row in others ?? new JsonArray())
-			{
-				User u = NewUser(null);
+				User u = AddUser(row, Tables.Str(row, "nickname"));
 				u.npc = true;
-				u.nickname = Tables.Str(row, "nickname");
-				u.level = Tables.Int(row, "level");
-				u.pvpScore = Tables.Int(row, "pvp_score");
-				u.pvpWin = Tables.Int(row, "pvp_win");
-				u.pvpLose = Tables.Int(row, "pvp_lose");
-				u.generator = Tables.Int(row, "generator");
-				u.manaGenerator = Tables.Int(row, "mana_generator");
-				u.monsters.Clear();
-				JsonArray slots = new JsonArray();
-				foreach (JsonNode monster in (row["monsters"] as JsonArray) ?? new JsonArray())
-				{
-					Monster m = AddMonster(u, MonsterFrom(monster));
-					int slot = Tables.Int(monster, "slot", slots.Count);
-					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = slot });
-					// A machine of the first level of the tables (machine_costs) for each monster slot, so that its monsters come out in PvP.
-					if (slot < 6)
-					{
-						u.machines[slot] = 1;
-					}
-				}
-				u.deck = new JsonArray(new JsonObject { ["index"] = 0, ["monsters"] = slots }).ToJsonString();
-				u.dnas.Clear();
-				foreach (JsonNode dna in (row["research"] as JsonArray) ?? new JsonArray())
-				{
-					u.dnas.Add(DnaFrom(dna));
-				}
 				StartNpcResearch(u);
 			}
 		}
@@ -452,59 +408,47 @@ namespace GameServerStub
 			u.research.Add(r);
 		}
 
-		// A new user: resources, monsters, DNA, machines and gifts from data/users.json "new" (or the first level of the tables,
-		// with the monsters of data/new_monsters.json, the DNA of data/new_dna.json and the gifts of data/gifts.json).
+		// A new user: what data/users.json "new" lists.
 		public static User NewUser(string nickname)
 		{
-			JsonNode start = Tables.Data("users")?["new"];
+			return AddUser(Tables.Data("users")["new"], nickname);
+		}
+
+		// A user of data/users.json: its level, resources, PvP score, machines, monsters (those with a slot make its first deck), DNA and gifts.
+		static User AddUser(JsonNode row, string nickname)
+		{
 			User u = new User { id = Store.State.nextUser++, token = Guid.NewGuid().ToString("N"), nickname = nickname };
-			u.gold = Tables.Int(start, "gold", 3000);
-			u.cash = Tables.Int(start, "cash", 50);
-			u.heart = Tables.Int(start, "heart", 20);
+			u.level = Tables.Int(row, "level");
+			u.gold = Tables.Int(row, "gold");
+			u.cash = Tables.Int(row, "cash");
+			u.heart = Tables.Int(row, "heart");
+			u.pvpScore = Tables.Int(row, "pvp_score");
 			u.energy = MaxEnergy(u);
-			u.rage = Tables.Setting("pvp_max_rage", 5);
+			u.rage = Tables.Setting("pvp_max_rage");
 			u.questProgress = Tables.Int((Tables.Resource("Quest") as JsonArray)?[0], "id", 1);
 			u.updatedAt = u.lastLogin = Now;
-			JsonArray slots = new JsonArray();
-			foreach (JsonNode row in (start?["monsters"] as JsonArray) ?? Tables.List("new_monsters"))
-			{
-				Monster m = AddMonster(u, MonsterFrom(row));
-				if (row["slot"] != null)
-				{
-					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = Tables.Int(row, "slot") });
-				}
-			}
-			if (start == null)
-			{
-				foreach (string type in Tables.MonsterTypes.GetRange(0, Math.Min(3, Tables.MonsterTypes.Count)))
-				{
-					Monster m = AddMonster(u, NewMonster(type, Tables.Elements.Count > 0 ? Tables.Elements[0] : "F", 1, false));
-					if (slots.Count == 0)
-					{
-						slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = 0 });
-					}
-				}
-				// Only machine 0 is owned, so one monster in its slot; the leader of the first deck: the hero DA the menu tutorial expects (TutorialMenu1Script), else the table's first.
-				string[] leader = Tables.Heroes.Find(h => h[0] == "DA") ?? (Tables.Heroes.Count > 0 ? Tables.Heroes[0] : null);
-				if (leader != null)
-				{
-					Monster hero = AddMonster(u, NewMonster(leader[0], new string(Tables.Elements.Count > 0 ? Tables.Elements[0][0] : 'F', leader[0].Length), 1, true));
-					slots.Add(new JsonObject { ["ref_id"] = hero.id, ["slot"] = 6 });
-				}
-			}
-			foreach (JsonNode row in (start?["dna"] as JsonArray) ?? Tables.List("new_dna"))
-			{
-				AddDna(u, DnaFrom(row));
-			}
-			foreach (JsonNode row in (start?["machines"] as JsonArray) ?? new JsonArray { 0 })
-			{
-				u.machines[(int)row] = 0;
-			}
-			foreach (JsonNode row in (start?["gifts"] as JsonArray) ?? Tables.List("gifts"))
-			{
-				AddGift(u, Tables.Str(row, "message"), row["monster"] == null ? Tables.Str(row, "item") : null, Tables.Int(row, "count"), row["monster"] == null ? null : MonsterFrom(row["monster"]));
-			}
 			u.weekEnd = WeekEnd();
+			foreach (JsonNode machine in Tables.List(row, "machines"))
+			{
+				u.machines[Tables.Int(machine, "index")] = Tables.Int(machine, "level");
+			}
+			JsonArray slots = new JsonArray();
+			foreach (JsonNode monster in Tables.List(row, "monsters"))
+			{
+				Monster m = AddMonster(u, MonsterFrom(monster));
+				if (monster["slot"] != null)
+				{
+					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = Tables.Int(monster, "slot") });
+				}
+			}
+			foreach (JsonNode dna in Tables.List(row, "dna"))
+			{
+				AddDna(u, DnaFrom(dna));
+			}
+			foreach (JsonNode gift in Tables.List(row, "gifts"))
+			{
+				AddGift(u, Tables.Str(gift, "message"), Tables.Str(gift, "item"), Tables.Int(gift, "count"), null);
+			}
 			JsonArray decks = new JsonArray();
 			for (int i = 0; i < 4; i++)
 			{

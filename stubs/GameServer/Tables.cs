@@ -144,6 +144,12 @@ namespace GameServerStub
 			return Data(name) as JsonArray ?? new JsonArray();
 		}
 
+		// The list under a row's key, or an empty one where the row has none.
+		public static JsonArray List(JsonNode row, string key)
+		{
+			return (row[key] as JsonArray) ?? new JsonArray();
+		}
+
 		public static int Setting(string key, int fallback = 0)
 		{
 			return Int(Data("settings"), key, fallback);

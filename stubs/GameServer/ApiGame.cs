@@ -507,7 +507,7 @@ namespace GameServerStub
 				element += dna.element;
 				skills.AddRange(dna.skills);
 			}
-			hero = hero && Tables.Heroes.Exists(h => h[0] == type);
+			hero = hero && Tables.HeroRow(type) != null;
 			Monster monster = Rules.AddMonster(u, Rules.NewMonster(type, element, 1, hero));
 			if (!hero)
 			{

@@ -241,11 +241,6 @@ namespace GameServerStub
 			return NewMonster(Tables.Str(row, "type"), Tables.Str(row, "element"), Tables.Int(row, "level", 1), hero);
 		}
 
-		public static bool IsHeroType(string type, string element)
-		{
-			return Tables.Heroes.Exists(h => h[0] == type && (h[1].Length == 0 || h[1] == element));
-		}
-
 		// Exp a monster needs to pass its level (the client's DataManager.GetMonsterLevelExp).
 		public static int MonsterLevelExp(Monster m, int level)
 		{

@@ -15,8 +15,7 @@ namespace GameServerStub
 		public static Dictionary<int, JsonNode> EventStages = new Dictionary<int, JsonNode>();
 		public static List<string> MonsterTypes = new List<string>();
 		public static List<string> Elements = new List<string>();
-		public static List<string[]> Heroes = new List<string[]>();
-		public static List<JsonNode> HeroRows = new List<JsonNode>();
+		static readonly List<JsonNode> heroes = new List<JsonNode>();
 		public static List<string> Prohibited = new List<string>();
 
 		public static void Load(string root)
@@ -27,12 +26,10 @@ namespace GameServerStub
 			EventStages.Clear();
 			MonsterTypes.Clear();
 			Elements.Clear();
-			Heroes.Clear();
-			HeroRows.Clear();
+			heroes.Clear();
 			Prohibited.Clear();
 			resources.Clear();
-			string bundles = Path.Combine(root, "bundles");
-			foreach (string file in Directory.Exists(bundles) ? Directory.GetFiles(bundles, "*.txt") : new string[0])
+			foreach (string file in Directory.GetFiles(Path.Combine(root, "bundles"), "*.txt"))
 			{
 				string name = Path.GetFileNameWithoutExtension(file);
 				JsonNode table = JsonNode.Parse(File.ReadAllText(file));
@@ -45,11 +42,7 @@ namespace GameServerStub
 				}
 				else if (name.Contains("NewHeroMonster"))
 				{
-					foreach (JsonNode row in table.AsArray())
-					{
-						Heroes.Add(new[] { Str(row, "TYPE"), Str(row, "ELEMENT") });
-						HeroRows.Add(row);
-					}
+					heroes.AddRange(table.AsArray());
 				}
 				else if (name.Contains("NewMonster"))
 				{
@@ -74,10 +67,6 @@ namespace GameServerStub
 				}
 			}
 			MonsterTypes.RemoveAll(t => t.Length != 1 || t == "O" || t == "G");
-			if (Elements.Count == 0)
-			{
-				Elements.Add("F");
-			}
 			string words = ResourceFile("prohibited");
 			foreach (string line in words == null ? new string[0] : File.ReadAllLines(words))
 			{
@@ -113,9 +102,10 @@ namespace GameServerStub
 			return node;
 		}
 
+		// The hero table's row of a type, or null when the type is no hero's.
 		public static JsonNode HeroRow(string type)
 		{
-			return HeroRows.Find(row => Str(row, "TYPE") == type);
+			return heroes.Find(row => Str(row, "TYPE") == type);
 		}
 
 		static void AddOnce(List<string> list, string value)

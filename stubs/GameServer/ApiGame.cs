@@ -10,25 +10,21 @@ namespace GameServerStub
 	{
 		// ---------------------------------------------------------------- stages
 
-		// The daily event stages: data/event_stages.json, or made from the bundle EventStage table.
+		// What a stage of this energy gives: 5 exp and 10 monster exp a point of energy, the gold its table names or 40 a point.
+		static JsonObject StageGives(int energy, int gold)
+		{
+			return new JsonObject { ["energy"] = energy, ["gold"] = gold > 0 ? gold : energy * 40, ["exp"] = energy * 5, ["monster_exp"] = energy * 10 };
+		}
+
+		// The daily event stages of the bundle EventStage table: a row for each day of the client's week (0-5) the stage runs (its Day, or all).
 		static List<JsonNode> DailyStages()
 		{
 			List<JsonNode> list = new List<JsonNode>();
-			JsonNode table = Tables.Data("event_stages");
-			if (table != null)
-			{
-				foreach (JsonNode row in table.AsArray())
-				{
-					list.Add(row);
-				}
-				return list;
-			}
 			List<int> ids = new List<int>(Tables.EventStages.Keys);
 			ids.Sort();
 			foreach (int id in ids)
 			{
 				JsonNode set = Tables.EventStages[id]["SetData"];
-				int energy = Tables.Int(set, "thunder", 3);
 				int day = Tables.Int(Tables.EventStages[id], "Day", -1);
 				for (int week = 0; week < 6; week++)
 				{
@@ -36,13 +32,13 @@ namespace GameServerStub
 					{
 						continue;
 					}
-					list.Add(new JsonObject
-					{
-						["stage"] = id, ["week"] = week, ["level"] = Tables.Int(set, "Level"),
-						["energy"] = energy, ["gold"] = Tables.Int(set, "StageGold", energy * 40), ["exp"] = Tables.Int(set, "Exp", energy * 5),
-						["monster_exp"] = Tables.Int(set, "MonsterExp", energy * 10), ["text_name"] = Tables.Str(Tables.EventStages[id], "Name"),
-						["text_difficulty"] = Tables.Str(set, "Difficult")
-					});
+					JsonObject row = StageGives(Tables.Int(set, "thunder"), Tables.Int(set, "StageGold"));
+					row["stage"] = id;
+					row["week"] = week;
+					row["level"] = Tables.Int(set, "Level");
+					row["text_name"] = Tables.Str(Tables.EventStages[id], "Name");
+					row["text_difficulty"] = Tables.Str(set, "Difficult");
+					list.Add(row);
 				}
 			}
 			return list;
@@ -50,9 +46,7 @@ namespace GameServerStub
 
 		static JsonNode EventStages(Request r, Match m)
 		{
-			JsonArray list = new JsonArray();
-			DailyStages().ForEach(row => list.Add(row.DeepClone()));
-			return new JsonObject { ["daily_stages"] = list };
+			return new JsonObject { ["daily_stages"] = new JsonArray(DailyStages().ToArray()) };
 		}
 
 		// Keeps the decks the client sends with a start: deck={"deck":[{index, monsters:[{ref_id, slot}]}]}.
@@ -100,33 +94,25 @@ namespace GameServerStub
 			int path = int.Parse(m.Groups[1].Value);
 			string type = r.Field("gametype");
 			int played = type == "stageExpect" || type == "stageEvent" ? path + 1 : path;
-			int energy, exp, gold, monsterExp;
-			JsonNode stage = null;
+			JsonNode stage, gives;
 			if (type == "eventStage")
 			{
-				JsonNode daily = DailyStages().Find(row => Tables.Int(row, "stage") == played);
-				if (daily == null || u.level < Tables.Int(daily, "level"))
+				gives = DailyStages().Find(row => Tables.Int(row, "stage") == played);
+				if (gives == null || u.level < Tables.Int(gives, "level"))
 				{
 					throw new Refused(35, "event stage not open");
 				}
-				energy = Tables.Int(daily, "energy");
-				exp = Tables.Int(daily, "exp");
-				gold = Tables.Int(daily, "gold");
-				monsterExp = Tables.Int(daily, "monster_exp");
-				Tables.EventStages.TryGetValue(played, out stage);
+				stage = Tables.EventStages[played];
 			}
 			else
 			{
-				if (played > u.stage + 1 || (Tables.Stages.Count > 0 && !Tables.Stages.TryGetValue(played, out stage)))
+				if (played > u.stage + 1 || !Tables.Stages.TryGetValue(played, out stage))
 				{
 					throw new Refused(35, "stage not open");
 				}
-				JsonNode set = stage?["SetData"];
-				energy = Tables.Int(set, "Thunder", 3);
-				exp = Tables.Int(set, "Exp", energy * 5);
-				gold = Tables.Int(set, "Gold", energy * 40);
-				monsterExp = Tables.Int(set, "MonsterExp", energy * 10);
+				gives = StageGives(Tables.Int(stage["SetData"], "Thunder"), 0);
 			}
+			int energy = Tables.Int(gives, "energy"), exp = Tables.Int(gives, "exp"), gold = Tables.Int(gives, "gold"), monsterExp = Tables.Int(gives, "monster_exp");
 			Rules.Regen(u);
 			if (u.energy < energy)
 			{
@@ -144,14 +130,14 @@ namespace GameServerStub
 				u.Count("acvDailyHelper");
 			}
 			JsonArray waveMonsters = new JsonArray(), waveDna = new JsonArray();
-			JsonNode bonus = stage?["bonusdna"];
+			JsonNode bonus = stage["bonusdna"];
 			if (bonus != null && Rules.Dice.Next(100) < 50)
 			{
 				Dna dna = Rules.DnaFrom(new JsonObject { ["type"] = Tables.Str(bonus, "DNA"), ["element"] = Tables.Str(bonus, "ELEMENT"), ["grade"] = Tables.Int(bonus, "Grade", 1) - 1 + Rules.StarOne, ["skills"] = bonus["skills"]?.DeepClone() });
 				p.waveDna.Add(dna);
 				waveDna.Add(Rules.Json(dna));
 			}
-			JsonArray view = stage?["view"]?["monsters"] as JsonArray;
+			JsonArray view = stage["view"]?["monsters"] as JsonArray;
 			if (view != null && view.Count > 0 && Rules.Dice.Next(100) < 20)
 			{
 				JsonNode row = view[Rules.Dice.Next(view.Count)];

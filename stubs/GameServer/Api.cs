@@ -108,7 +108,7 @@ namespace GameServerStub
 		{
 			if (r.User == null)
 			{
-				throw new Refused(401, "unknown access token", 401);
+				throw new Refused("unknown access token");
 			}
 			return r.User;
 		}
@@ -139,7 +139,7 @@ namespace GameServerStub
 		{
 			if (Me(r).pending == null)
 			{
-				throw new Refused(36, "stage not started");
+				throw new Refused("stage not started");
 			}
 			Rules.Pay(r.User, "cash", Tables.Setting(price));
 			return Answer(r);
@@ -159,7 +159,7 @@ namespace GameServerStub
 			string udid = r.Field("udid");
 			if (udid.Length == 0)
 			{
-				throw new Refused(1, "no udid");
+				throw new Refused("no udid");
 			}
 			if (!Store.State.devices.Contains(udid))
 			{
@@ -357,15 +357,15 @@ namespace GameServerStub
 			User friend = Store.ById(id);
 			if (friend == null || friend == u)
 			{
-				throw new Refused(51, "no such user");
+				throw new Refused("no such user");
 			}
 			if (u.friends.Contains(id))
 			{
-				throw new Refused(52, "already a friend");
+				throw new Refused("already a friend");
 			}
 			if (u.friends.Count >= Tables.Int(Tables.Level(u.level), "friends", 50))
 			{
-				throw new Refused(53, "friend list full");
+				throw new Refused("friend list full");
 			}
 			u.friends.Add(id);
 			if (!friend.friends.Contains(u.id))
@@ -397,7 +397,7 @@ namespace GameServerStub
 			int id = int.Parse(m.Groups[1].Value);
 			if (!u.friends.Remove(id))
 			{
-				throw new Refused(54, "not a friend");
+				throw new Refused("not a friend");
 			}
 			Store.ById(id)?.friends.Remove(u.id);
 			return Answer(r, new JsonObject { ["removeFriend"] = id });
@@ -440,15 +440,15 @@ namespace GameServerStub
 			Research research = owner?.research.Find(x => x.researchId == r.Field("researchId"));
 			if (research == null || research.complete <= Rules.Now)
 			{
-				throw new Refused(61, "no such running research");
+				throw new Refused("no such running research");
 			}
 			if (research.joined.Contains(u.id) || research.joined.Count >= 3)
 			{
-				throw new Refused(62, "research full");
+				throw new Refused("research full");
 			}
 			if (u.joined.Count >= 2)
 			{
-				throw new Refused(63, "already joined two researches");
+				throw new Refused("already joined two researches");
 			}
 			research.joined.Add(u.id);
 			u.joined.Add(new Joined { researchId = research.researchId, owner = owner.id });
@@ -472,7 +472,7 @@ namespace GameServerStub
 			Research research = owner?.Research(joined.researchId);
 			if (research == null || research.complete > Rules.Now)
 			{
-				throw new Refused(64, "research not ended");
+				throw new Refused("research not ended");
 			}
 			JsonObject reward = new JsonObject();
 			if (u.dnas.Count < Rules.DnaCapacity(u))
@@ -505,7 +505,7 @@ namespace GameServerStub
 			List<Gift> gifts = u.gifts.FindAll(g => id == null || g.id == id);
 			if (gifts.Count == 0)
 			{
-				throw new Refused(71, "no such gift");
+				throw new Refused("no such gift");
 			}
 			foreach (Gift g in gifts)
 			{
@@ -570,11 +570,11 @@ namespace GameServerStub
 			JsonNode row = Tables.Row("achievements", "index", id);
 			if (row == null || u.achievementsDone.Contains(id))
 			{
-				throw new Refused(72, "no such achievement or already rewarded");
+				throw new Refused("no such achievement or already rewarded");
 			}
 			if (AchievementCount(u, Tables.Str(row, "category")) < Tables.Int(row, "goal"))
 			{
-				throw new Refused(73, "achievement not reached");
+				throw new Refused("achievement not reached");
 			}
 			u.achievementsDone.Add(id);
 			Rules.Give(u, "gold", Tables.Int(row, "gold"));
@@ -597,7 +597,7 @@ namespace GameServerStub
 			}
 			if (quest == null || u.questProgress != id)
 			{
-				throw new Refused(74, "not the quest in progress");
+				throw new Refused("not the quest in progress");
 			}
 			foreach (JsonNode bonus in (quest["Bonus"] as JsonArray) ?? new JsonArray())
 			{
@@ -619,7 +619,7 @@ namespace GameServerStub
 			User u = Me(r);
 			if (u.tipDia >= 16)
 			{
-				throw new Refused(75, "no tip left");
+				throw new Refused("no tip left");
 			}
 			int bonus = Tables.Setting("tip_cash", 1);
 			u.tipDia++;
@@ -640,7 +640,7 @@ namespace GameServerStub
 			{
 				if (u.adCompleted.Count < 3 || u.adComplete)
 				{
-					throw new Refused(81, "advertisements not all watched");
+					throw new Refused("advertisements not all watched");
 				}
 				u.adComplete = true;
 				int cash = Tables.Setting("advertise_complete_cash", 5);
@@ -650,13 +650,13 @@ namespace GameServerStub
 			}
 			if ((kind == "cash" && u.adCash > Rules.Now) || (kind == "dna" && u.adDna > Rules.Now) || (kind == "gacha" && u.adGacha > Rules.Now))
 			{
-				throw new Refused(82, "advertisement not available yet");
+				throw new Refused("advertisement not available yet");
 			}
 			if (kind == "cash")
 			{
 				if (u.adCashCount >= Tables.Setting("ads_time", 11))
 				{
-					throw new Refused(83, "no more cash advertisements today");
+					throw new Refused("no more cash advertisements today");
 				}
 				int cash = Tables.Setting("advertise_cash", 1);
 				Rules.Give(u, "cash", cash);
@@ -705,7 +705,7 @@ namespace GameServerStub
 			{
 				if (u.fbConnect)
 				{
-					throw new Refused(84, "already connected");
+					throw new Refused("already connected");
 				}
 				u.fbConnect = true;
 				reward["cash"] = Tables.Setting("facebook_connect_cash", 10);

@@ -100,7 +100,7 @@ namespace GameServerStub
 				gives = DailyStages().Find(row => Tables.Int(row, "stage") == played);
 				if (gives == null || u.level < Tables.Int(gives, "level"))
 				{
-					throw new Refused(35, "event stage not open");
+					throw new Refused("event stage not open");
 				}
 				stage = Tables.EventStages[played];
 			}
@@ -108,7 +108,7 @@ namespace GameServerStub
 			{
 				if (played > u.stage + 1 || !Tables.Stages.TryGetValue(played, out stage))
 				{
-					throw new Refused(35, "stage not open");
+					throw new Refused("stage not open");
 				}
 				gives = StageGives(Tables.Int(stage["SetData"], "Thunder"), 0);
 			}
@@ -116,7 +116,7 @@ namespace GameServerStub
 			Rules.Regen(u);
 			if (u.energy < energy)
 			{
-				throw new Refused(34, "not enough energy");
+				throw new Refused("not enough energy");
 			}
 			u.energy -= energy;
 			KeepDeck(r, u);
@@ -189,7 +189,7 @@ namespace GameServerStub
 			Pending p = u.pending;
 			if (p == null || p.gametype == "pvp" || p.stage != int.Parse(m.Groups[1].Value))
 			{
-				throw new Refused(36, "stage not started");
+				throw new Refused("stage not started");
 			}
 			string result = m.Groups[2].Value == "fail" ? "stageLose" : r.Field("gametype");
 			bool win = result == "stageWin" || result == "eventWin";
@@ -305,12 +305,12 @@ namespace GameServerStub
 			User enemy = Store.ById(int.Parse(m.Groups[1].Value));
 			if (enemy == null || enemy == u)
 			{
-				throw new Refused(51, "no such user");
+				throw new Refused("no such user");
 			}
 			Rules.Regen(u);
 			if (u.rage < 1)
 			{
-				throw new Refused(37, "no rage left");
+				throw new Refused("no rage left");
 			}
 			u.rage--;
 			KeepDeck(r, u);
@@ -349,7 +349,7 @@ namespace GameServerStub
 			Pending p = u.pending;
 			if (p == null || p.gametype != "pvp")
 			{
-				throw new Refused(36, "match not started");
+				throw new Refused("match not started");
 			}
 			User enemy = Store.ById(p.enemy);
 			if (r.Field("gametype") == "pvpWin")
@@ -390,7 +390,7 @@ namespace GameServerStub
 				Monster monster = u.Monster(id);
 				if (monster == null || list.Contains(monster))
 				{
-					throw new Refused(44, "monster not owned: " + id);
+					throw new Refused("monster not owned: " + id);
 				}
 				list.Add(monster);
 			}
@@ -405,7 +405,7 @@ namespace GameServerStub
 				Dna dna = u.Dna(id);
 				if (dna == null || list.Contains(dna))
 				{
-					throw new Refused(45, "dna not owned: " + id);
+					throw new Refused("dna not owned: " + id);
 				}
 				list.Add(dna);
 			}
@@ -421,11 +421,11 @@ namespace GameServerStub
 			List<Monster> materials = OwnedMonsters(u, r.Ids("material"));
 			if (target == null || materials.Contains(target) || materials.Count == 0 || materials.Count > 8)
 			{
-				throw new Refused(46, "no such upgrade");
+				throw new Refused("no such upgrade");
 			}
 			if (target.level >= Rules.MaxLevel(target))
 			{
-				throw new Refused(47, "monster at its highest level");
+				throw new Refused("monster at its highest level");
 			}
 			int gold = materials.Count * (target.level + 1) * 100;
 			Rules.Pay(u, "gold", gold);
@@ -449,7 +449,7 @@ namespace GameServerStub
 			List<Monster> sold = OwnedMonsters(u, r.Ids("monster"));
 			if (sold.Count == 0 || sold.Count >= u.monsters.Count)
 			{
-				throw new Refused(48, "nothing to sell or the last monsters");
+				throw new Refused("nothing to sell or the last monsters");
 			}
 			int gold = 0;
 			foreach (Monster monster in sold)
@@ -467,7 +467,7 @@ namespace GameServerStub
 			List<Dna> sold = OwnedDna(u, r.Ids("dna"));
 			if (sold.Count == 0)
 			{
-				throw new Refused(48, "nothing to sell");
+				throw new Refused("nothing to sell");
 			}
 			int gold = 0;
 			foreach (Dna dna in sold)
@@ -511,7 +511,7 @@ namespace GameServerStub
 			List<Dna> dnas = OwnedDna(u, r.Ids("dna"));
 			if (dnas.Count == 0 || dnas.Count > 4 || u.research.Exists(x => x.slot == slot))
 			{
-				throw new Refused(65, "research slot busy or no DNA");
+				throw new Refused("research slot busy or no DNA");
 			}
 			Rules.Pay(u, "gold", Tables.Constant("RESEARCH_GOLD", dnas.Count - 1));
 			int seconds = dnas.Count == 1 ? 3 : Tables.Constant("RESEARCH_DURATION", dnas.Count - 1, 60);
@@ -529,7 +529,7 @@ namespace GameServerStub
 			Research research = u.research.Find(x => x.researchId == m.Groups[1].Value);
 			if (research == null)
 			{
-				throw new Refused(66, "no such research");
+				throw new Refused("no such research");
 			}
 			double minutes = (research.complete - Rules.Now).TotalMinutes;
 			if (minutes > 0)
@@ -554,7 +554,7 @@ namespace GameServerStub
 			List<Dna> dnas = OwnedDna(u, r.Ids("dna"));
 			if (dnas.Count == 0 || dnas.Count > 4)
 			{
-				throw new Refused(65, "no DNA");
+				throw new Refused("no DNA");
 			}
 			Rules.Pay(u, "cash", Tables.Constant("RESEARCH_CASH", dnas.Count - 1));
 			JsonObject o = Researched(r, u, dnas, r.Int("hero") == 1);
@@ -669,7 +669,7 @@ namespace GameServerStub
 			string type = Tables.Str(row, "type").ToLower();
 			if (row == null || (type != "gold" && type != "energy" && type != "rage"))
 			{
-				throw new Refused(91, "no such exchange");
+				throw new Refused("no such exchange");
 			}
 			Rules.Pay(u, "cash", Tables.Int(row, "price"));
 			Rules.Give(u, type, Tables.Int(row, "value") + Tables.Int(row, "bonus"));
@@ -699,11 +699,11 @@ namespace GameServerStub
 			string type = Tables.Str(row, "type").ToLower();
 			if (row == null || type == "gold" || type == "energy" || type == "rage")
 			{
-				throw new Refused(92, "no such product");
+				throw new Refused("no such product");
 			}
 			if (u.transactions.Contains(transaction))
 			{
-				throw new Refused(93, "purchase already counted");
+				throw new Refused("purchase already counted");
 			}
 			u.transactions.Add(transaction);
 			JsonNode items = row["item"];
@@ -742,7 +742,7 @@ namespace GameServerStub
 			}
 			if (offer == null)
 			{
-				throw new Refused(94, "no hero offer");
+				throw new Refused("no hero offer");
 			}
 			JsonArray heroes = (offer["heros"] as JsonArray) ?? new JsonArray();
 			Rules.RoomForMonsters(u, heroes.Count);
@@ -767,7 +767,7 @@ namespace GameServerStub
 			int bought = dna ? u.dnaInventory : u.monsterInventory;
 			if (bought >= costs.Count)
 			{
-				throw new Refused(95, "inventory at its largest");
+				throw new Refused("inventory at its largest");
 			}
 			Rules.Pay(u, "cash", (int)costs[bought]);
 			if (dna)
@@ -795,7 +795,7 @@ namespace GameServerStub
 			}
 			if (row == null || u.costumes.Contains(id))
 			{
-				throw new Refused(96, "no such costume or already owned");
+				throw new Refused("no such costume or already owned");
 			}
 			Rules.Pay(u, "cash", Tables.Int(row, "price"));
 			u.costumes.Add(id);
@@ -810,13 +810,13 @@ namespace GameServerStub
 			JsonNode row = Tables.Row("machines", "index", index);
 			if (row == null || u.machines.ContainsKey(index))
 			{
-				throw new Refused(97, "no such machine or already owned");
+				throw new Refused("no such machine or already owned");
 			}
 			if (r.Field("currency") == "gold")
 			{
 				if (u.level < Tables.Int(row, "user_level"))
 				{
-					throw new Refused(98, "level too low");
+					throw new Refused("level too low");
 				}
 				Rules.Pay(u, "gold", Tables.Int(row, "gold") > 0 ? Tables.Int(row, "gold") : 5000);
 			}
@@ -845,14 +845,14 @@ namespace GameServerStub
 			}
 			if (level < 0 || next < 0)
 			{
-				throw new Refused(99, "not owned or at its highest level");
+				throw new Refused("not owned or at its highest level");
 			}
 			JsonNode row = next > 0 ? table[next - 1] : null;
 			if (r.Field("currency") == "gold")
 			{
 				if (u.level < Tables.Int(row, "user_level"))
 				{
-					throw new Refused(98, "level too low");
+					throw new Refused("level too low");
 				}
 				Rules.Pay(u, "gold", Tables.Int(row, "gold"));
 			}

@@ -125,23 +125,23 @@ public static class GameServer
 		{
 			Request request = new Request(context.Request, path.Substring(3));
 			int status = 200;
-			JsonNode answer;
+			string answer;
 			try
 			{
-				answer = Api.Handle(request);
+				answer = Api.Handle(request)?.ToJsonString();
 			}
 			catch (Refused refused)
 			{
-				status = refused.Http;
-				answer = new JsonObject { ["status"] = refused.Status, ["message"] = refused.Message };
+				status = 400;
+				answer = refused.Message;
 			}
 			if (answer == null)
 			{
 				status = 404;
-				answer = new JsonObject { ["status"] = 404, ["message"] = "no such request: " + path };
+				answer = "no such request: " + path;
 			}
 			Store.Save();
-			Reply(context, status, "application/json", Encoding.UTF8.GetBytes(answer.ToJsonString()));
+			Reply(context, status, status == 200 ? "application/json" : "text/plain", Encoding.UTF8.GetBytes(answer));
 		}
 		else
 		{

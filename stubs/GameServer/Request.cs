@@ -68,16 +68,11 @@ namespace GameServerStub
 		}
 	}
 
-	// A request the user's state refuses: answered with an HTTP error (the client's fail path) and a status code.
+	// A request the user's state refuses: answered with HTTP 400 (the client's fail path; it reads no body) and the reason as text.
 	class Refused : Exception
 	{
-		public int Http;
-		public int Status;
-
-		public Refused(int status, string message, int http = 400) : base(message)
+		public Refused(string message) : base(message)
 		{
-			Status = status;
-			Http = http;
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace GameServerStub
 			{
 				if (u.gold < amount)
 				{
-					throw new Refused(31, "not enough gold");
+					throw new Refused("not enough gold");
 				}
 				u.gold -= amount;
 				u.Count("acvUseGold", amount);
@@ -61,7 +61,7 @@ namespace GameServerStub
 			{
 				if (u.heart < amount)
 				{
-					throw new Refused(33, "not enough hearts");
+					throw new Refused("not enough hearts");
 				}
 				u.heart -= amount;
 			}
@@ -69,7 +69,7 @@ namespace GameServerStub
 			{
 				if (u.cash < amount)
 				{
-					throw new Refused(32, "not enough cash");
+					throw new Refused("not enough cash");
 				}
 				u.cash -= amount;
 			}
@@ -164,7 +164,7 @@ namespace GameServerStub
 		{
 			if (u.monsters.Count + count > MonsterCapacity(u))
 			{
-				throw new Refused(41, "monster inventory full");
+				throw new Refused("monster inventory full");
 			}
 		}
 
@@ -172,7 +172,7 @@ namespace GameServerStub
 		{
 			if (u.dnas.Count + count > DnaCapacity(u))
 			{
-				throw new Refused(42, "dna inventory full");
+				throw new Refused("dna inventory full");
 			}
 		}
 

@@ -649,11 +649,13 @@ namespace GameServerStub
 			return Answer(r, new JsonObject { ["add_dna"] = addDna, ["add_monster"] = addMonster, ["newdna"] = Ids(r.NewDna), ["newmonster"] = Ids(r.NewMonsters) });
 		}
 
-		static JsonNode ShopRow(string productId)
+		// The shop item of a product: one bought in the game with diamonds (gold, energy, rage) when exchanged, else one of the store.
+		static JsonNode ShopRow(string productId, bool exchanged)
 		{
 			foreach (JsonNode row in Tables.List("shop_items"))
 			{
-				if (Tables.Str(row, "product_id") == productId)
+				string type = Tables.Str(row, "type").ToLower();
+				if (Tables.Str(row, "product_id") == productId && exchanged == (type == "gold" || type == "energy" || type == "rage"))
 				{
 					return row;
 				}
@@ -665,39 +667,33 @@ namespace GameServerStub
 		static JsonNode Exchange(Request r, Match m)
 		{
 			User u = Me(r);
-			JsonNode row = ShopRow(m.Groups[1].Value);
-			string type = Tables.Str(row, "type").ToLower();
-			if (row == null || (type != "gold" && type != "energy" && type != "rage"))
+			JsonNode row = ShopRow(m.Groups[1].Value, true);
+			if (row == null)
 			{
 				throw new Refused("no such exchange");
 			}
 			Rules.Pay(u, "cash", Tables.Int(row, "price"));
-			Rules.Give(u, type, Tables.Int(row, "value") + Tables.Int(row, "bonus"));
+			Rules.Give(u, Tables.Str(row, "type").ToLower(), Tables.Int(row, "value") + Tables.Int(row, "bonus"));
 			return Answer(r);
 		}
 
-		// A store purchase: the product named in the receipt gives its diamonds (or an event package's items), once per transaction.
+		// A store purchase: the product its receipt names (the billing stand-in's {"productId", "transactionId"}, sent on every platform)
+		// gives its diamonds (or an event package's items), once per transaction.
 		static JsonNode Iap(Request r, Match m)
 		{
 			User u = Me(r);
-			JsonNode row = null;
-			string transaction = null;
-			foreach (string text in new[] { r.Field("rawdata"), r.Field("receipt") })
+			JsonNode receipt;
+			try
 			{
-				try
-				{
-					JsonNode receipt = text.Length > 0 ? JsonNode.Parse(text) : null;
-					row = row ?? ShopRow(Tables.Str(receipt, "productId"));
-					transaction = transaction ?? (Tables.Str(receipt, "orderId") + Tables.Str(receipt, "transactionId"));
-				}
-				catch (System.Text.Json.JsonException)
-				{
-				}
+				receipt = JsonNode.Parse(r.Field("receipt"));
 			}
-			row = row ?? ShopRow(r.Field("productId"));
-			transaction = string.IsNullOrEmpty(transaction) ? r.Field("transactionId") + r.Field("receipt") : transaction;
-			string type = Tables.Str(row, "type").ToLower();
-			if (row == null || type == "gold" || type == "energy" || type == "rage")
+			catch (System.Text.Json.JsonException)
+			{
+				throw new Refused("no receipt");
+			}
+			JsonNode row = ShopRow(Tables.Str(receipt, "productId"), false);
+			string transaction = Tables.Str(receipt, "transactionId");
+			if (row == null)
 			{
 				throw new Refused("no such product");
 			}

@@ -475,7 +475,7 @@ namespace GameServerStub
 				throw new Refused("research not ended");
 			}
 			JsonObject reward = new JsonObject();
-			if (u.dnas.Count < Rules.DnaCapacity(u))
+			if (u.dnas.Count < Rules.Capacity(u.dnaInventory))
 			{
 				Dna model = Rules.Pick(research.dna);
 				Dna dna = Rules.AddDna(u, new Dna { type = model.type, element = model.element, grade = model.grade, identified = true });
@@ -484,7 +484,7 @@ namespace GameServerStub
 			}
 			else
 			{
-				int gold = Tables.Constant("RESEARCH_GOLD", research.dna.Count - 1, 100);
+				int gold = Tables.Constant("RESEARCH_GOLD", research.dna.Count - 1);
 				Rules.Give(u, "gold", gold);
 				reward["gold"] = gold;
 			}

@@ -207,14 +207,14 @@ namespace GameServerStub
 				Rules.Give(u, "gold", p.gold);
 				foreach (Dna dna in p.waveDna)
 				{
-					if (u.dnas.Count < Rules.DnaCapacity(u))
+					if (u.dnas.Count < Rules.Capacity(u.dnaInventory))
 					{
 						r.NewDna.Add(Rules.AddDna(u, dna).id);
 					}
 				}
 				foreach (Monster monster in p.waveMonsters)
 				{
-					if (u.monsters.Count < Rules.MonsterCapacity(u))
+					if (u.monsters.Count < Rules.Capacity(u.monsterInventory))
 					{
 						r.NewMonsters.Add(Rules.AddMonster(u, monster).id);
 					}
@@ -382,32 +382,18 @@ namespace GameServerStub
 
 		// ---------------------------------------------------------------- monsters and DNA
 
-		static List<Monster> OwnedMonsters(User u, List<int> ids)
+		// The user's monsters or DNA of the ids a request names (find: the user's Monster or Dna); each id once and owned.
+		static List<T> Owned<T>(List<int> ids, Func<int, T> find) where T : class
 		{
-			List<Monster> list = new List<Monster>();
+			List<T> list = new List<T>();
 			foreach (int id in ids)
 			{
-				Monster monster = u.Monster(id);
-				if (monster == null || list.Contains(monster))
+				T item = find(id);
+				if (item == null || list.Contains(item))
 				{
-					throw new Refused("monster not owned: " + id);
+					throw new Refused("not owned: " + id);
 				}
-				list.Add(monster);
-			}
-			return list;
-		}
-
-		static List<Dna> OwnedDna(User u, List<int> ids)
-		{
-			List<Dna> list = new List<Dna>();
-			foreach (int id in ids)
-			{
-				Dna dna = u.Dna(id);
-				if (dna == null || list.Contains(dna))
-				{
-					throw new Refused("dna not owned: " + id);
-				}
-				list.Add(dna);
+				list.Add(item);
 			}
 			return list;
 		}
@@ -418,7 +404,7 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			Monster target = u.Monster(r.Int("id", -1));
-			List<Monster> materials = OwnedMonsters(u, r.Ids("material"));
+			List<Monster> materials = Owned(r.Ids("material"), u.Monster);
 			if (target == null || materials.Contains(target) || materials.Count == 0 || materials.Count > 8)
 			{
 				throw new Refused("no such upgrade");
@@ -446,7 +432,7 @@ namespace GameServerStub
 		static JsonNode MonsterSell(Request r, Match m)
 		{
 			User u = Me(r);
-			List<Monster> sold = OwnedMonsters(u, r.Ids("monster"));
+			List<Monster> sold = Owned(r.Ids("monster"), u.Monster);
 			if (sold.Count == 0 || sold.Count >= u.monsters.Count)
 			{
 				throw new Refused("nothing to sell or the last monsters");
@@ -464,7 +450,7 @@ namespace GameServerStub
 		static JsonNode DnaSell(Request r, Match m)
 		{
 			User u = Me(r);
-			List<Dna> sold = OwnedDna(u, r.Ids("dna"));
+			List<Dna> sold = Owned(r.Ids("dna"), u.Dna);
 			if (sold.Count == 0)
 			{
 				throw new Refused("nothing to sell");
@@ -508,13 +494,13 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			int slot = r.Int("slot");
-			List<Dna> dnas = OwnedDna(u, r.Ids("dna"));
+			List<Dna> dnas = Owned(r.Ids("dna"), u.Dna);
 			if (dnas.Count == 0 || dnas.Count > 4 || u.research.Exists(x => x.slot == slot))
 			{
 				throw new Refused("research slot busy or no DNA");
 			}
 			Rules.Pay(u, "gold", Tables.Constant("RESEARCH_GOLD", dnas.Count - 1));
-			int seconds = dnas.Count == 1 ? 3 : Tables.Constant("RESEARCH_DURATION", dnas.Count - 1, 60);
+			int seconds = Tables.Constant("RESEARCH_DURATION", dnas.Count - 1);
 			Research research = new Research { researchId = "r" + Store.NewItemId(), slot = slot, dna = dnas, complete = Rules.Now.AddSeconds(seconds) };
 			dnas.ForEach(d => u.dnas.Remove(d));
 			u.research.Add(research);
@@ -535,7 +521,7 @@ namespace GameServerStub
 			if (minutes > 0)
 			{
 				double rate = Tables.Data("settings")?["researchHurryMinToCash"] != null ? (double)Tables.Data("settings")["researchHurryMinToCash"] : 1.0;
-				int cash = research.dna.Count == 2 ? Tables.Int(Tables.Data("constants"), "RESEARCH_2STAR_FIXCASH") : (int)Math.Ceiling(Math.Ceiling(minutes) * rate);
+				int cash = research.dna.Count == 2 ? Tables.Constant("RESEARCH_2STAR_FIXCASH") : (int)Math.Ceiling(Math.Ceiling(minutes) * rate);
 				Rules.Pay(u, "cash", cash);
 			}
 			JsonObject o = Researched(r, u, research.dna, r.Int("hero") == 1);
@@ -551,7 +537,7 @@ namespace GameServerStub
 		static JsonNode ResearchInstant(Request r, Match m)
 		{
 			User u = Me(r);
-			List<Dna> dnas = OwnedDna(u, r.Ids("dna"));
+			List<Dna> dnas = Owned(r.Ids("dna"), u.Dna);
 			if (dnas.Count == 0 || dnas.Count > 4)
 			{
 				throw new Refused("no DNA");

@@ -150,19 +150,15 @@ namespace GameServerStub
 
 		// ---------------------------------------------------------------- monsters and DNA
 
-		public static int MonsterCapacity(User u)
+		// Room for the inventory size of constants.json and 10 more for each purchase (the client's GameManager.INVENTORYSTEP).
+		public static int Capacity(int bought)
 		{
-			return Tables.Constant("INVENTORY_INITIAL_SIZE", 0, 30) + u.monsterInventory * Tables.Constant("INVENTORY_ADD_SIZE", 0, 10);
-		}
-
-		public static int DnaCapacity(User u)
-		{
-			return Tables.Constant("INVENTORY_INITIAL_SIZE", 0, 30) + u.dnaInventory * Tables.Constant("INVENTORY_ADD_SIZE", 0, 10);
+			return Tables.Constant("INVENTORY_INITIAL_SIZE") + bought * 10;
 		}
 
 		public static void RoomForMonsters(User u, int count)
 		{
-			if (u.monsters.Count + count > MonsterCapacity(u))
+			if (u.monsters.Count + count > Capacity(u.monsterInventory))
 			{
 				throw new Refused("monster inventory full");
 			}
@@ -170,7 +166,7 @@ namespace GameServerStub
 
 		public static void RoomForDna(User u, int count)
 		{
-			if (u.dnas.Count + count > DnaCapacity(u))
+			if (u.dnas.Count + count > Capacity(u.dnaInventory))
 			{
 				throw new Refused("dna inventory full");
 			}
@@ -330,11 +326,11 @@ namespace GameServerStub
 		{
 			if (d.type == "O")
 			{
-				return Tables.Int(Tables.Data("constants"), "DNA_TYPE_O_SELL_GOLD");
+				return Tables.Constant("DNA_TYPE_O_SELL_GOLD");
 			}
 			if (d.type == "G")
 			{
-				return Tables.Int(Tables.Data("constants"), "DNA_TYPE_G_SELL_GOLD");
+				return Tables.Constant("DNA_TYPE_G_SELL_GOLD");
 			}
 			return Tables.Constant("DNA_SELL_GOLD", Stars(d) - 1) * (d.skills.Count > 0 ? 2 : 1);
 		}

@@ -145,14 +145,12 @@ namespace GameServerStub
 			return Int(Data("settings"), key, fallback);
 		}
 
-		public static int Constant(string key, int index, int fallback = 0)
+		// A value of constants.json: a number, or a list of them by grade (index; past its end, the last).
+		public static int Constant(string key, int index = 0)
 		{
-			JsonArray list = Data("constants")?[key] as JsonArray;
-			if (list == null || list.Count == 0)
-			{
-				return fallback;
-			}
-			return (int)list[Math.Min(index, list.Count - 1)];
+			JsonNode value = Data("constants")[key];
+			JsonArray list = value as JsonArray;
+			return list == null ? (int)value : (int)list[Math.Min(index, list.Count - 1)];
 		}
 
 		public static JsonNode Level(int level)

@@ -35,7 +35,7 @@ namespace GameServerStub
 			On("POST", "achievements/(\\d+)/complete", Achievement);
 			On("POST", "quests/(\\d+)/complete", Quest);
 			On("POST", "tip/bonus", Tip);
-			On("POST", "advertise/(cash|dna|gacha|complete)", Advertise);
+			On("POST", "advertise/(cash|dna|gacha)", Advertise);
 			On("POST", "facebook/bonus", Facebook);
 			On("GET", "game/eventstage", EventStages);
 			On("POST", "game/stages/(\\d+)/start", StageStart);
@@ -628,7 +628,8 @@ namespace GameServerStub
 		}
 
 		// A watched advertisement: cash, a DNA or a free DNA summon, each once per interval; the third kind watched in a day
-		// (advertise_completed holds the AdBonus names) also gives the complete bonus, which the client reads from that answer.
+		// (advertise_completed holds the AdBonus names) also gives the complete bonus, which the client reads from that answer
+		// (it never sends advertise/complete).
 		static JsonNode Advertise(Request r, Match m)
 		{
 			User u = Me(r);
@@ -636,18 +637,6 @@ namespace GameServerStub
 			JsonObject reward = new JsonObject();
 			JsonObject o = new JsonObject { ["reward"] = reward };
 			DateTime next = Rules.Now.AddMinutes(Tables.Setting("advertise_minutes", 60));
-			if (kind == "complete")
-			{
-				if (u.adCompleted.Count < 3 || u.adComplete)
-				{
-					throw new Refused("advertisements not all watched");
-				}
-				u.adComplete = true;
-				int cash = Tables.Setting("advertise_complete_cash", 5);
-				Rules.Give(u, "cash", cash);
-				o["advertise_complete_reward"] = new JsonObject { ["cash"] = cash };
-				return Answer(r, o);
-			}
 			if ((kind == "cash" && u.adCash > Rules.Now) || (kind == "dna" && u.adDna > Rules.Now) || (kind == "gacha" && u.adGacha > Rules.Now))
 			{
 				throw new Refused("advertisement not available yet");

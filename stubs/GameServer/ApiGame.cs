@@ -63,17 +63,6 @@ namespace GameServerStub
 			}
 		}
 
-		static void LevelAfter(User u, int add, out int level, out int exp)
-		{
-			level = u.level;
-			exp = u.exp + add;
-			while (Tables.Row("levels", "level", level + 1) != null && exp >= Tables.Int(Tables.Level(level), "exp", int.MaxValue))
-			{
-				exp -= Tables.Int(Tables.Level(level), "exp");
-				level++;
-			}
-		}
-
 		static JsonArray MonstersAfter(User u, List<int> deck, int exp)
 		{
 			JsonArray list = new JsonArray();
@@ -121,7 +110,7 @@ namespace GameServerStub
 			u.energy -= energy;
 			KeepDeck(r, u);
 			Pending p = new Pending { stage = path, played = played, gametype = type, exp = exp, gold = gold, monsterExp = monsterExp, failMonsterExp = monsterExp / 3 };
-			p.deck = Rules.DeckIds(u, u.selectedDeck);
+			p.deck = Rules.DeckSlots(u, u.selectedDeck).ConvertAll(slot => Tables.Int(slot, "ref_id"));
 			p.helper = r.Int("helper_id");
 			if (p.helper > 0 && !u.usedHelpers.Contains(p.helper))
 			{
@@ -148,7 +137,7 @@ namespace GameServerStub
 			u.pending = p;
 			u.Count("acvDailyPlayGame");
 			int level, after;
-			LevelAfter(u, exp, out level, out after);
+			Rules.LevelAfter(u, exp, out level, out after);
 			JsonObject reward = new JsonObject
 			{
 				["addExp"] = exp, ["addMonsterExp"] = monsterExp, ["failMonsterExp"] = p.failMonsterExp,
@@ -165,14 +154,14 @@ namespace GameServerStub
 			foreach (Monster monster in u.monsters)
 			{
 				string key = monster.hero ? "acvHeroLv" : monster.type[0] == 'A' ? "acvHumanLv" : monster.type[0] == 'B' ? "acvDragonLv" : monster.type[0] == 'C' ? "acvAnimalLv" : monster.type[0] == 'D' ? "acvGiantLv" : null;
-				int best;
-				if (key != null && (!u.acv.TryGetValue(key, out best) || best < monster.level))
+				if (key != null)
 				{
-					u.acv[key] = monster.level;
+					Highest(u, key, monster.level);
 				}
 			}
 		}
 
+		// An achievement value that keeps the highest it has reached.
 		static void Highest(User u, string key, int value)
 		{
 			int old;
@@ -316,29 +305,13 @@ namespace GameServerStub
 			KeepDeck(r, u);
 			int gold = Tables.Setting("pvp_win_gold", 100) * (r.Int("selected_Dif") + 1);
 			u.pending = new Pending { gametype = "pvp", enemy = enemy.id, gold = gold, pvpWin = WinPoints(u, enemy), pvpLose = Math.Clamp(WinPoints(enemy, u) / 2, 1, 20) };
-			JsonArray machines = new JsonArray();
-			foreach (KeyValuePair<int, int> machine in enemy.machines)
-			{
-				machines.Add(new JsonObject { ["index"] = machine.Key, ["level"] = machine.Value });
-			}
 			JsonArray deck = new JsonArray();
-			foreach (JsonNode d in JsonNode.Parse(enemy.deck).AsArray())
+			foreach (JsonNode slot in Rules.DeckSlots(enemy, enemy.selectedDeck))
 			{
-				if (Tables.Int(d, "index") != enemy.selectedDeck)
-				{
-					continue;
-				}
-				foreach (JsonNode slot in (d["monsters"] as JsonArray) ?? new JsonArray())
-				{
-					Monster monster = enemy.Monster(Tables.Int(slot, "ref_id"));
-					if (monster != null)
-					{
-						deck.Add(new JsonObject { ["slot"] = Tables.Int(slot, "slot"), ["monster"] = Rules.Json(monster) });
-					}
-				}
+				deck.Add(new JsonObject { ["slot"] = Tables.Int(slot, "slot"), ["monster"] = Rules.Json(enemy.Monster(Tables.Int(slot, "ref_id"))) });
 			}
 			JsonObject reward = new JsonObject { ["nextWinPvpScore"] = u.pending.pvpWin, ["pvpreward"] = new JsonObject { ["gold"] = gold } };
-			JsonObject enemyJson = TitleParts(enemy, new JsonObject { ["generator"] = enemy.generator, ["mana_generator"] = enemy.manaGenerator, ["machine"] = machines, ["pvpDeck"] = deck });
+			JsonObject enemyJson = TitleParts(enemy, new JsonObject { ["generator"] = enemy.generator, ["mana_generator"] = enemy.manaGenerator, ["machine"] = Rules.Machines(enemy), ["pvpDeck"] = deck });
 			u.Count("acvPvpPlayGame");
 			return Answer(r, new JsonObject { ["stageReward"] = reward, ["enemy"] = enemyJson });
 		}

@@ -129,12 +129,26 @@ namespace GameServerStub
 			}
 		}
 
+		// The level and exp the user will have with exp more (the levels' exp to pass each, up to the last level).
+		public static void LevelAfter(User u, int add, out int level, out int exp)
+		{
+			level = u.level;
+			exp = u.exp + add;
+			while (Tables.Row("levels", "level", level + 1) != null && exp >= Tables.Int(Tables.Level(level), "exp"))
+			{
+				exp -= Tables.Int(Tables.Level(level), "exp");
+				level++;
+			}
+		}
+
+		// Adds exp; each level reached gives its reward and fills the energy up to the new maximum.
 		public static void AddExp(User u, int exp)
 		{
-			u.exp += exp;
-			while (Tables.Row("levels", "level", u.level + 1) != null && u.exp >= Tables.Int(Tables.Level(u.level), "exp", int.MaxValue))
+			int level, rest;
+			LevelAfter(u, exp, out level, out rest);
+			u.exp = rest;
+			while (u.level < level)
 			{
-				u.exp -= Tables.Int(Tables.Level(u.level), "exp");
 				u.level++;
 				JsonNode reward = Tables.Level(u.level)["reward"];
 				Give(u, "gold", Tables.Int(reward, "gold"));
@@ -253,7 +267,7 @@ namespace GameServerStub
 
 		public static int MaxLevel(Monster m)
 		{
-			JsonNode row = SellRow(m.type.Length - 1, m.type.Substring(m.type.Length - 1));
+			JsonNode row = MonsterRow(m.type.Length - 1, m.type.Substring(m.type.Length - 1));
 			return Tables.Int(row, "max_level", 99);
 		}
 
@@ -272,7 +286,7 @@ namespace GameServerStub
 			}
 		}
 
-		static JsonNode SellRow(int grade, string type)
+		static JsonNode MonsterRow(int grade, string type)
 		{
 			foreach (JsonNode row in Tables.List("monsters"))
 			{
@@ -296,13 +310,7 @@ namespace GameServerStub
 			{
 				return Tables.Constant("MONSTER_TYPE_G_SELL_GOLD", m.type.Length - 1);
 			}
-			int gold = 0;
-			for (int i = 0; i < m.type.Length; i++)
-			{
-				JsonNode row = SellRow(i, m.type[i].ToString());
-				gold += Tables.Int(row, "sell_base_gold") + m.level * Tables.Int(row, "sell_add_gold");
-			}
-			return gold;
+			return ByLetter(m, "sell_base_gold", "sell_add_gold");
 		}
 
 		// Exp a monster gives when used as upgrade material.
@@ -312,13 +320,19 @@ namespace GameServerStub
 			{
 				return Tables.Constant("MONSTER_TYPE_O_REAGENT_EXP", m.type.Length - 1);
 			}
-			int exp = 0;
+			return ByLetter(m, "upgrade_exp", "upgrade_add_exp");
+		}
+
+		// For each letter of the monster's type, its row of data/monsters.json (letter i, grade i): a base value and an added one a level.
+		static int ByLetter(Monster m, string baseKey, string addKey)
+		{
+			int sum = 0;
 			for (int i = 0; i < m.type.Length; i++)
 			{
-				JsonNode row = SellRow(i, m.type[i].ToString());
-				exp += Tables.Int(row, "upgrade_exp") + m.level * Tables.Int(row, "upgrade_add_exp");
+				JsonNode row = MonsterRow(i, m.type[i].ToString());
+				sum += Tables.Int(row, baseKey) + m.level * Tables.Int(row, addKey);
 			}
-			return exp;
+			return sum;
 		}
 
 		// Gold for selling a DNA (the client's DataManager.GetDnaGold): twice the price when it carries a skill.
@@ -349,24 +363,24 @@ namespace GameServerStub
 			return best == null ? "1/AC/FF" : best.level + "/" + best.type + "/" + best.element;
 		}
 
-		// The monster ids of the user's deck number index (deck: [{index, monsters: [{ref_id, slot}]}]).
-		public static List<int> DeckIds(User u, int index)
+		// The slots of the user's deck number index that hold a monster it has (deck: [{index, monsters: [{ref_id, slot}]}]).
+		public static List<JsonNode> DeckSlots(User u, int index)
 		{
-			List<int> ids = new List<int>();
+			List<JsonNode> slots = new List<JsonNode>();
 			foreach (JsonNode deck in JsonNode.Parse(u.deck).AsArray())
 			{
 				if (Tables.Int(deck, "index") == index)
 				{
-					foreach (JsonNode slot in (deck["monsters"] as JsonArray) ?? new JsonArray())
+					foreach (JsonNode slot in deck["monsters"].AsArray())
 					{
 						if (u.Monster(Tables.Int(slot, "ref_id")) != null)
 						{
-							ids.Add(Tables.Int(slot, "ref_id"));
+							slots.Add(slot);
 						}
 					}
 				}
 			}
-			return ids;
+			return slots;
 		}
 
 		// ---------------------------------------------------------------- users of the tables
@@ -510,6 +524,17 @@ namespace GameServerStub
 			return array;
 		}
 
+		// The user's machines: [{index, level}].
+		public static JsonArray Machines(User u)
+		{
+			JsonArray list = new JsonArray();
+			foreach (KeyValuePair<int, int> machine in u.machines)
+			{
+				list.Add(new JsonObject { ["index"] = machine.Key, ["level"] = machine.Value });
+			}
+			return list;
+		}
+
 		// How one user appears to another (friend lists, user lists, search, joined researchers).
 		public static JsonObject Brief(User u, User viewer)
 		{
@@ -598,12 +623,7 @@ namespace GameServerStub
 			o["costume"] = list;
 			o["generator"] = u.generator;
 			o["mana_generator"] = u.manaGenerator;
-			list = new JsonArray();
-			foreach (KeyValuePair<int, int> machine in u.machines)
-			{
-				list.Add(new JsonObject { ["index"] = machine.Key, ["level"] = machine.Value });
-			}
-			o["machine"] = list;
+			o["machine"] = Machines(u);
 			o["have_dna"] = Json(u.dnas);
 			list = new JsonArray();
 			u.monsters.ForEach(m => list.Add(Json(m)));

@@ -251,7 +251,7 @@ namespace GameServerStub
 			}
 			u.loginEventType = type;
 			int day = u.loginEventDay;
-			foreach (JsonNode row in (Tables.Data("settings")?["login_rewards"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in Tables.List(Tables.Data("settings"), "login_rewards"))
 			{
 				if (Tables.Int(row, "type") == Kind(type) && Tables.Int(row, "day") == day)
 				{
@@ -273,7 +273,7 @@ namespace GameServerStub
 		static int Days(int type)
 		{
 			int days = 0;
-			foreach (JsonNode row in (Tables.Data("settings")?["login_rewards"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in Tables.List(Tables.Data("settings"), "login_rewards"))
 			{
 				if (Tables.Int(row, "type") == Kind(type))
 				{
@@ -293,7 +293,7 @@ namespace GameServerStub
 
 		static JsonNode Settings(Request r, Match m)
 		{
-			JsonObject o = (Tables.Data("settings")?.DeepClone() as JsonObject) ?? new JsonObject();
+			JsonObject o = Tables.Data("settings").DeepClone().AsObject();
 			o["pvp_rankDate"] = Rules.Time(Rules.WeekEnd());
 			return o;
 		}
@@ -303,22 +303,16 @@ namespace GameServerStub
 		{
 			string language = r.User?.language ?? "EN";
 			JsonArray all = Tables.List("notice");
+			if (Tables.Row(all, "language", language) == null)
+			{
+				language = "EN";
+			}
 			JsonArray list = new JsonArray();
 			foreach (JsonNode row in all)
 			{
 				if (Tables.Str(row, "language") == language)
 				{
 					list.Add(row.DeepClone());
-				}
-			}
-			if (list.Count == 0)
-			{
-				foreach (JsonNode row in all)
-				{
-					if (Tables.Str(row, "language") == "EN" || Tables.Str(row, "language").Length == 0)
-					{
-						list.Add(row.DeepClone());
-					}
 				}
 			}
 			return new JsonObject { ["notice"] = list };
@@ -363,7 +357,7 @@ namespace GameServerStub
 			{
 				throw new Refused("already a friend");
 			}
-			if (u.friends.Count >= Tables.Int(Tables.Level(u.level), "friends", 50))
+			if (u.friends.Count >= Tables.Int(Tables.Level(u.level), "friends"))
 			{
 				throw new Refused("friend list full");
 			}
@@ -587,19 +581,12 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			int id = int.Parse(m.Groups[1].Value);
-			JsonNode quest = null;
-			foreach (JsonNode row in (Tables.Resource("Quest") as JsonArray) ?? new JsonArray())
-			{
-				if (Tables.Int(row, "id") == id)
-				{
-					quest = row;
-				}
-			}
+			JsonNode quest = Tables.Row((Tables.Resource("Quest") as JsonArray) ?? new JsonArray(), "id", id.ToString());
 			if (quest == null || u.questProgress != id)
 			{
 				throw new Refused("not the quest in progress");
 			}
-			foreach (JsonNode bonus in (quest["Bonus"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode bonus in Tables.List(quest, "Bonus"))
 			{
 				Rules.Give(u, "gold", Tables.Int(bonus, "Reward_Gold"));
 				Rules.Give(u, "cash", Tables.Int(bonus, "Reward_Cash"));
@@ -643,11 +630,11 @@ namespace GameServerStub
 			}
 			if (kind == "cash")
 			{
-				if (u.adCashCount >= Tables.Setting("ads_time", 11))
+				if (u.adCashCount >= Tables.Setting("ads_time"))
 				{
 					throw new Refused("no more cash advertisements today");
 				}
-				int cash = Tables.Setting("advertise_cash", 1);
+				int cash = Tables.Setting("advertise_cash");
 				Rules.Give(u, "cash", cash);
 				reward["cash"] = cash;
 				u.adCashCount++;

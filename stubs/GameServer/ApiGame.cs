@@ -122,7 +122,7 @@ namespace GameServerStub
 			JsonNode bonus = stage["bonusdna"];
 			if (bonus != null && Rules.Dice.Next(100) < 50)
 			{
-				Dna dna = Rules.DnaFrom(new JsonObject { ["type"] = Tables.Str(bonus, "DNA"), ["element"] = Tables.Str(bonus, "ELEMENT"), ["grade"] = Tables.Int(bonus, "Grade", 1) - 1 + Rules.StarOne, ["skills"] = bonus["skills"]?.DeepClone() });
+				Dna dna = Rules.DnaFrom(new JsonObject { ["type"] = Tables.Str(bonus, "DNA"), ["element"] = Tables.Str(bonus, "ELEMENT"), ["grade"] = Tables.Int(bonus, "Grade") - 1 + Rules.StarOne, ["skills"] = bonus["skills"]?.DeepClone() });
 				p.waveDna.Add(dna);
 				waveDna.Add(Rules.Json(dna));
 			}
@@ -246,7 +246,7 @@ namespace GameServerStub
 		// The helper (or PvP opponent) the player chose to keep becomes a friend when there is room.
 		static void MaybeBefriend(User u, int id)
 		{
-			if (id > 0 && !u.friends.Contains(id) && id != u.id && Store.ById(id) != null && u.friends.Count < Tables.Int(Tables.Level(u.level), "friends", 50))
+			if (id > 0 && !u.friends.Contains(id) && id != u.id && Store.ById(id) != null && u.friends.Count < Tables.Int(Tables.Level(u.level), "friends"))
 			{
 				Befriend(u, id);
 			}
@@ -493,7 +493,7 @@ namespace GameServerStub
 			double minutes = (research.complete - Rules.Now).TotalMinutes;
 			if (minutes > 0)
 			{
-				double rate = Tables.Data("settings")?["researchHurryMinToCash"] != null ? (double)Tables.Data("settings")["researchHurryMinToCash"] : 1.0;
+				double rate = (double)Tables.Data("settings")["researchHurryMinToCash"];
 				int cash = research.dna.Count == 2 ? Tables.Constant("RESEARCH_2STAR_FIXCASH") : (int)Math.Ceiling(Math.Ceiling(minutes) * rate);
 				Rules.Pay(u, "cash", cash);
 			}
@@ -740,14 +740,7 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			string id = r.Field("id");
-			JsonNode row = null;
-			foreach (JsonNode assist in Tables.List("assist"))
-			{
-				if (Tables.Str(assist, "index") == id)
-				{
-					row = assist;
-				}
-			}
+			JsonNode row = Tables.Row(Tables.List("assist"), "index", id);
 			if (row == null || u.costumes.Contains(id))
 			{
 				throw new Refused("no such costume or already owned");
@@ -773,11 +766,11 @@ namespace GameServerStub
 				{
 					throw new Refused("level too low");
 				}
-				Rules.Pay(u, "gold", Tables.Int(row, "gold") > 0 ? Tables.Int(row, "gold") : 5000);
+				Rules.Pay(u, "gold", Tables.Int(row, "gold"));
 			}
 			else
 			{
-				Rules.Pay(u, "cash", Tables.Int(row, "cash") > 0 ? Tables.Int(row, "cash") : 300);
+				Rules.Pay(u, "cash", Tables.Int(row, "cash"));
 			}
 			u.machines[index] = 0;
 			return Answer(r, new JsonObject { ["newmachine"] = index });
@@ -793,7 +786,7 @@ namespace GameServerStub
 			int next = -1;
 			for (int i = 0; i < table.Count; i++)
 			{
-				if (Tables.Int(table[i], "level", i) == level + 1)
+				if (Tables.Int(table[i], "level") == level + 1)
 				{
 					next = i;
 				}

@@ -94,17 +94,17 @@ namespace GameServerStub
 
 		public static int MaxEnergy(User u)
 		{
-			return Tables.Int(Tables.Level(u.level), "max_energy", 30);
+			return Tables.Int(Tables.Level(u.level), "max_energy");
 		}
 
 		// Energy and rage come back one point each regen interval, up to their maximum.
 		public static void Regen(User u)
 		{
 			long now = Epoch(Now);
-			int energyStep = Tables.Setting("energy_regen_minutes", 5) * 60;
-			int rageStep = Tables.Setting("pvp_rage_regen_minutes", 60) * 60;
+			int energyStep = Tables.Setting("energy_regen_minutes") * 60;
+			int rageStep = Tables.Setting("pvp_rage_regen_minutes") * 60;
 			Regen(ref u.energy, ref u.energyRegenAt, MaxEnergy(u), energyStep, now);
-			Regen(ref u.rage, ref u.rageRegenAt, Tables.Setting("pvp_max_rage", 5), rageStep, now);
+			Regen(ref u.rage, ref u.rageRegenAt, Tables.Setting("pvp_max_rage"), rageStep, now);
 		}
 
 		static void Regen(ref int value, ref long at, int max, int step, long now)
@@ -237,7 +237,7 @@ namespace GameServerStub
 		public static Dna DnaFrom(JsonNode row)
 		{
 			Dna d = new Dna { type = Tables.Str(row, "type"), element = Tables.Str(row, "element"), grade = Tables.Int(row, "grade"), identified = true };
-			foreach (JsonNode skill in (row["skills"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode skill in Tables.List(row, "skills"))
 			{
 				d.skills.Add(new Skill { name = Tables.Str(skill, "name"), grade = Tables.Int(skill, "grade"), power = Tables.Int(skill, "power") });
 			}
@@ -248,7 +248,7 @@ namespace GameServerStub
 		public static Monster MonsterFrom(JsonNode row)
 		{
 			bool hero = row["isHero"] != null && (bool)row["isHero"];
-			return NewMonster(Tables.Str(row, "type"), Tables.Str(row, "element"), Tables.Int(row, "level", 1), hero);
+			return NewMonster(Tables.Str(row, "type"), Tables.Str(row, "element"), Tables.Int(row, "level"), hero);
 		}
 
 		// Exp a monster needs to pass its level (the client's DataManager.GetMonsterLevelExp).
@@ -476,7 +476,7 @@ namespace GameServerStub
 			{
 				return;
 			}
-			foreach (JsonNode row in (Tables.Data("settings")?["pvp_ranking_rewards"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in Tables.List(Tables.Data("settings"), "pvp_ranking_rewards"))
 			{
 				if (u.pvpScore < Tables.Int(row, "PointMin") || u.pvpScore > Tables.Int(row, "PointMax", int.MaxValue))
 				{

@@ -140,6 +140,7 @@ namespace GameServerStub
 			return (row[key] as JsonArray) ?? new JsonArray();
 		}
 
+		// A number of settings.json; the fallback where it names none.
 		public static int Setting(string key, int fallback = 0)
 		{
 			return Int(Data("settings"), key, fallback);
@@ -153,24 +154,23 @@ namespace GameServerStub
 			return list == null ? (int)value : (int)list[Math.Min(index, list.Count - 1)];
 		}
 
+		// The row of levels.json for a user level (every user's level is one of them).
 		public static JsonNode Level(int level)
 		{
-			JsonArray levels = List("levels");
-			foreach (JsonNode row in levels)
-			{
-				if (Int(row, "level") == level)
-				{
-					return row;
-				}
-			}
-			return levels.Count > 0 ? levels[level <= 0 ? 0 : levels.Count - 1] : new JsonObject();
+			return Row("levels", "level", level);
 		}
 
+		// The first row of a data table, or of the list, whose key has the value; null where none has.
 		public static JsonNode Row(string table, string key, int value)
 		{
-			foreach (JsonNode row in List(table))
+			return Row(List(table), key, value.ToString());
+		}
+
+		public static JsonNode Row(JsonArray list, string key, string value)
+		{
+			foreach (JsonNode row in list)
 			{
-				if (Int(row, key) == value)
+				if (Str(row, key) == value)
 				{
 					return row;
 				}

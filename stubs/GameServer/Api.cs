@@ -291,6 +291,7 @@ namespace GameServerStub
 			return new JsonObject { ["status"] = 0 };
 		}
 
+		// settings.json, with the end of this PvP week as pvp_rankDate.
 		static JsonNode Settings(Request r, Match m)
 		{
 			JsonObject o = Tables.Data("settings").DeepClone().AsObject();
@@ -472,7 +473,7 @@ namespace GameServerStub
 			if (u.dnas.Count < Rules.Capacity(u.dnaInventory))
 			{
 				Dna model = Rules.Pick(research.dna);
-				Dna dna = Rules.AddDna(u, new Dna { type = model.type, element = model.element, grade = model.grade, identified = true });
+				Dna dna = Rules.AddDna(u, new Dna { type = model.type, element = model.element, grade = model.grade });
 				reward["dna"] = Rules.Json(dna);
 				r.NewDna.Add(dna.id);
 			}
@@ -594,7 +595,7 @@ namespace GameServerStub
 				string[] dna = Tables.Str(bonus, "Reward_DNA").Split('/');
 				if (dna.Length == 3)
 				{
-					r.NewDna.Add(Rules.AddDna(u, new Dna { grade = int.Parse(dna[0].Replace("STAR_", string.Empty)) - 1 + Rules.StarOne, type = dna[1], element = dna[2], identified = true }).id);
+					r.NewDna.Add(Rules.AddDna(u, new Dna { grade = int.Parse(dna[0].Replace("STAR_", string.Empty)) - 1 + Rules.StarOne, type = dna[1], element = dna[2] }).id);
 				}
 			}
 			u.questProgress = r.Int("repeat") == 1 ? id : id + 1;

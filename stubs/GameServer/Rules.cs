@@ -212,7 +212,7 @@ namespace GameServerStub
 		// A DNA of the given grade (its stars, STAR_1 = 1): a type and element from the tables, a skill from two stars up.
 		public static Dna RandomDna(int stars)
 		{
-			Dna d = new Dna { type = Pick(Tables.MonsterTypes), element = Pick(Tables.Elements), grade = stars - 1 + StarOne, identified = true };
+			Dna d = new Dna { type = Pick(Tables.MonsterTypes), element = Pick(Tables.Elements), grade = stars - 1 + StarOne };
 			List<JsonNode> skills = new List<JsonNode>(Tables.Resource("NormalSkill") as JsonArray ?? new JsonArray());
 			if (stars >= 2 && skills.Count > 0)
 			{
@@ -236,7 +236,7 @@ namespace GameServerStub
 
 		public static Dna DnaFrom(JsonNode row)
 		{
-			Dna d = new Dna { type = Tables.Str(row, "type"), element = Tables.Str(row, "element"), grade = Tables.Int(row, "grade"), identified = true };
+			Dna d = new Dna { type = Tables.Str(row, "type"), element = Tables.Str(row, "element"), grade = Tables.Int(row, "grade") };
 			foreach (JsonNode skill in Tables.List(row, "skills"))
 			{
 				d.skills.Add(new Skill { name = Tables.Str(skill, "name"), grade = Tables.Int(skill, "grade"), power = Tables.Int(skill, "power") });
@@ -408,7 +408,7 @@ namespace GameServerStub
 			Research r = new Research { researchId = "r" + Store.NewItemId(), complete = Now.AddDays(1) };
 			foreach (Dna d in u.dnas)
 			{
-				r.dna.Add(new Dna { id = Store.NewItemId(), type = d.type, element = d.element, grade = d.grade, identified = true, skills = d.skills });
+				r.dna.Add(new Dna { id = Store.NewItemId(), type = d.type, element = d.element, grade = d.grade, skills = d.skills });
 			}
 			u.research.Add(r);
 		}
@@ -507,9 +507,10 @@ namespace GameServerStub
 			return list;
 		}
 
+		// A DNA as the client reads it; every DNA the server gives is identified.
 		public static JsonObject Json(Dna d)
 		{
-			return new JsonObject { ["id"] = d.id, ["type"] = d.type, ["element"] = d.element, ["grade"] = d.grade, ["identified"] = d.identified, ["skills"] = Skills(d.skills) };
+			return new JsonObject { ["id"] = d.id, ["type"] = d.type, ["element"] = d.element, ["grade"] = d.grade, ["identified"] = true, ["skills"] = Skills(d.skills) };
 		}
 
 		public static JsonObject Json(Monster m)

@@ -17,7 +17,6 @@ namespace GameServerStub
 	{
 		public int id, grade;
 		public string type, element;
-		public bool identified;
 		public List<Skill> skills = new List<Skill>();
 	}
 

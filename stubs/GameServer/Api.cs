@@ -327,7 +327,7 @@ namespace GameServerStub
 			JsonArray list = new JsonArray();
 			foreach (User other in Store.State.users)
 			{
-				if (other != u && other.nickname != null)
+				if (other != u)
 				{
 					list.Add(Rules.Brief(other, u));
 				}

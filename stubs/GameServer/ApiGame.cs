@@ -267,7 +267,7 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			Rules.Pay(u, "gold", Tables.Setting("pvp_enemy_list_gold"));
-			List<User> others = Store.State.users.FindAll(x => x != u && x.nickname != null && x.monsters.Count > 0);
+			List<User> others = Store.State.users.FindAll(x => x != u && x.monsters.Count > 0);
 			others.Sort((a, b) => Math.Abs(a.pvpScore - u.pvpScore).CompareTo(Math.Abs(b.pvpScore - u.pvpScore)));
 			JsonArray enemies = new JsonArray();
 			foreach (User enemy in others.GetRange(0, Math.Min(3, others.Count)))

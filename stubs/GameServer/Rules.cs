@@ -81,7 +81,7 @@ namespace GameServerStub
 			switch (item)
 			{
 				case "gold": u.gold += count; u.Count("acvGetGold", count); break;
-				case "cash": case "pcash": case "diamond": u.cash += count; u.Count("acvGetDia", count); break;
+				case "cash": case "pcash": u.cash += count; u.Count("acvGetDia", count); break;
 				case "heart": u.heart += count; break;
 				case "energy": u.energy += count; break;
 				case "rage": u.rage += count; break;
@@ -154,7 +154,7 @@ namespace GameServerStub
 				Give(u, "gold", Tables.Int(reward, "gold"));
 				Give(u, "cash", Tables.Int(reward, "cash"));
 				Give(u, "heart", Tables.Int(reward, "heart"));
-				if (reward?["dna"] != null && Tables.Str(reward["dna"], "type").Length > 0)
+				if (reward["dna"] != null)
 				{
 					AddDna(u, DnaFrom(reward["dna"]));
 				}

@@ -1,4 +1,5 @@
-// Stand-in for the game's server: the tables it answers from (data/*.json, the bundles' text tables, the game's prohibited words).
+// Stand-in for the game's server: the tables it answers from (data/*.json, the bundles' text tables, the game's own text tables:
+// prohibited words, quests, skills, hero offers).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -129,6 +130,7 @@ namespace GameServerStub
 			return node;
 		}
 
+		// A data table that is a list; empty where there is no such file (no data/events.json is shipped: no event runs).
 		public static JsonArray List(string name)
 		{
 			return Data(name) as JsonArray ?? new JsonArray();

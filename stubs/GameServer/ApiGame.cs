@@ -548,35 +548,13 @@ namespace GameServerStub
 			else if (kind.StartsWith("dna"))
 			{
 				Rules.RoomForDna(u, count);
-				if (!many && kind == "dna23" && u.freeDna23 > 0)
-				{
-					u.freeDna23--;
-				}
-				else if (!many && kind == "dna34" && u.freeDna34 > 0)
-				{
-					u.freeDna34--;
-				}
-				else
-				{
-					Rules.Pay(u, "cash", Tables.Setting("gacha_" + kind + "_cash" + (many ? 5 : 1)));
-				}
+				PayPull(u, kind, many);
 				u.Count(kind == "dna23" ? "acvUseDnaGacha23" : "acvUseDnaGacha34", count);
 			}
 			else
 			{
 				Rules.RoomForMonsters(u, count);
-				if (!many && kind == "monster23" && u.freeMonster23 > 0)
-				{
-					u.freeMonster23--;
-				}
-				else if (!many && kind == "monster34" && u.freeMonster34 > 0)
-				{
-					u.freeMonster34--;
-				}
-				else
-				{
-					Rules.Pay(u, "cash", Tables.Setting("gacha_" + kind + "_cash" + (many ? 5 : 1)));
-				}
+				PayPull(u, kind, many);
 				if (kind == "monster34")
 				{
 					u.Count("acvUseMonsterGacha34", count);
@@ -585,15 +563,10 @@ namespace GameServerStub
 			for (int i = 0; i < count; i++)
 			{
 				bool high = Rules.Dice.Next(100) < higher;
-				if (kind == "heart" && !high)
+				if (kind.StartsWith("dna") || (kind == "heart" && !high))
 				{
-					Dna dna = Rules.AddDna(u, Rules.RandomDna(1 + Rules.Dice.Next(2)));
-					addDna.Add(Rules.Json(dna));
-					r.NewDna.Add(dna.id);
-				}
-				else if (kind.StartsWith("dna"))
-				{
-					Dna dna = Rules.AddDna(u, Rules.RandomDna((kind == "dna23" ? 2 : 3) + (high ? 1 : 0)));
+					int stars = kind == "heart" ? 1 + Rules.Dice.Next(2) : (kind == "dna23" ? 2 : 3) + (high ? 1 : 0);
+					Dna dna = Rules.AddDna(u, Rules.RandomDna(stars));
 					addDna.Add(Rules.Json(dna));
 					r.NewDna.Add(dna.id);
 				}
@@ -606,6 +579,31 @@ namespace GameServerStub
 				}
 			}
 			return Answer(r, new JsonObject { ["add_dna"] = addDna, ["add_monster"] = addMonster, ["newdna"] = Ids(r.NewDna), ["newmonster"] = Ids(r.NewMonsters) });
+		}
+
+		// One DNA or monster pull takes a free ticket of its kind where the user has one; else (and five pulls always) the settings' price in cash.
+		static void PayPull(User u, string kind, bool many)
+		{
+			if (!many && kind == "dna23" && u.freeDna23 > 0)
+			{
+				u.freeDna23--;
+			}
+			else if (!many && kind == "dna34" && u.freeDna34 > 0)
+			{
+				u.freeDna34--;
+			}
+			else if (!many && kind == "monster23" && u.freeMonster23 > 0)
+			{
+				u.freeMonster23--;
+			}
+			else if (!many && kind == "monster34" && u.freeMonster34 > 0)
+			{
+				u.freeMonster34--;
+			}
+			else
+			{
+				Rules.Pay(u, "cash", Tables.Setting("gacha_" + kind + "_cash" + (many ? 5 : 1)));
+			}
 		}
 
 		// The shop item of a product: one bought in the game with diamonds (gold, energy, rage) when exchanged, else one of the store.

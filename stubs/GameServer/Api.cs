@@ -338,7 +338,7 @@ namespace GameServerStub
 		static JsonNode Search(Request r, Match m)
 		{
 			User u = Me(r);
-			string nickname = r.Parts[r.Parts.Length - 1].Replace('+', ' ');
+			string nickname = Uri.UnescapeDataString(m.Groups[1].Value).Replace('+', ' ');
 			User found = Store.State.users.Find(x => x != u && string.Equals(x.nickname, nickname, StringComparison.OrdinalIgnoreCase));
 			if (found == null)
 			{

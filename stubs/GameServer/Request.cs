@@ -12,7 +12,6 @@ namespace GameServerStub
 	{
 		public string Method;
 		public string Path;
-		public string[] Parts;
 		public string Token;
 		public Dictionary<string, string> Form = new Dictionary<string, string>();
 		public User User;
@@ -23,11 +22,6 @@ namespace GameServerStub
 		{
 			Method = http.HttpMethod;
 			Path = path.TrimEnd('/');
-			Parts = Path.Split('/');
-			for (int i = 0; i < Parts.Length; i++)
-			{
-				Parts[i] = Uri.UnescapeDataString(Parts[i]);
-			}
 			Token = http.Headers["X-ctf-access-token"] ?? string.Empty;
 			string body = new StreamReader(http.InputStream, Encoding.UTF8).ReadToEnd();
 			foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))

@@ -641,22 +641,23 @@ namespace GameServerStub
 				u.adCashCount++;
 				u.adCash = next;
 			}
-			else if (kind == "dna")
-			{
-				Rules.RoomForDna(u, 1);
-				Dna dna = Rules.AddDna(u, Rules.RandomDna(Rules.Dice.Next(100) < 80 ? 1 : 2));
-				reward["dna"] = Rules.Json(dna);
-				r.NewDna.Add(dna.id);
-				u.adDna = next;
-			}
 			else
 			{
-				// The free summon is drawn at once, as the 2-3 star DNA summon draws: the client shows a reward, it has no ticket to show.
+				// A DNA of one star (two 20 % of the time); the free summon is drawn at once, as the 2-3 star DNA summon draws
+				// (two stars, three 20 % of the time): the client shows a reward, it has no ticket to show.
 				Rules.RoomForDna(u, 1);
-				Dna dna = Rules.AddDna(u, Rules.RandomDna(Rules.Dice.Next(100) < 20 ? 3 : 2));
+				int stars = kind == "dna" ? (Rules.Dice.Next(100) < 80 ? 1 : 2) : (Rules.Dice.Next(100) < 20 ? 3 : 2);
+				Dna dna = Rules.AddDna(u, Rules.RandomDna(stars));
 				reward["dna"] = Rules.Json(dna);
 				r.NewDna.Add(dna.id);
-				u.adGacha = next;
+				if (kind == "dna")
+				{
+					u.adDna = next;
+				}
+				else
+				{
+					u.adGacha = next;
+				}
 			}
 			string name = char.ToUpper(kind[0]) + kind.Substring(1);
 			if (!u.adCompleted.Contains(name))

@@ -748,16 +748,9 @@ namespace GameServerStub
 			return Answer(r);
 		}
 
-		// Buying a machine (data/machines.json): gold from its user level up, or cash.
-		static JsonNode BuyMachine(Request r, Match m)
+		// A price of an equipment row in the currency the request names: its gold from its user level up, or its cash.
+		static void PayGoldOrCash(Request r, User u, JsonNode row)
 		{
-			User u = Me(r);
-			int index = int.Parse(m.Groups[1].Value);
-			JsonNode row = Tables.Row("machines", "index", index);
-			if (row == null || u.machines.ContainsKey(index))
-			{
-				throw new Refused("no such machine or already owned");
-			}
 			if (r.Field("currency") == "gold")
 			{
 				if (u.level < Tables.Int(row, "user_level"))
@@ -770,6 +763,19 @@ namespace GameServerStub
 			{
 				Rules.Pay(u, "cash", Tables.Int(row, "cash"));
 			}
+		}
+
+		// Buying a machine (data/machines.json): gold from its user level up, or cash.
+		static JsonNode BuyMachine(Request r, Match m)
+		{
+			User u = Me(r);
+			int index = int.Parse(m.Groups[1].Value);
+			JsonNode row = Tables.Row("machines", "index", index);
+			if (row == null || u.machines.ContainsKey(index))
+			{
+				throw new Refused("no such machine or already owned");
+			}
+			PayGoldOrCash(r, u, row);
 			u.machines[index] = 0;
 			return Answer(r, new JsonObject { ["newmachine"] = index });
 		}
@@ -794,18 +800,7 @@ namespace GameServerStub
 				throw new Refused("not owned or at its highest level");
 			}
 			JsonNode row = next > 0 ? table[next - 1] : null;
-			if (r.Field("currency") == "gold")
-			{
-				if (u.level < Tables.Int(row, "user_level"))
-				{
-					throw new Refused("level too low");
-				}
-				Rules.Pay(u, "gold", Tables.Int(row, "gold"));
-			}
-			else
-			{
-				Rules.Pay(u, "cash", Tables.Int(row, "cash"));
-			}
+			PayGoldOrCash(r, u, row);
 			if (what == "generator")
 			{
 				u.generator++;

@@ -582,7 +582,7 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			int id = int.Parse(m.Groups[1].Value);
-			JsonNode quest = Tables.Row((Tables.Resource("Quest") as JsonArray) ?? new JsonArray(), "id", id.ToString());
+			JsonNode quest = Tables.Row(Tables.Resource("Quest") as JsonArray, "id", id.ToString());
 			if (quest == null || u.questProgress != id)
 			{
 				throw new Refused("not the quest in progress");

@@ -162,7 +162,7 @@ namespace GameServerStub
 			return Row("levels", "level", level);
 		}
 
-		// The first row of a data table, or of the list, whose key has the value; null where none has.
+		// The first row of a data table, or of the list, whose key has the value; null where none has (or there is no list).
 		public static JsonNode Row(string table, string key, int value)
 		{
 			return Row(List(table), key, value.ToString());
@@ -170,7 +170,7 @@ namespace GameServerStub
 
 		public static JsonNode Row(JsonArray list, string key, string value)
 		{
-			foreach (JsonNode row in list)
+			foreach (JsonNode row in list ?? new JsonArray())
 			{
 				if (Str(row, key) == value)
 				{

@@ -35,7 +35,7 @@ namespace GameServerStub
 			On("POST", "achievements/(\\d+)/complete", Achievement);
 			On("POST", "quests/(\\d+)/complete", Quest);
 			On("POST", "tip/bonus", Tip);
-			On("POST", "advertise/(cash|dna|gacha|complete)", Advertise);
+			On("POST", "advertise/(cash|dna|gacha)", Advertise);
 			On("POST", "facebook/bonus", Facebook);
 			On("GET", "game/eventstage", EventStages);
 			On("POST", "game/stages/(\\d+)/start", StageStart);
@@ -108,7 +108,7 @@ namespace GameServerStub
 		{
 			if (r.User == null)
 			{
-				throw new Refused(401, "unknown access token", 401);
+				throw new Refused("unknown access token");
 			}
 			return r.User;
 		}
@@ -139,7 +139,7 @@ namespace GameServerStub
 		{
 			if (Me(r).pending == null)
 			{
-				throw new Refused(36, "stage not started");
+				throw new Refused("stage not started");
 			}
 			Rules.Pay(r.User, "cash", Tables.Setting(price));
 			return Answer(r);
@@ -159,7 +159,7 @@ namespace GameServerStub
 			string udid = r.Field("udid");
 			if (udid.Length == 0)
 			{
-				throw new Refused(1, "no udid");
+				throw new Refused("no udid");
 			}
 			if (!Store.State.devices.Contains(udid))
 			{
@@ -251,7 +251,7 @@ namespace GameServerStub
 			}
 			u.loginEventType = type;
 			int day = u.loginEventDay;
-			foreach (JsonNode row in (Tables.Data("settings")?["login_rewards"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in Tables.List(Tables.Data("settings"), "login_rewards"))
 			{
 				if (Tables.Int(row, "type") == Kind(type) && Tables.Int(row, "day") == day)
 				{
@@ -273,7 +273,7 @@ namespace GameServerStub
 		static int Days(int type)
 		{
 			int days = 0;
-			foreach (JsonNode row in (Tables.Data("settings")?["login_rewards"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in Tables.List(Tables.Data("settings"), "login_rewards"))
 			{
 				if (Tables.Int(row, "type") == Kind(type))
 				{
@@ -291,9 +291,10 @@ namespace GameServerStub
 			return new JsonObject { ["status"] = 0 };
 		}
 
+		// settings.json, with the end of this PvP week as pvp_rankDate.
 		static JsonNode Settings(Request r, Match m)
 		{
-			JsonObject o = (Tables.Data("settings")?.DeepClone() as JsonObject) ?? new JsonObject();
+			JsonObject o = Tables.Data("settings").DeepClone().AsObject();
 			o["pvp_rankDate"] = Rules.Time(Rules.WeekEnd());
 			return o;
 		}
@@ -303,22 +304,16 @@ namespace GameServerStub
 		{
 			string language = r.User?.language ?? "EN";
 			JsonArray all = Tables.List("notice");
+			if (Tables.Row(all, "language", language) == null)
+			{
+				language = "EN";
+			}
 			JsonArray list = new JsonArray();
 			foreach (JsonNode row in all)
 			{
 				if (Tables.Str(row, "language") == language)
 				{
 					list.Add(row.DeepClone());
-				}
-			}
-			if (list.Count == 0)
-			{
-				foreach (JsonNode row in all)
-				{
-					if (Tables.Str(row, "language") == "EN" || Tables.Str(row, "language").Length == 0)
-					{
-						list.Add(row.DeepClone());
-					}
 				}
 			}
 			return new JsonObject { ["notice"] = list };
@@ -332,7 +327,7 @@ namespace GameServerStub
 			JsonArray list = new JsonArray();
 			foreach (User other in Store.State.users)
 			{
-				if (other != u && other.nickname != null)
+				if (other != u)
 				{
 					list.Add(Rules.Brief(other, u));
 				}
@@ -343,7 +338,7 @@ namespace GameServerStub
 		static JsonNode Search(Request r, Match m)
 		{
 			User u = Me(r);
-			string nickname = r.Parts[r.Parts.Length - 1].Replace('+', ' ');
+			string nickname = Uri.UnescapeDataString(m.Groups[1].Value).Replace('+', ' ');
 			User found = Store.State.users.Find(x => x != u && string.Equals(x.nickname, nickname, StringComparison.OrdinalIgnoreCase));
 			if (found == null)
 			{
@@ -357,15 +352,15 @@ namespace GameServerStub
 			User friend = Store.ById(id);
 			if (friend == null || friend == u)
 			{
-				throw new Refused(51, "no such user");
+				throw new Refused("no such user");
 			}
 			if (u.friends.Contains(id))
 			{
-				throw new Refused(52, "already a friend");
+				throw new Refused("already a friend");
 			}
-			if (u.friends.Count >= Tables.Int(Tables.Level(u.level), "friends", 50))
+			if (u.friends.Count >= Tables.Int(Tables.Level(u.level), "friends"))
 			{
-				throw new Refused(53, "friend list full");
+				throw new Refused("friend list full");
 			}
 			u.friends.Add(id);
 			if (!friend.friends.Contains(u.id))
@@ -397,7 +392,7 @@ namespace GameServerStub
 			int id = int.Parse(m.Groups[1].Value);
 			if (!u.friends.Remove(id))
 			{
-				throw new Refused(54, "not a friend");
+				throw new Refused("not a friend");
 			}
 			Store.ById(id)?.friends.Remove(u.id);
 			return Answer(r, new JsonObject { ["removeFriend"] = id });
@@ -440,15 +435,15 @@ namespace GameServerStub
 			Research research = owner?.research.Find(x => x.researchId == r.Field("researchId"));
 			if (research == null || research.complete <= Rules.Now)
 			{
-				throw new Refused(61, "no such running research");
+				throw new Refused("no such running research");
 			}
 			if (research.joined.Contains(u.id) || research.joined.Count >= 3)
 			{
-				throw new Refused(62, "research full");
+				throw new Refused("research full");
 			}
 			if (u.joined.Count >= 2)
 			{
-				throw new Refused(63, "already joined two researches");
+				throw new Refused("already joined two researches");
 			}
 			research.joined.Add(u.id);
 			u.joined.Add(new Joined { researchId = research.researchId, owner = owner.id });
@@ -472,19 +467,19 @@ namespace GameServerStub
 			Research research = owner?.Research(joined.researchId);
 			if (research == null || research.complete > Rules.Now)
 			{
-				throw new Refused(64, "research not ended");
+				throw new Refused("research not ended");
 			}
 			JsonObject reward = new JsonObject();
-			if (u.dnas.Count < Rules.DnaCapacity(u))
+			if (u.dnas.Count < Rules.Capacity(u.dnaInventory))
 			{
 				Dna model = Rules.Pick(research.dna);
-				Dna dna = Rules.AddDna(u, new Dna { type = model.type, element = model.element, grade = model.grade, identified = true });
+				Dna dna = Rules.AddDna(u, new Dna { type = model.type, element = model.element, grade = model.grade });
 				reward["dna"] = Rules.Json(dna);
 				r.NewDna.Add(dna.id);
 			}
 			else
 			{
-				int gold = Tables.Constant("RESEARCH_GOLD", research.dna.Count - 1, 100);
+				int gold = Tables.Constant("RESEARCH_GOLD", research.dna.Count - 1);
 				Rules.Give(u, "gold", gold);
 				reward["gold"] = gold;
 			}
@@ -505,7 +500,7 @@ namespace GameServerStub
 			List<Gift> gifts = u.gifts.FindAll(g => id == null || g.id == id);
 			if (gifts.Count == 0)
 			{
-				throw new Refused(71, "no such gift");
+				throw new Refused("no such gift");
 			}
 			foreach (Gift g in gifts)
 			{
@@ -570,11 +565,11 @@ namespace GameServerStub
 			JsonNode row = Tables.Row("achievements", "index", id);
 			if (row == null || u.achievementsDone.Contains(id))
 			{
-				throw new Refused(72, "no such achievement or already rewarded");
+				throw new Refused("no such achievement or already rewarded");
 			}
 			if (AchievementCount(u, Tables.Str(row, "category")) < Tables.Int(row, "goal"))
 			{
-				throw new Refused(73, "achievement not reached");
+				throw new Refused("achievement not reached");
 			}
 			u.achievementsDone.Add(id);
 			Rules.Give(u, "gold", Tables.Int(row, "gold"));
@@ -587,19 +582,12 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			int id = int.Parse(m.Groups[1].Value);
-			JsonNode quest = null;
-			foreach (JsonNode row in (Tables.Resource("Quest") as JsonArray) ?? new JsonArray())
-			{
-				if (Tables.Int(row, "id") == id)
-				{
-					quest = row;
-				}
-			}
+			JsonNode quest = Tables.Row(Tables.Resource("Quest") as JsonArray, "id", id.ToString());
 			if (quest == null || u.questProgress != id)
 			{
-				throw new Refused(74, "not the quest in progress");
+				throw new Refused("not the quest in progress");
 			}
-			foreach (JsonNode bonus in (quest["Bonus"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode bonus in Tables.List(quest, "Bonus"))
 			{
 				Rules.Give(u, "gold", Tables.Int(bonus, "Reward_Gold"));
 				Rules.Give(u, "cash", Tables.Int(bonus, "Reward_Cash"));
@@ -607,7 +595,7 @@ namespace GameServerStub
 				string[] dna = Tables.Str(bonus, "Reward_DNA").Split('/');
 				if (dna.Length == 3)
 				{
-					r.NewDna.Add(Rules.AddDna(u, new Dna { grade = int.Parse(dna[0].Replace("STAR_", string.Empty)) - 1 + Rules.StarOne, type = dna[1], element = dna[2], identified = true }).id);
+					r.NewDna.Add(Rules.AddDna(u, new Dna { grade = int.Parse(dna[0].Replace("STAR_", string.Empty)) - 1 + Rules.StarOne, type = dna[1], element = dna[2] }).id);
 				}
 			}
 			u.questProgress = r.Int("repeat") == 1 ? id : id + 1;
@@ -619,7 +607,7 @@ namespace GameServerStub
 			User u = Me(r);
 			if (u.tipDia >= 16)
 			{
-				throw new Refused(75, "no tip left");
+				throw new Refused("no tip left");
 			}
 			int bonus = Tables.Setting("tip_cash", 1);
 			u.tipDia++;
@@ -628,7 +616,8 @@ namespace GameServerStub
 		}
 
 		// A watched advertisement: cash, a DNA or a free DNA summon, each once per interval; the third kind watched in a day
-		// (advertise_completed holds the AdBonus names) also gives the complete bonus, which the client reads from that answer.
+		// (advertise_completed holds the AdBonus names) also gives the complete bonus, which the client reads from that answer
+		// (it never sends advertise/complete).
 		static JsonNode Advertise(Request r, Match m)
 		{
 			User u = Me(r);
@@ -636,50 +625,39 @@ namespace GameServerStub
 			JsonObject reward = new JsonObject();
 			JsonObject o = new JsonObject { ["reward"] = reward };
 			DateTime next = Rules.Now.AddMinutes(Tables.Setting("advertise_minutes", 60));
-			if (kind == "complete")
-			{
-				if (u.adCompleted.Count < 3 || u.adComplete)
-				{
-					throw new Refused(81, "advertisements not all watched");
-				}
-				u.adComplete = true;
-				int cash = Tables.Setting("advertise_complete_cash", 5);
-				Rules.Give(u, "cash", cash);
-				o["advertise_complete_reward"] = new JsonObject { ["cash"] = cash };
-				return Answer(r, o);
-			}
 			if ((kind == "cash" && u.adCash > Rules.Now) || (kind == "dna" && u.adDna > Rules.Now) || (kind == "gacha" && u.adGacha > Rules.Now))
 			{
-				throw new Refused(82, "advertisement not available yet");
+				throw new Refused("advertisement not available yet");
 			}
 			if (kind == "cash")
 			{
-				if (u.adCashCount >= Tables.Setting("ads_time", 11))
+				if (u.adCashCount >= Tables.Setting("ads_time"))
 				{
-					throw new Refused(83, "no more cash advertisements today");
+					throw new Refused("no more cash advertisements today");
 				}
-				int cash = Tables.Setting("advertise_cash", 1);
+				int cash = Tables.Setting("advertise_cash");
 				Rules.Give(u, "cash", cash);
 				reward["cash"] = cash;
 				u.adCashCount++;
 				u.adCash = next;
 			}
-			else if (kind == "dna")
-			{
-				Rules.RoomForDna(u, 1);
-				Dna dna = Rules.AddDna(u, Rules.RandomDna(Rules.Dice.Next(100) < 80 ? 1 : 2));
-				reward["dna"] = Rules.Json(dna);
-				r.NewDna.Add(dna.id);
-				u.adDna = next;
-			}
 			else
 			{
-				// The free summon is drawn at once, as the 2-3 star DNA summon draws: the client shows a reward, it has no ticket to show.
+				// A DNA of one star (two 20 % of the time); the free summon is drawn at once, as the 2-3 star DNA summon draws
+				// (two stars, three 20 % of the time): the client shows a reward, it has no ticket to show.
 				Rules.RoomForDna(u, 1);
-				Dna dna = Rules.AddDna(u, Rules.RandomDna(Rules.Dice.Next(100) < 20 ? 3 : 2));
+				int stars = kind == "dna" ? (Rules.Dice.Next(100) < 80 ? 1 : 2) : (Rules.Dice.Next(100) < 20 ? 3 : 2);
+				Dna dna = Rules.AddDna(u, Rules.RandomDna(stars));
 				reward["dna"] = Rules.Json(dna);
 				r.NewDna.Add(dna.id);
-				u.adGacha = next;
+				if (kind == "dna")
+				{
+					u.adDna = next;
+				}
+				else
+				{
+					u.adGacha = next;
+				}
 			}
 			string name = char.ToUpper(kind[0]) + kind.Substring(1);
 			if (!u.adCompleted.Contains(name))
@@ -705,7 +683,7 @@ namespace GameServerStub
 			{
 				if (u.fbConnect)
 				{
-					throw new Refused(84, "already connected");
+					throw new Refused("already connected");
 				}
 				u.fbConnect = true;
 				reward["cash"] = Tables.Setting("facebook_connect_cash", 10);

@@ -10,25 +10,21 @@ namespace GameServerStub
 	{
 		// ---------------------------------------------------------------- stages
 
-		// The daily event stages: data/event_stages.json, or made from the bundle EventStage table.
+		// What a stage of this energy gives: 5 exp and 10 monster exp a point of energy, the gold its table names or 40 a point.
+		static JsonObject StageGives(int energy, int gold)
+		{
+			return new JsonObject { ["energy"] = energy, ["gold"] = gold > 0 ? gold : energy * 40, ["exp"] = energy * 5, ["monster_exp"] = energy * 10 };
+		}
+
+		// The daily event stages of the bundle EventStage table: a row for each day of the client's week (0-5) the stage runs (its Day, or all).
 		static List<JsonNode> DailyStages()
 		{
 			List<JsonNode> list = new List<JsonNode>();
-			JsonNode table = Tables.Data("event_stages");
-			if (table != null)
-			{
-				foreach (JsonNode row in table.AsArray())
-				{
-					list.Add(row);
-				}
-				return list;
-			}
 			List<int> ids = new List<int>(Tables.EventStages.Keys);
 			ids.Sort();
 			foreach (int id in ids)
 			{
 				JsonNode set = Tables.EventStages[id]["SetData"];
-				int energy = Tables.Int(set, "thunder", 3);
 				int day = Tables.Int(Tables.EventStages[id], "Day", -1);
 				for (int week = 0; week < 6; week++)
 				{
@@ -36,13 +32,13 @@ namespace GameServerStub
 					{
 						continue;
 					}
-					list.Add(new JsonObject
-					{
-						["stage"] = id, ["week"] = week, ["level"] = Tables.Int(set, "Level"),
-						["energy"] = energy, ["gold"] = Tables.Int(set, "StageGold", energy * 40), ["exp"] = Tables.Int(set, "Exp", energy * 5),
-						["monster_exp"] = Tables.Int(set, "MonsterExp", energy * 10), ["text_name"] = Tables.Str(Tables.EventStages[id], "Name"),
-						["text_difficulty"] = Tables.Str(set, "Difficult")
-					});
+					JsonObject row = StageGives(Tables.Int(set, "thunder"), Tables.Int(set, "StageGold"));
+					row["stage"] = id;
+					row["week"] = week;
+					row["level"] = Tables.Int(set, "Level");
+					row["text_name"] = Tables.Str(Tables.EventStages[id], "Name");
+					row["text_difficulty"] = Tables.Str(set, "Difficult");
+					list.Add(row);
 				}
 			}
 			return list;
@@ -50,9 +46,7 @@ namespace GameServerStub
 
 		static JsonNode EventStages(Request r, Match m)
 		{
-			JsonArray list = new JsonArray();
-			DailyStages().ForEach(row => list.Add(row.DeepClone()));
-			return new JsonObject { ["daily_stages"] = list };
+			return new JsonObject { ["daily_stages"] = new JsonArray(DailyStages().ToArray()) };
 		}
 
 		// Keeps the decks the client sends with a start: deck={"deck":[{index, monsters:[{ref_id, slot}]}]}.
@@ -66,17 +60,6 @@ namespace GameServerStub
 			if (u.costumes.Contains(r.Field("selected_costume")))
 			{
 				u.costume = r.Field("selected_costume");
-			}
-		}
-
-		static void LevelAfter(User u, int add, out int level, out int exp)
-		{
-			level = u.level;
-			exp = u.exp + add;
-			while (Tables.Row("levels", "level", level + 1) != null && exp >= Tables.Int(Tables.Level(level), "exp", int.MaxValue))
-			{
-				exp -= Tables.Int(Tables.Level(level), "exp");
-				level++;
 			}
 		}
 
@@ -100,42 +83,34 @@ namespace GameServerStub
 			int path = int.Parse(m.Groups[1].Value);
 			string type = r.Field("gametype");
 			int played = type == "stageExpect" || type == "stageEvent" ? path + 1 : path;
-			int energy, exp, gold, monsterExp;
-			JsonNode stage = null;
+			JsonNode stage, gives;
 			if (type == "eventStage")
 			{
-				JsonNode daily = DailyStages().Find(row => Tables.Int(row, "stage") == played);
-				if (daily == null || u.level < Tables.Int(daily, "level"))
+				gives = DailyStages().Find(row => Tables.Int(row, "stage") == played);
+				if (gives == null || u.level < Tables.Int(gives, "level"))
 				{
-					throw new Refused(35, "event stage not open");
+					throw new Refused("event stage not open");
 				}
-				energy = Tables.Int(daily, "energy");
-				exp = Tables.Int(daily, "exp");
-				gold = Tables.Int(daily, "gold");
-				monsterExp = Tables.Int(daily, "monster_exp");
-				Tables.EventStages.TryGetValue(played, out stage);
+				stage = Tables.EventStages[played];
 			}
 			else
 			{
-				if (played > u.stage + 1 || (Tables.Stages.Count > 0 && !Tables.Stages.TryGetValue(played, out stage)))
+				if (played > u.stage + 1 || !Tables.Stages.TryGetValue(played, out stage))
 				{
-					throw new Refused(35, "stage not open");
+					throw new Refused("stage not open");
 				}
-				JsonNode set = stage?["SetData"];
-				energy = Tables.Int(set, "Thunder", 3);
-				exp = Tables.Int(set, "Exp", energy * 5);
-				gold = Tables.Int(set, "Gold", energy * 40);
-				monsterExp = Tables.Int(set, "MonsterExp", energy * 10);
+				gives = StageGives(Tables.Int(stage["SetData"], "Thunder"), 0);
 			}
+			int energy = Tables.Int(gives, "energy"), exp = Tables.Int(gives, "exp"), gold = Tables.Int(gives, "gold"), monsterExp = Tables.Int(gives, "monster_exp");
 			Rules.Regen(u);
 			if (u.energy < energy)
 			{
-				throw new Refused(34, "not enough energy");
+				throw new Refused("not enough energy");
 			}
 			u.energy -= energy;
 			KeepDeck(r, u);
 			Pending p = new Pending { stage = path, played = played, gametype = type, exp = exp, gold = gold, monsterExp = monsterExp, failMonsterExp = monsterExp / 3 };
-			p.deck = Rules.DeckIds(u, u.selectedDeck);
+			p.deck = Rules.DeckSlots(u, u.selectedDeck).ConvertAll(slot => Tables.Int(slot, "ref_id"));
 			p.helper = r.Int("helper_id");
 			if (p.helper > 0 && !u.usedHelpers.Contains(p.helper))
 			{
@@ -144,14 +119,14 @@ namespace GameServerStub
 				u.Count("acvDailyHelper");
 			}
 			JsonArray waveMonsters = new JsonArray(), waveDna = new JsonArray();
-			JsonNode bonus = stage?["bonusdna"];
+			JsonNode bonus = stage["bonusdna"];
 			if (bonus != null && Rules.Dice.Next(100) < 50)
 			{
-				Dna dna = Rules.DnaFrom(new JsonObject { ["type"] = Tables.Str(bonus, "DNA"), ["element"] = Tables.Str(bonus, "ELEMENT"), ["grade"] = Tables.Int(bonus, "Grade", 1) - 1 + Rules.StarOne, ["skills"] = bonus["skills"]?.DeepClone() });
+				Dna dna = Rules.DnaFrom(new JsonObject { ["type"] = Tables.Str(bonus, "DNA"), ["element"] = Tables.Str(bonus, "ELEMENT"), ["grade"] = Tables.Int(bonus, "Grade") - 1 + Rules.StarOne, ["skills"] = bonus["skills"]?.DeepClone() });
 				p.waveDna.Add(dna);
 				waveDna.Add(Rules.Json(dna));
 			}
-			JsonArray view = stage?["view"]?["monsters"] as JsonArray;
+			JsonArray view = stage["view"]?["monsters"] as JsonArray;
 			if (view != null && view.Count > 0 && Rules.Dice.Next(100) < 20)
 			{
 				JsonNode row = view[Rules.Dice.Next(view.Count)];
@@ -162,7 +137,7 @@ namespace GameServerStub
 			u.pending = p;
 			u.Count("acvDailyPlayGame");
 			int level, after;
-			LevelAfter(u, exp, out level, out after);
+			Rules.LevelAfter(u, exp, out level, out after);
 			JsonObject reward = new JsonObject
 			{
 				["addExp"] = exp, ["addMonsterExp"] = monsterExp, ["failMonsterExp"] = p.failMonsterExp,
@@ -179,14 +154,14 @@ namespace GameServerStub
 			foreach (Monster monster in u.monsters)
 			{
 				string key = monster.hero ? "acvHeroLv" : monster.type[0] == 'A' ? "acvHumanLv" : monster.type[0] == 'B' ? "acvDragonLv" : monster.type[0] == 'C' ? "acvAnimalLv" : monster.type[0] == 'D' ? "acvGiantLv" : null;
-				int best;
-				if (key != null && (!u.acv.TryGetValue(key, out best) || best < monster.level))
+				if (key != null)
 				{
-					u.acv[key] = monster.level;
+					Highest(u, key, monster.level);
 				}
 			}
 		}
 
+		// An achievement value that keeps the highest it has reached.
 		static void Highest(User u, string key, int value)
 		{
 			int old;
@@ -203,7 +178,7 @@ namespace GameServerStub
 			Pending p = u.pending;
 			if (p == null || p.gametype == "pvp" || p.stage != int.Parse(m.Groups[1].Value))
 			{
-				throw new Refused(36, "stage not started");
+				throw new Refused("stage not started");
 			}
 			string result = m.Groups[2].Value == "fail" ? "stageLose" : r.Field("gametype");
 			bool win = result == "stageWin" || result == "eventWin";
@@ -221,14 +196,14 @@ namespace GameServerStub
 				Rules.Give(u, "gold", p.gold);
 				foreach (Dna dna in p.waveDna)
 				{
-					if (u.dnas.Count < Rules.DnaCapacity(u))
+					if (u.dnas.Count < Rules.Capacity(u.dnaInventory))
 					{
 						r.NewDna.Add(Rules.AddDna(u, dna).id);
 					}
 				}
 				foreach (Monster monster in p.waveMonsters)
 				{
-					if (u.monsters.Count < Rules.MonsterCapacity(u))
+					if (u.monsters.Count < Rules.Capacity(u.monsterInventory))
 					{
 						r.NewMonsters.Add(Rules.AddMonster(u, monster).id);
 					}
@@ -271,7 +246,7 @@ namespace GameServerStub
 		// The helper (or PvP opponent) the player chose to keep becomes a friend when there is room.
 		static void MaybeBefriend(User u, int id)
 		{
-			if (id > 0 && !u.friends.Contains(id) && id != u.id && Store.ById(id) != null && u.friends.Count < Tables.Int(Tables.Level(u.level), "friends", 50))
+			if (id > 0 && !u.friends.Contains(id) && id != u.id && Store.ById(id) != null && u.friends.Count < Tables.Int(Tables.Level(u.level), "friends"))
 			{
 				Befriend(u, id);
 			}
@@ -292,7 +267,7 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			Rules.Pay(u, "gold", Tables.Setting("pvp_enemy_list_gold"));
-			List<User> others = Store.State.users.FindAll(x => x != u && x.nickname != null && x.monsters.Count > 0);
+			List<User> others = Store.State.users.FindAll(x => x != u && x.monsters.Count > 0);
 			others.Sort((a, b) => Math.Abs(a.pvpScore - u.pvpScore).CompareTo(Math.Abs(b.pvpScore - u.pvpScore)));
 			JsonArray enemies = new JsonArray();
 			foreach (User enemy in others.GetRange(0, Math.Min(3, others.Count)))
@@ -319,40 +294,24 @@ namespace GameServerStub
 			User enemy = Store.ById(int.Parse(m.Groups[1].Value));
 			if (enemy == null || enemy == u)
 			{
-				throw new Refused(51, "no such user");
+				throw new Refused("no such user");
 			}
 			Rules.Regen(u);
 			if (u.rage < 1)
 			{
-				throw new Refused(37, "no rage left");
+				throw new Refused("no rage left");
 			}
 			u.rage--;
 			KeepDeck(r, u);
 			int gold = Tables.Setting("pvp_win_gold", 100) * (r.Int("selected_Dif") + 1);
 			u.pending = new Pending { gametype = "pvp", enemy = enemy.id, gold = gold, pvpWin = WinPoints(u, enemy), pvpLose = Math.Clamp(WinPoints(enemy, u) / 2, 1, 20) };
-			JsonArray machines = new JsonArray();
-			foreach (KeyValuePair<int, int> machine in enemy.machines)
-			{
-				machines.Add(new JsonObject { ["index"] = machine.Key, ["level"] = machine.Value });
-			}
 			JsonArray deck = new JsonArray();
-			foreach (JsonNode d in JsonNode.Parse(enemy.deck).AsArray())
+			foreach (JsonNode slot in Rules.DeckSlots(enemy, enemy.selectedDeck))
 			{
-				if (Tables.Int(d, "index") != enemy.selectedDeck)
-				{
-					continue;
-				}
-				foreach (JsonNode slot in (d["monsters"] as JsonArray) ?? new JsonArray())
-				{
-					Monster monster = enemy.Monster(Tables.Int(slot, "ref_id"));
-					if (monster != null)
-					{
-						deck.Add(new JsonObject { ["slot"] = Tables.Int(slot, "slot"), ["monster"] = Rules.Json(monster) });
-					}
-				}
+				deck.Add(new JsonObject { ["slot"] = Tables.Int(slot, "slot"), ["monster"] = Rules.Json(enemy.Monster(Tables.Int(slot, "ref_id"))) });
 			}
 			JsonObject reward = new JsonObject { ["nextWinPvpScore"] = u.pending.pvpWin, ["pvpreward"] = new JsonObject { ["gold"] = gold } };
-			JsonObject enemyJson = TitleParts(enemy, new JsonObject { ["generator"] = enemy.generator, ["mana_generator"] = enemy.manaGenerator, ["machine"] = machines, ["pvpDeck"] = deck });
+			JsonObject enemyJson = TitleParts(enemy, new JsonObject { ["generator"] = enemy.generator, ["mana_generator"] = enemy.manaGenerator, ["machine"] = Rules.Machines(enemy), ["pvpDeck"] = deck });
 			u.Count("acvPvpPlayGame");
 			return Answer(r, new JsonObject { ["stageReward"] = reward, ["enemy"] = enemyJson });
 		}
@@ -363,7 +322,7 @@ namespace GameServerStub
 			Pending p = u.pending;
 			if (p == null || p.gametype != "pvp")
 			{
-				throw new Refused(36, "match not started");
+				throw new Refused("match not started");
 			}
 			User enemy = Store.ById(p.enemy);
 			if (r.Field("gametype") == "pvpWin")
@@ -396,32 +355,18 @@ namespace GameServerStub
 
 		// ---------------------------------------------------------------- monsters and DNA
 
-		static List<Monster> OwnedMonsters(User u, List<int> ids)
+		// The user's monsters or DNA of the ids a request names (find: the user's Monster or Dna); each id once and owned.
+		static List<T> Owned<T>(List<int> ids, Func<int, T> find) where T : class
 		{
-			List<Monster> list = new List<Monster>();
+			List<T> list = new List<T>();
 			foreach (int id in ids)
 			{
-				Monster monster = u.Monster(id);
-				if (monster == null || list.Contains(monster))
+				T item = find(id);
+				if (item == null || list.Contains(item))
 				{
-					throw new Refused(44, "monster not owned: " + id);
+					throw new Refused("not owned: " + id);
 				}
-				list.Add(monster);
-			}
-			return list;
-		}
-
-		static List<Dna> OwnedDna(User u, List<int> ids)
-		{
-			List<Dna> list = new List<Dna>();
-			foreach (int id in ids)
-			{
-				Dna dna = u.Dna(id);
-				if (dna == null || list.Contains(dna))
-				{
-					throw new Refused(45, "dna not owned: " + id);
-				}
-				list.Add(dna);
+				list.Add(item);
 			}
 			return list;
 		}
@@ -432,14 +377,14 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			Monster target = u.Monster(r.Int("id", -1));
-			List<Monster> materials = OwnedMonsters(u, r.Ids("material"));
+			List<Monster> materials = Owned(r.Ids("material"), u.Monster);
 			if (target == null || materials.Contains(target) || materials.Count == 0 || materials.Count > 8)
 			{
-				throw new Refused(46, "no such upgrade");
+				throw new Refused("no such upgrade");
 			}
 			if (target.level >= Rules.MaxLevel(target))
 			{
-				throw new Refused(47, "monster at its highest level");
+				throw new Refused("monster at its highest level");
 			}
 			int gold = materials.Count * (target.level + 1) * 100;
 			Rules.Pay(u, "gold", gold);
@@ -460,10 +405,10 @@ namespace GameServerStub
 		static JsonNode MonsterSell(Request r, Match m)
 		{
 			User u = Me(r);
-			List<Monster> sold = OwnedMonsters(u, r.Ids("monster"));
+			List<Monster> sold = Owned(r.Ids("monster"), u.Monster);
 			if (sold.Count == 0 || sold.Count >= u.monsters.Count)
 			{
-				throw new Refused(48, "nothing to sell or the last monsters");
+				throw new Refused("nothing to sell or the last monsters");
 			}
 			int gold = 0;
 			foreach (Monster monster in sold)
@@ -478,10 +423,10 @@ namespace GameServerStub
 		static JsonNode DnaSell(Request r, Match m)
 		{
 			User u = Me(r);
-			List<Dna> sold = OwnedDna(u, r.Ids("dna"));
+			List<Dna> sold = Owned(r.Ids("dna"), u.Dna);
 			if (sold.Count == 0)
 			{
-				throw new Refused(48, "nothing to sell");
+				throw new Refused("nothing to sell");
 			}
 			int gold = 0;
 			foreach (Dna dna in sold)
@@ -507,7 +452,7 @@ namespace GameServerStub
 				element += dna.element;
 				skills.AddRange(dna.skills);
 			}
-			hero = hero && Tables.Heroes.Exists(h => h[0] == type);
+			hero = hero && Tables.HeroRow(type) != null;
 			Monster monster = Rules.AddMonster(u, Rules.NewMonster(type, element, 1, hero));
 			if (!hero)
 			{
@@ -522,13 +467,13 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			int slot = r.Int("slot");
-			List<Dna> dnas = OwnedDna(u, r.Ids("dna"));
+			List<Dna> dnas = Owned(r.Ids("dna"), u.Dna);
 			if (dnas.Count == 0 || dnas.Count > 4 || u.research.Exists(x => x.slot == slot))
 			{
-				throw new Refused(65, "research slot busy or no DNA");
+				throw new Refused("research slot busy or no DNA");
 			}
 			Rules.Pay(u, "gold", Tables.Constant("RESEARCH_GOLD", dnas.Count - 1));
-			int seconds = dnas.Count == 1 ? 3 : Tables.Constant("RESEARCH_DURATION", dnas.Count - 1, 60);
+			int seconds = Tables.Constant("RESEARCH_DURATION", dnas.Count - 1);
 			Research research = new Research { researchId = "r" + Store.NewItemId(), slot = slot, dna = dnas, complete = Rules.Now.AddSeconds(seconds) };
 			dnas.ForEach(d => u.dnas.Remove(d));
 			u.research.Add(research);
@@ -543,13 +488,13 @@ namespace GameServerStub
 			Research research = u.research.Find(x => x.researchId == m.Groups[1].Value);
 			if (research == null)
 			{
-				throw new Refused(66, "no such research");
+				throw new Refused("no such research");
 			}
 			double minutes = (research.complete - Rules.Now).TotalMinutes;
 			if (minutes > 0)
 			{
-				double rate = Tables.Data("settings")?["researchHurryMinToCash"] != null ? (double)Tables.Data("settings")["researchHurryMinToCash"] : 1.0;
-				int cash = research.dna.Count == 2 ? Tables.Int(Tables.Data("constants"), "RESEARCH_2STAR_FIXCASH") : (int)Math.Ceiling(Math.Ceiling(minutes) * rate);
+				double rate = (double)Tables.Data("settings")["researchHurryMinToCash"];
+				int cash = research.dna.Count == 2 ? Tables.Constant("RESEARCH_2STAR_FIXCASH") : (int)Math.Ceiling(Math.Ceiling(minutes) * rate);
 				Rules.Pay(u, "cash", cash);
 			}
 			JsonObject o = Researched(r, u, research.dna, r.Int("hero") == 1);
@@ -565,10 +510,10 @@ namespace GameServerStub
 		static JsonNode ResearchInstant(Request r, Match m)
 		{
 			User u = Me(r);
-			List<Dna> dnas = OwnedDna(u, r.Ids("dna"));
+			List<Dna> dnas = Owned(r.Ids("dna"), u.Dna);
 			if (dnas.Count == 0 || dnas.Count > 4)
 			{
-				throw new Refused(65, "no DNA");
+				throw new Refused("no DNA");
 			}
 			Rules.Pay(u, "cash", Tables.Constant("RESEARCH_CASH", dnas.Count - 1));
 			JsonObject o = Researched(r, u, dnas, r.Int("hero") == 1);
@@ -603,35 +548,13 @@ namespace GameServerStub
 			else if (kind.StartsWith("dna"))
 			{
 				Rules.RoomForDna(u, count);
-				if (!many && kind == "dna23" && u.freeDna23 > 0)
-				{
-					u.freeDna23--;
-				}
-				else if (!many && kind == "dna34" && u.freeDna34 > 0)
-				{
-					u.freeDna34--;
-				}
-				else
-				{
-					Rules.Pay(u, "cash", Tables.Setting("gacha_" + kind + "_cash" + (many ? 5 : 1)));
-				}
+				PayPull(u, kind, many);
 				u.Count(kind == "dna23" ? "acvUseDnaGacha23" : "acvUseDnaGacha34", count);
 			}
 			else
 			{
 				Rules.RoomForMonsters(u, count);
-				if (!many && kind == "monster23" && u.freeMonster23 > 0)
-				{
-					u.freeMonster23--;
-				}
-				else if (!many && kind == "monster34" && u.freeMonster34 > 0)
-				{
-					u.freeMonster34--;
-				}
-				else
-				{
-					Rules.Pay(u, "cash", Tables.Setting("gacha_" + kind + "_cash" + (many ? 5 : 1)));
-				}
+				PayPull(u, kind, many);
 				if (kind == "monster34")
 				{
 					u.Count("acvUseMonsterGacha34", count);
@@ -640,15 +563,10 @@ namespace GameServerStub
 			for (int i = 0; i < count; i++)
 			{
 				bool high = Rules.Dice.Next(100) < higher;
-				if (kind == "heart" && !high)
+				if (kind.StartsWith("dna") || (kind == "heart" && !high))
 				{
-					Dna dna = Rules.AddDna(u, Rules.RandomDna(1 + Rules.Dice.Next(2)));
-					addDna.Add(Rules.Json(dna));
-					r.NewDna.Add(dna.id);
-				}
-				else if (kind.StartsWith("dna"))
-				{
-					Dna dna = Rules.AddDna(u, Rules.RandomDna((kind == "dna23" ? 2 : 3) + (high ? 1 : 0)));
+					int stars = kind == "heart" ? 1 + Rules.Dice.Next(2) : (kind == "dna23" ? 2 : 3) + (high ? 1 : 0);
+					Dna dna = Rules.AddDna(u, Rules.RandomDna(stars));
 					addDna.Add(Rules.Json(dna));
 					r.NewDna.Add(dna.id);
 				}
@@ -663,11 +581,38 @@ namespace GameServerStub
 			return Answer(r, new JsonObject { ["add_dna"] = addDna, ["add_monster"] = addMonster, ["newdna"] = Ids(r.NewDna), ["newmonster"] = Ids(r.NewMonsters) });
 		}
 
-		static JsonNode ShopRow(string productId)
+		// One DNA or monster pull takes a free ticket of its kind where the user has one; else (and five pulls always) the settings' price in cash.
+		static void PayPull(User u, string kind, bool many)
+		{
+			if (!many && kind == "dna23" && u.freeDna23 > 0)
+			{
+				u.freeDna23--;
+			}
+			else if (!many && kind == "dna34" && u.freeDna34 > 0)
+			{
+				u.freeDna34--;
+			}
+			else if (!many && kind == "monster23" && u.freeMonster23 > 0)
+			{
+				u.freeMonster23--;
+			}
+			else if (!many && kind == "monster34" && u.freeMonster34 > 0)
+			{
+				u.freeMonster34--;
+			}
+			else
+			{
+				Rules.Pay(u, "cash", Tables.Setting("gacha_" + kind + "_cash" + (many ? 5 : 1)));
+			}
+		}
+
+		// The shop item of a product: one bought in the game with diamonds (gold, energy, rage) when exchanged, else one of the store.
+		static JsonNode ShopRow(string productId, bool exchanged)
 		{
 			foreach (JsonNode row in Tables.List("shop_items"))
 			{
-				if (Tables.Str(row, "product_id") == productId)
+				string type = Tables.Str(row, "type").ToLower();
+				if (Tables.Str(row, "product_id") == productId && exchanged == (type == "gold" || type == "energy" || type == "rage"))
 				{
 					return row;
 				}
@@ -679,45 +624,39 @@ namespace GameServerStub
 		static JsonNode Exchange(Request r, Match m)
 		{
 			User u = Me(r);
-			JsonNode row = ShopRow(m.Groups[1].Value);
-			string type = Tables.Str(row, "type").ToLower();
-			if (row == null || (type != "gold" && type != "energy" && type != "rage"))
+			JsonNode row = ShopRow(m.Groups[1].Value, true);
+			if (row == null)
 			{
-				throw new Refused(91, "no such exchange");
+				throw new Refused("no such exchange");
 			}
 			Rules.Pay(u, "cash", Tables.Int(row, "price"));
-			Rules.Give(u, type, Tables.Int(row, "value") + Tables.Int(row, "bonus"));
+			Rules.Give(u, Tables.Str(row, "type").ToLower(), Tables.Int(row, "value") + Tables.Int(row, "bonus"));
 			return Answer(r);
 		}
 
-		// A store purchase: the product named in the receipt gives its diamonds (or an event package's items), once per transaction.
+		// A store purchase: the product its receipt names (the billing stand-in's {"productId", "transactionId"}, sent on every platform)
+		// gives its diamonds (or an event package's items), once per transaction.
 		static JsonNode Iap(Request r, Match m)
 		{
 			User u = Me(r);
-			JsonNode row = null;
-			string transaction = null;
-			foreach (string text in new[] { r.Field("rawdata"), r.Field("receipt") })
+			JsonNode receipt;
+			try
 			{
-				try
-				{
-					JsonNode receipt = text.Length > 0 ? JsonNode.Parse(text) : null;
-					row = row ?? ShopRow(Tables.Str(receipt, "productId"));
-					transaction = transaction ?? (Tables.Str(receipt, "orderId") + Tables.Str(receipt, "transactionId"));
-				}
-				catch (System.Text.Json.JsonException)
-				{
-				}
+				receipt = JsonNode.Parse(r.Field("receipt"));
 			}
-			row = row ?? ShopRow(r.Field("productId"));
-			transaction = string.IsNullOrEmpty(transaction) ? r.Field("transactionId") + r.Field("receipt") : transaction;
-			string type = Tables.Str(row, "type").ToLower();
-			if (row == null || type == "gold" || type == "energy" || type == "rage")
+			catch (System.Text.Json.JsonException)
 			{
-				throw new Refused(92, "no such product");
+				throw new Refused("no receipt");
+			}
+			JsonNode row = ShopRow(Tables.Str(receipt, "productId"), false);
+			string transaction = Tables.Str(receipt, "transactionId");
+			if (row == null)
+			{
+				throw new Refused("no such product");
 			}
 			if (u.transactions.Contains(transaction))
 			{
-				throw new Refused(93, "purchase already counted");
+				throw new Refused("purchase already counted");
 			}
 			u.transactions.Add(transaction);
 			JsonNode items = row["item"];
@@ -756,7 +695,7 @@ namespace GameServerStub
 			}
 			if (offer == null)
 			{
-				throw new Refused(94, "no hero offer");
+				throw new Refused("no hero offer");
 			}
 			JsonArray heroes = (offer["heros"] as JsonArray) ?? new JsonArray();
 			Rules.RoomForMonsters(u, heroes.Count);
@@ -781,7 +720,7 @@ namespace GameServerStub
 			int bought = dna ? u.dnaInventory : u.monsterInventory;
 			if (bought >= costs.Count)
 			{
-				throw new Refused(95, "inventory at its largest");
+				throw new Refused("inventory at its largest");
 			}
 			Rules.Pay(u, "cash", (int)costs[bought]);
 			if (dna)
@@ -799,21 +738,31 @@ namespace GameServerStub
 		{
 			User u = Me(r);
 			string id = r.Field("id");
-			JsonNode row = null;
-			foreach (JsonNode assist in Tables.List("assist"))
-			{
-				if (Tables.Str(assist, "index") == id)
-				{
-					row = assist;
-				}
-			}
+			JsonNode row = Tables.Row(Tables.List("assist"), "index", id);
 			if (row == null || u.costumes.Contains(id))
 			{
-				throw new Refused(96, "no such costume or already owned");
+				throw new Refused("no such costume or already owned");
 			}
 			Rules.Pay(u, "cash", Tables.Int(row, "price"));
 			u.costumes.Add(id);
 			return Answer(r);
+		}
+
+		// A price of an equipment row in the currency the request names: its gold from its user level up, or its cash.
+		static void PayGoldOrCash(Request r, User u, JsonNode row)
+		{
+			if (r.Field("currency") == "gold")
+			{
+				if (u.level < Tables.Int(row, "user_level"))
+				{
+					throw new Refused("level too low");
+				}
+				Rules.Pay(u, "gold", Tables.Int(row, "gold"));
+			}
+			else
+			{
+				Rules.Pay(u, "cash", Tables.Int(row, "cash"));
+			}
 		}
 
 		// Buying a machine (data/machines.json): gold from its user level up, or cash.
@@ -824,20 +773,9 @@ namespace GameServerStub
 			JsonNode row = Tables.Row("machines", "index", index);
 			if (row == null || u.machines.ContainsKey(index))
 			{
-				throw new Refused(97, "no such machine or already owned");
+				throw new Refused("no such machine or already owned");
 			}
-			if (r.Field("currency") == "gold")
-			{
-				if (u.level < Tables.Int(row, "user_level"))
-				{
-					throw new Refused(98, "level too low");
-				}
-				Rules.Pay(u, "gold", Tables.Int(row, "gold") > 0 ? Tables.Int(row, "gold") : 5000);
-			}
-			else
-			{
-				Rules.Pay(u, "cash", Tables.Int(row, "cash") > 0 ? Tables.Int(row, "cash") : 300);
-			}
+			PayGoldOrCash(r, u, row);
 			u.machines[index] = 0;
 			return Answer(r, new JsonObject { ["newmachine"] = index });
 		}
@@ -852,28 +790,17 @@ namespace GameServerStub
 			int next = -1;
 			for (int i = 0; i < table.Count; i++)
 			{
-				if (Tables.Int(table[i], "level", i) == level + 1)
+				if (Tables.Int(table[i], "level") == level + 1)
 				{
 					next = i;
 				}
 			}
 			if (level < 0 || next < 0)
 			{
-				throw new Refused(99, "not owned or at its highest level");
+				throw new Refused("not owned or at its highest level");
 			}
 			JsonNode row = next > 0 ? table[next - 1] : null;
-			if (r.Field("currency") == "gold")
-			{
-				if (u.level < Tables.Int(row, "user_level"))
-				{
-					throw new Refused(98, "level too low");
-				}
-				Rules.Pay(u, "gold", Tables.Int(row, "gold"));
-			}
-			else
-			{
-				Rules.Pay(u, "cash", Tables.Int(row, "cash"));
-			}
+			PayGoldOrCash(r, u, row);
 			if (what == "generator")
 			{
 				u.generator++;

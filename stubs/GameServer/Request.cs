@@ -12,7 +12,6 @@ namespace GameServerStub
 	{
 		public string Method;
 		public string Path;
-		public string[] Parts;
 		public string Token;
 		public Dictionary<string, string> Form = new Dictionary<string, string>();
 		public User User;
@@ -23,11 +22,6 @@ namespace GameServerStub
 		{
 			Method = http.HttpMethod;
 			Path = path.TrimEnd('/');
-			Parts = Path.Split('/');
-			for (int i = 0; i < Parts.Length; i++)
-			{
-				Parts[i] = Uri.UnescapeDataString(Parts[i]);
-			}
 			Token = http.Headers["X-ctf-access-token"] ?? string.Empty;
 			string body = new StreamReader(http.InputStream, Encoding.UTF8).ReadToEnd();
 			foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
@@ -68,16 +62,11 @@ namespace GameServerStub
 		}
 	}
 
-	// A request the user's state refuses: answered with an HTTP error (the client's fail path) and a status code.
+	// A request the user's state refuses: answered with HTTP 400 (the client's fail path; it reads no body) and the reason as text.
 	class Refused : Exception
 	{
-		public int Http;
-		public int Status;
-
-		public Refused(int status, string message, int http = 400) : base(message)
+		public Refused(string message) : base(message)
 		{
-			Status = status;
-			Http = http;
 		}
 	}
 }

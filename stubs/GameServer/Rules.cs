@@ -52,7 +52,7 @@ namespace GameServerStub
 			{
 				if (u.gold < amount)
 				{
-					throw new Refused(31, "not enough gold");
+					throw new Refused("not enough gold");
 				}
 				u.gold -= amount;
 				u.Count("acvUseGold", amount);
@@ -61,7 +61,7 @@ namespace GameServerStub
 			{
 				if (u.heart < amount)
 				{
-					throw new Refused(33, "not enough hearts");
+					throw new Refused("not enough hearts");
 				}
 				u.heart -= amount;
 			}
@@ -69,7 +69,7 @@ namespace GameServerStub
 			{
 				if (u.cash < amount)
 				{
-					throw new Refused(32, "not enough cash");
+					throw new Refused("not enough cash");
 				}
 				u.cash -= amount;
 			}
@@ -81,7 +81,7 @@ namespace GameServerStub
 			switch (item)
 			{
 				case "gold": u.gold += count; u.Count("acvGetGold", count); break;
-				case "cash": case "pcash": case "diamond": u.cash += count; u.Count("acvGetDia", count); break;
+				case "cash": case "pcash": u.cash += count; u.Count("acvGetDia", count); break;
 				case "heart": u.heart += count; break;
 				case "energy": u.energy += count; break;
 				case "rage": u.rage += count; break;
@@ -94,17 +94,17 @@ namespace GameServerStub
 
 		public static int MaxEnergy(User u)
 		{
-			return Tables.Int(Tables.Level(u.level), "max_energy", 30);
+			return Tables.Int(Tables.Level(u.level), "max_energy");
 		}
 
 		// Energy and rage come back one point each regen interval, up to their maximum.
 		public static void Regen(User u)
 		{
 			long now = Epoch(Now);
-			int energyStep = Tables.Setting("energy_regen_minutes", 5) * 60;
-			int rageStep = Tables.Setting("pvp_rage_regen_minutes", 60) * 60;
+			int energyStep = Tables.Setting("energy_regen_minutes") * 60;
+			int rageStep = Tables.Setting("pvp_rage_regen_minutes") * 60;
 			Regen(ref u.energy, ref u.energyRegenAt, MaxEnergy(u), energyStep, now);
-			Regen(ref u.rage, ref u.rageRegenAt, Tables.Setting("pvp_max_rage", 5), rageStep, now);
+			Regen(ref u.rage, ref u.rageRegenAt, Tables.Setting("pvp_max_rage"), rageStep, now);
 		}
 
 		static void Regen(ref int value, ref long at, int max, int step, long now)
@@ -129,18 +129,32 @@ namespace GameServerStub
 			}
 		}
 
+		// The level and exp the user will have with exp more (the levels' exp to pass each, up to the last level).
+		public static void LevelAfter(User u, int add, out int level, out int exp)
+		{
+			level = u.level;
+			exp = u.exp + add;
+			while (Tables.Row("levels", "level", level + 1) != null && exp >= Tables.Int(Tables.Level(level), "exp"))
+			{
+				exp -= Tables.Int(Tables.Level(level), "exp");
+				level++;
+			}
+		}
+
+		// Adds exp; each level reached gives its reward and fills the energy up to the new maximum.
 		public static void AddExp(User u, int exp)
 		{
-			u.exp += exp;
-			while (Tables.Row("levels", "level", u.level + 1) != null && u.exp >= Tables.Int(Tables.Level(u.level), "exp", int.MaxValue))
+			int level, rest;
+			LevelAfter(u, exp, out level, out rest);
+			u.exp = rest;
+			while (u.level < level)
 			{
-				u.exp -= Tables.Int(Tables.Level(u.level), "exp");
 				u.level++;
 				JsonNode reward = Tables.Level(u.level)["reward"];
 				Give(u, "gold", Tables.Int(reward, "gold"));
 				Give(u, "cash", Tables.Int(reward, "cash"));
 				Give(u, "heart", Tables.Int(reward, "heart"));
-				if (reward?["dna"] != null && Tables.Str(reward["dna"], "type").Length > 0)
+				if (reward["dna"] != null)
 				{
 					AddDna(u, DnaFrom(reward["dna"]));
 				}
@@ -150,29 +164,25 @@ namespace GameServerStub
 
 		// ---------------------------------------------------------------- monsters and DNA
 
-		public static int MonsterCapacity(User u)
+		// Room for the inventory size of constants.json and 10 more for each purchase (the client's GameManager.INVENTORYSTEP).
+		public static int Capacity(int bought)
 		{
-			return Tables.Constant("INVENTORY_INITIAL_SIZE", 0, 30) + u.monsterInventory * Tables.Constant("INVENTORY_ADD_SIZE", 0, 10);
-		}
-
-		public static int DnaCapacity(User u)
-		{
-			return Tables.Constant("INVENTORY_INITIAL_SIZE", 0, 30) + u.dnaInventory * Tables.Constant("INVENTORY_ADD_SIZE", 0, 10);
+			return Tables.Constant("INVENTORY_INITIAL_SIZE") + bought * 10;
 		}
 
 		public static void RoomForMonsters(User u, int count)
 		{
-			if (u.monsters.Count + count > MonsterCapacity(u))
+			if (u.monsters.Count + count > Capacity(u.monsterInventory))
 			{
-				throw new Refused(41, "monster inventory full");
+				throw new Refused("monster inventory full");
 			}
 		}
 
 		public static void RoomForDna(User u, int count)
 		{
-			if (u.dnas.Count + count > DnaCapacity(u))
+			if (u.dnas.Count + count > Capacity(u.dnaInventory))
 			{
-				throw new Refused(42, "dna inventory full");
+				throw new Refused("dna inventory full");
 			}
 		}
 
@@ -202,7 +212,7 @@ namespace GameServerStub
 		// A DNA of the given grade (its stars, STAR_1 = 1): a type and element from the tables, a skill from two stars up.
 		public static Dna RandomDna(int stars)
 		{
-			Dna d = new Dna { type = Pick(Tables.MonsterTypes), element = Pick(Tables.Elements), grade = stars - 1 + StarOne, identified = true };
+			Dna d = new Dna { type = Pick(Tables.MonsterTypes), element = Pick(Tables.Elements), grade = stars - 1 + StarOne };
 			List<JsonNode> skills = new List<JsonNode>(Tables.Resource("NormalSkill") as JsonArray ?? new JsonArray());
 			if (stars >= 2 && skills.Count > 0)
 			{
@@ -226,23 +236,19 @@ namespace GameServerStub
 
 		public static Dna DnaFrom(JsonNode row)
 		{
-			Dna d = new Dna { type = Tables.Str(row, "type"), element = Tables.Str(row, "element"), grade = Tables.Int(row, "grade"), identified = true };
-			foreach (JsonNode skill in (row["skills"] as JsonArray) ?? new JsonArray())
+			Dna d = new Dna { type = Tables.Str(row, "type"), element = Tables.Str(row, "element"), grade = Tables.Int(row, "grade") };
+			foreach (JsonNode skill in Tables.List(row, "skills"))
 			{
 				d.skills.Add(new Skill { name = Tables.Str(skill, "name"), grade = Tables.Int(skill, "grade"), power = Tables.Int(skill, "power") });
 			}
 			return d;
 		}
 
+		// A monster of a table row: type, element, level and isHero (the key the settings' PvP rewards have for the client).
 		public static Monster MonsterFrom(JsonNode row)
 		{
-			bool hero = (row["hero"] ?? row["isHero"]) != null && (bool)(row["hero"] ?? row["isHero"]);
-			return NewMonster(Tables.Str(row, "type"), Tables.Str(row, "element"), Tables.Int(row, "level", 1), hero);
-		}
-
-		public static bool IsHeroType(string type, string element)
-		{
-			return Tables.Heroes.Exists(h => h[0] == type && (h[1].Length == 0 || h[1] == element));
+			bool hero = row["isHero"] != null && (bool)row["isHero"];
+			return NewMonster(Tables.Str(row, "type"), Tables.Str(row, "element"), Tables.Int(row, "level"), hero);
 		}
 
 		// Exp a monster needs to pass its level (the client's DataManager.GetMonsterLevelExp).
@@ -261,7 +267,7 @@ namespace GameServerStub
 
 		public static int MaxLevel(Monster m)
 		{
-			JsonNode row = SellRow(m.type.Length - 1, m.type.Substring(m.type.Length - 1));
+			JsonNode row = MonsterRow(m.type.Length - 1, m.type.Substring(m.type.Length - 1));
 			return Tables.Int(row, "max_level", 99);
 		}
 
@@ -280,7 +286,7 @@ namespace GameServerStub
 			}
 		}
 
-		static JsonNode SellRow(int grade, string type)
+		static JsonNode MonsterRow(int grade, string type)
 		{
 			foreach (JsonNode row in Tables.List("monsters"))
 			{
@@ -304,13 +310,7 @@ namespace GameServerStub
 			{
 				return Tables.Constant("MONSTER_TYPE_G_SELL_GOLD", m.type.Length - 1);
 			}
-			int gold = 0;
-			for (int i = 0; i < m.type.Length; i++)
-			{
-				JsonNode row = SellRow(i, m.type[i].ToString());
-				gold += Tables.Int(row, "sell_base_gold") + m.level * Tables.Int(row, "sell_add_gold");
-			}
-			return gold;
+			return ByLetter(m, "sell_base_gold", "sell_add_gold");
 		}
 
 		// Exp a monster gives when used as upgrade material.
@@ -320,13 +320,19 @@ namespace GameServerStub
 			{
 				return Tables.Constant("MONSTER_TYPE_O_REAGENT_EXP", m.type.Length - 1);
 			}
-			int exp = 0;
+			return ByLetter(m, "upgrade_exp", "upgrade_add_exp");
+		}
+
+		// For each letter of the monster's type, its row of data/monsters.json (letter i, grade i): a base value and an added one a level.
+		static int ByLetter(Monster m, string baseKey, string addKey)
+		{
+			int sum = 0;
 			for (int i = 0; i < m.type.Length; i++)
 			{
-				JsonNode row = SellRow(i, m.type[i].ToString());
-				exp += Tables.Int(row, "upgrade_exp") + m.level * Tables.Int(row, "upgrade_add_exp");
+				JsonNode row = MonsterRow(i, m.type[i].ToString());
+				sum += Tables.Int(row, baseKey) + m.level * Tables.Int(row, addKey);
 			}
-			return exp;
+			return sum;
 		}
 
 		// Gold for selling a DNA (the client's DataManager.GetDnaGold): twice the price when it carries a skill.
@@ -334,11 +340,11 @@ namespace GameServerStub
 		{
 			if (d.type == "O")
 			{
-				return Tables.Int(Tables.Data("constants"), "DNA_TYPE_O_SELL_GOLD");
+				return Tables.Constant("DNA_TYPE_O_SELL_GOLD");
 			}
 			if (d.type == "G")
 			{
-				return Tables.Int(Tables.Data("constants"), "DNA_TYPE_G_SELL_GOLD");
+				return Tables.Constant("DNA_TYPE_G_SELL_GOLD");
 			}
 			return Tables.Constant("DNA_SELL_GOLD", Stars(d) - 1) * (d.skills.Count > 0 ? 2 : 1);
 		}
@@ -357,80 +363,35 @@ namespace GameServerStub
 			return best == null ? "1/AC/FF" : best.level + "/" + best.type + "/" + best.element;
 		}
 
-		// The monster ids of the user's deck number index (deck: [{index, monsters: [{ref_id, slot}]}]).
-		public static List<int> DeckIds(User u, int index)
+		// The slots of the user's deck number index that hold a monster it has (deck: [{index, monsters: [{ref_id, slot}]}]).
+		public static List<JsonNode> DeckSlots(User u, int index)
 		{
-			List<int> ids = new List<int>();
+			List<JsonNode> slots = new List<JsonNode>();
 			foreach (JsonNode deck in JsonNode.Parse(u.deck).AsArray())
 			{
 				if (Tables.Int(deck, "index") == index)
 				{
-					foreach (JsonNode slot in (deck["monsters"] as JsonArray) ?? new JsonArray())
+					foreach (JsonNode slot in deck["monsters"].AsArray())
 					{
 						if (u.Monster(Tables.Int(slot, "ref_id")) != null)
 						{
-							ids.Add(Tables.Int(slot, "ref_id"));
+							slots.Add(slot);
 						}
 					}
 				}
 			}
-			return ids;
+			return slots;
 		}
 
-		// ---------------------------------------------------------------- other users
+		// ---------------------------------------------------------------- users of the tables
 
-		// The users the tables describe (data/users.json "others"; without it, one for each of the first heroes of the hero table),
-		// so that friends, helpers, PvP and joint research find someone.
+		// The users data/users.json "others" describes, so that friends, helpers, PvP and joint research find someone.
 		public static void MakeOthers()
 		{
-			JsonArray others = Tables.Data("users")?["others"] as JsonArray;
-			if (others == null && Tables.MonsterTypes.Count > 0)
+			foreach (JsonNode row in Tables.Data("users")["others"].AsArray())
 			{
-				others = new JsonArray();
-				for (int i = 0; i < Math.Min(4, Tables.Heroes.Count); i++)
-				{
-					string type = Tables.Heroes[i][0], element = Tables.Elements[i % Tables.Elements.Count];
-					JsonArray monsters = new JsonArray { new JsonObject { ["type"] = type, ["element"] = new string(element[0], type.Length), ["level"] = 3 + i * 2, ["hero"] = true, ["slot"] = 6 } };
-					JsonArray research = new JsonArray();
-					for (int k = 0; k < 3; k++)
-					{
-						string dna = Tables.MonsterTypes[(i + k) % Tables.MonsterTypes.Count];
-						monsters.Add(new JsonObject { ["type"] = dna, ["element"] = element, ["level"] = 2 + i * 2, ["slot"] = k });
-						research.Add(new JsonObject { ["type"] = dna, ["element"] = element, ["grade"] = StarOne + 1 });
-					}
-					others.Add(new JsonObject { ["nickname"] = "Rival" + (i + 1), ["level"] = 10 + i * 2, ["pvp_score"] = 900 + i * 150, ["monsters"] = monsters, ["research"] = research });
-				}
-			}
-			foreach (JsonNode row in others ?? new JsonArray())
-			{
-				User u = NewUser(null);
+				User u = AddUser(row, Tables.Str(row, "nickname"));
 				u.npc = true;
-				u.nickname = Tables.Str(row, "nickname");
-				u.level = Tables.Int(row, "level");
-				u.pvpScore = Tables.Int(row, "pvp_score");
-				u.pvpWin = Tables.Int(row, "pvp_win");
-				u.pvpLose = Tables.Int(row, "pvp_lose");
-				u.generator = Tables.Int(row, "generator");
-				u.manaGenerator = Tables.Int(row, "mana_generator");
-				u.monsters.Clear();
-				JsonArray slots = new JsonArray();
-				foreach (JsonNode monster in (row["monsters"] as JsonArray) ?? new JsonArray())
-				{
-					Monster m = AddMonster(u, MonsterFrom(monster));
-					int slot = Tables.Int(monster, "slot", slots.Count);
-					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = slot });
-					// A machine of the first level of the tables (machine_costs) for each monster slot, so that its monsters come out in PvP.
-					if (slot < 6)
-					{
-						u.machines[slot] = 1;
-					}
-				}
-				u.deck = new JsonArray(new JsonObject { ["index"] = 0, ["monsters"] = slots }).ToJsonString();
-				u.dnas.Clear();
-				foreach (JsonNode dna in (row["research"] as JsonArray) ?? new JsonArray())
-				{
-					u.dnas.Add(DnaFrom(dna));
-				}
 				StartNpcResearch(u);
 			}
 		}
@@ -447,64 +408,52 @@ namespace GameServerStub
 			Research r = new Research { researchId = "r" + Store.NewItemId(), complete = Now.AddDays(1) };
 			foreach (Dna d in u.dnas)
 			{
-				r.dna.Add(new Dna { id = Store.NewItemId(), type = d.type, element = d.element, grade = d.grade, identified = true, skills = d.skills });
+				r.dna.Add(new Dna { id = Store.NewItemId(), type = d.type, element = d.element, grade = d.grade, skills = d.skills });
 			}
 			u.research.Add(r);
 		}
 
-		// A new user: resources, monsters, DNA, machines and gifts from data/users.json "new" (or the first level of the tables,
-		// with the monsters of data/new_monsters.json, the DNA of data/new_dna.json and the gifts of data/gifts.json).
+		// A new user: what data/users.json "new" lists.
 		public static User NewUser(string nickname)
 		{
-			JsonNode start = Tables.Data("users")?["new"];
+			return AddUser(Tables.Data("users")["new"], nickname);
+		}
+
+		// A user of data/users.json: its level, resources, PvP score, machines, monsters (those with a slot make its first deck), DNA and gifts.
+		static User AddUser(JsonNode row, string nickname)
+		{
 			User u = new User { id = Store.State.nextUser++, token = Guid.NewGuid().ToString("N"), nickname = nickname };
-			u.gold = Tables.Int(start, "gold", 3000);
-			u.cash = Tables.Int(start, "cash", 50);
-			u.heart = Tables.Int(start, "heart", 20);
+			u.level = Tables.Int(row, "level");
+			u.gold = Tables.Int(row, "gold");
+			u.cash = Tables.Int(row, "cash");
+			u.heart = Tables.Int(row, "heart");
+			u.pvpScore = Tables.Int(row, "pvp_score");
 			u.energy = MaxEnergy(u);
-			u.rage = Tables.Setting("pvp_max_rage", 5);
+			u.rage = Tables.Setting("pvp_max_rage");
 			u.questProgress = Tables.Int((Tables.Resource("Quest") as JsonArray)?[0], "id", 1);
 			u.updatedAt = u.lastLogin = Now;
-			JsonArray slots = new JsonArray();
-			foreach (JsonNode row in (start?["monsters"] as JsonArray) ?? Tables.List("new_monsters"))
-			{
-				Monster m = AddMonster(u, MonsterFrom(row));
-				if (row["slot"] != null)
-				{
-					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = Tables.Int(row, "slot") });
-				}
-			}
-			if (start == null)
-			{
-				foreach (string type in Tables.MonsterTypes.GetRange(0, Math.Min(3, Tables.MonsterTypes.Count)))
-				{
-					Monster m = AddMonster(u, NewMonster(type, Tables.Elements.Count > 0 ? Tables.Elements[0] : "F", 1, false));
-					if (slots.Count == 0)
-					{
-						slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = 0 });
-					}
-				}
-				// Only machine 0 is owned, so one monster in its slot; the leader of the first deck: the hero DA the menu tutorial expects (TutorialMenu1Script), else the table's first.
-				string[] leader = Tables.Heroes.Find(h => h[0] == "DA") ?? (Tables.Heroes.Count > 0 ? Tables.Heroes[0] : null);
-				if (leader != null)
-				{
-					Monster hero = AddMonster(u, NewMonster(leader[0], new string(Tables.Elements.Count > 0 ? Tables.Elements[0][0] : 'F', leader[0].Length), 1, true));
-					slots.Add(new JsonObject { ["ref_id"] = hero.id, ["slot"] = 6 });
-				}
-			}
-			foreach (JsonNode row in (start?["dna"] as JsonArray) ?? Tables.List("new_dna"))
-			{
-				AddDna(u, DnaFrom(row));
-			}
-			foreach (JsonNode row in (start?["machines"] as JsonArray) ?? new JsonArray { 0 })
-			{
-				u.machines[(int)row] = 0;
-			}
-			foreach (JsonNode row in (start?["gifts"] as JsonArray) ?? Tables.List("gifts"))
-			{
-				AddGift(u, Tables.Str(row, "message"), row["monster"] == null ? Tables.Str(row, "item") : null, Tables.Int(row, "count"), row["monster"] == null ? null : MonsterFrom(row["monster"]));
-			}
 			u.weekEnd = WeekEnd();
+			foreach (JsonNode machine in Tables.List(row, "machines"))
+			{
+				u.machines[Tables.Int(machine, "index")] = Tables.Int(machine, "level");
+			}
+			JsonArray slots = new JsonArray();
+			foreach (JsonNode monster in Tables.List(row, "monsters"))
+			{
+				Monster m = AddMonster(u, MonsterFrom(monster));
+				if (monster["slot"] != null)
+				{
+					slots.Add(new JsonObject { ["ref_id"] = m.id, ["slot"] = Tables.Int(monster, "slot") });
+				}
+			}
+			foreach (JsonNode dna in Tables.List(row, "dna"))
+			{
+				AddDna(u, DnaFrom(dna));
+			}
+			foreach (JsonNode gift in Tables.List(row, "gifts"))
+			{
+				AddGift(u, Tables.Str(gift, "message"), Tables.Str(gift, "item"), Tables.Int(gift, "count"), null);
+			}
 			JsonArray decks = new JsonArray();
 			for (int i = 0; i < 4; i++)
 			{
@@ -527,7 +476,7 @@ namespace GameServerStub
 			{
 				return;
 			}
-			foreach (JsonNode row in (Tables.Data("settings")?["pvp_ranking_rewards"] as JsonArray) ?? new JsonArray())
+			foreach (JsonNode row in Tables.List(Tables.Data("settings"), "pvp_ranking_rewards"))
 			{
 				if (u.pvpScore < Tables.Int(row, "PointMin") || u.pvpScore > Tables.Int(row, "PointMax", int.MaxValue))
 				{
@@ -558,9 +507,10 @@ namespace GameServerStub
 			return list;
 		}
 
+		// A DNA as the client reads it; every DNA the server gives is identified.
 		public static JsonObject Json(Dna d)
 		{
-			return new JsonObject { ["id"] = d.id, ["type"] = d.type, ["element"] = d.element, ["grade"] = d.grade, ["identified"] = d.identified, ["skills"] = Skills(d.skills) };
+			return new JsonObject { ["id"] = d.id, ["type"] = d.type, ["element"] = d.element, ["grade"] = d.grade, ["identified"] = true, ["skills"] = Skills(d.skills) };
 		}
 
 		public static JsonObject Json(Monster m)
@@ -573,6 +523,17 @@ namespace GameServerStub
 			JsonArray array = new JsonArray();
 			list.ForEach(d => array.Add(Json(d)));
 			return array;
+		}
+
+		// The user's machines: [{index, level}].
+		public static JsonArray Machines(User u)
+		{
+			JsonArray list = new JsonArray();
+			foreach (KeyValuePair<int, int> machine in u.machines)
+			{
+				list.Add(new JsonObject { ["index"] = machine.Key, ["level"] = machine.Value });
+			}
+			return list;
 		}
 
 		// How one user appears to another (friend lists, user lists, search, joined researchers).
@@ -663,12 +624,7 @@ namespace GameServerStub
 			o["costume"] = list;
 			o["generator"] = u.generator;
 			o["mana_generator"] = u.manaGenerator;
-			list = new JsonArray();
-			foreach (KeyValuePair<int, int> machine in u.machines)
-			{
-				list.Add(new JsonObject { ["index"] = machine.Key, ["level"] = machine.Value });
-			}
-			o["machine"] = list;
+			o["machine"] = Machines(u);
 			o["have_dna"] = Json(u.dnas);
 			list = new JsonArray();
 			u.monsters.ForEach(m => list.Add(Json(m)));

@@ -1,4 +1,5 @@
-// Stand-in for the game's server: the tables it answers from (data/*.json, the bundles' text tables, the game's prohibited words).
+// Stand-in for the game's server: the tables it answers from (data/*.json, the bundles' text tables, the game's own text tables:
+// prohibited words, quests, skills, hero offers).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,8 +16,7 @@ namespace GameServerStub
 		public static Dictionary<int, JsonNode> EventStages = new Dictionary<int, JsonNode>();
 		public static List<string> MonsterTypes = new List<string>();
 		public static List<string> Elements = new List<string>();
-		public static List<string[]> Heroes = new List<string[]>();
-		public static List<JsonNode> HeroRows = new List<JsonNode>();
+		static readonly List<JsonNode> heroes = new List<JsonNode>();
 		public static List<string> Prohibited = new List<string>();
 
 		public static void Load(string root)
@@ -27,12 +27,10 @@ namespace GameServerStub
 			EventStages.Clear();
 			MonsterTypes.Clear();
 			Elements.Clear();
-			Heroes.Clear();
-			HeroRows.Clear();
+			heroes.Clear();
 			Prohibited.Clear();
 			resources.Clear();
-			string bundles = Path.Combine(root, "bundles");
-			foreach (string file in Directory.Exists(bundles) ? Directory.GetFiles(bundles, "*.txt") : new string[0])
+			foreach (string file in Directory.GetFiles(Path.Combine(root, "bundles"), "*.txt"))
 			{
 				string name = Path.GetFileNameWithoutExtension(file);
 				JsonNode table = JsonNode.Parse(File.ReadAllText(file));
@@ -45,11 +43,7 @@ namespace GameServerStub
 				}
 				else if (name.Contains("NewHeroMonster"))
 				{
-					foreach (JsonNode row in table.AsArray())
-					{
-						Heroes.Add(new[] { Str(row, "TYPE"), Str(row, "ELEMENT") });
-						HeroRows.Add(row);
-					}
+					heroes.AddRange(table.AsArray());
 				}
 				else if (name.Contains("NewMonster"))
 				{
@@ -74,10 +68,6 @@ namespace GameServerStub
 				}
 			}
 			MonsterTypes.RemoveAll(t => t.Length != 1 || t == "O" || t == "G");
-			if (Elements.Count == 0)
-			{
-				Elements.Add("F");
-			}
 			string words = ResourceFile("prohibited");
 			foreach (string line in words == null ? new string[0] : File.ReadAllLines(words))
 			{
@@ -113,9 +103,10 @@ namespace GameServerStub
 			return node;
 		}
 
+		// The hero table's row of a type, or null when the type is no hero's.
 		public static JsonNode HeroRow(string type)
 		{
-			return HeroRows.Find(row => Str(row, "TYPE") == type);
+			return heroes.Find(row => Str(row, "TYPE") == type);
 		}
 
 		static void AddOnce(List<string> list, string value)
@@ -139,44 +130,49 @@ namespace GameServerStub
 			return node;
 		}
 
+		// A data table that is a list; empty where there is no such file (no data/events.json is shipped: no event runs).
 		public static JsonArray List(string name)
 		{
 			return Data(name) as JsonArray ?? new JsonArray();
 		}
 
+		// The list under a row's key, or an empty one where the row has none.
+		public static JsonArray List(JsonNode row, string key)
+		{
+			return (row[key] as JsonArray) ?? new JsonArray();
+		}
+
+		// A number of settings.json; the fallback where it names none.
 		public static int Setting(string key, int fallback = 0)
 		{
 			return Int(Data("settings"), key, fallback);
 		}
 
-		public static int Constant(string key, int index, int fallback = 0)
+		// A value of constants.json: a number, or a list of them by grade (index; past its end, the last).
+		public static int Constant(string key, int index = 0)
 		{
-			JsonArray list = Data("constants")?[key] as JsonArray;
-			if (list == null || list.Count == 0)
-			{
-				return fallback;
-			}
-			return (int)list[Math.Min(index, list.Count - 1)];
+			JsonNode value = Data("constants")[key];
+			JsonArray list = value as JsonArray;
+			return list == null ? (int)value : (int)list[Math.Min(index, list.Count - 1)];
 		}
 
+		// The row of levels.json for a user level (every user's level is one of them).
 		public static JsonNode Level(int level)
 		{
-			JsonArray levels = List("levels");
-			foreach (JsonNode row in levels)
-			{
-				if (Int(row, "level") == level)
-				{
-					return row;
-				}
-			}
-			return levels.Count > 0 ? levels[level <= 0 ? 0 : levels.Count - 1] : new JsonObject();
+			return Row("levels", "level", level);
 		}
 
+		// The first row of a data table, or of the list, whose key has the value; null where none has (or there is no list).
 		public static JsonNode Row(string table, string key, int value)
 		{
-			foreach (JsonNode row in List(table))
+			return Row(List(table), key, value.ToString());
+		}
+
+		public static JsonNode Row(JsonArray list, string key, string value)
+		{
+			foreach (JsonNode row in list ?? new JsonArray())
 			{
-				if (Int(row, key) == value)
+				if (Str(row, key) == value)
 				{
 					return row;
 				}

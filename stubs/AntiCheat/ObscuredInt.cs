@@ -1,7 +1,7 @@
 // Stand-in for Anti-Cheat Toolkit's ObscuredInt: a plain int, converted to and from int implicitly.
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-	public struct ObscuredInt : System.IEquatable<ObscuredInt>
+	public struct ObscuredInt
 	{
 		readonly int value;
 
@@ -18,31 +18,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator int(ObscuredInt value)
 		{
 			return value.value;
-		}
-
-		public static ObscuredInt operator ++(ObscuredInt input)
-		{
-			return new ObscuredInt(input.value + 1);
-		}
-
-		public static ObscuredInt operator --(ObscuredInt input)
-		{
-			return new ObscuredInt(input.value - 1);
-		}
-
-		public bool Equals(ObscuredInt other)
-		{
-			return value == other.value;
-		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is ObscuredInt && Equals((ObscuredInt)obj);
-		}
-
-		public override int GetHashCode()
-		{
-			return value.GetHashCode();
 		}
 
 		public override string ToString()

@@ -6,13 +6,7 @@ namespace VoxelBusters.NativePlugins
 {
 	public enum eNotificationRepeatInterval
 	{
-		NONE,
-		MINUTE,
-		HOUR,
-		DAY,
-		WEEK,
-		MONTH,
-		YEAR
+		NONE
 	}
 
 	public class CrossPlatformNotification

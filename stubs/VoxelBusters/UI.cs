@@ -5,7 +5,6 @@ namespace VoxelBusters.NativePlugins
 {
 	public enum eToastMessageLength
 	{
-		SHORT,
 		LONG
 	}
 

@@ -39,16 +39,6 @@ public class EventDelegate
 		parameters = new Parameter[0];
 	}
 
-	public MonoBehaviour target
-	{
-		get { return mTarget; }
-	}
-
-	public string methodName
-	{
-		get { return mMethodName; }
-	}
-
 	MethodInfo FindMethod()
 	{
 		if ((object)mTarget == null || string.IsNullOrEmpty(mMethodName))

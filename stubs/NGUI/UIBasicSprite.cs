@@ -3,10 +3,6 @@ public class UIBasicSprite : UIWidget
 {
 	public enum FillDirection
 	{
-		Horizontal,
-		Vertical,
-		Radial90,
-		Radial180,
 		Radial360
 	}
 

@@ -4,7 +4,6 @@ using UnityEngine;
 public class UIPanel : MonoBehaviour
 {
 	public int sortingOrder;
-	public int depth;
 	public Vector2 clipOffset;
 	public float alpha = 1f;
 }

@@ -21,16 +21,6 @@ namespace UnityEngine
 			get { return Engine.SystemLanguage; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
 		public static string persistentDataPath
 		{
 			get
@@ -41,23 +31,10 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath
-		{
-			get { return persistentDataPath; }
-		}
-
-		public static string dataPath
-		{
-			get { return AppContext.BaseDirectory; }
-		}
-
 		public static string loadedLevelName
 		{
 			get { return Engine.CurrentScene; }
 		}
-
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
 
 		public static void LoadLevel(string name)
 		{
@@ -82,22 +59,13 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16
+		Android = 11
 	}
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish,
-		Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+		English, Japanese, Korean, Portuguese, Spanish
 	}
 
 	public static class SystemInfo
@@ -126,16 +94,6 @@ namespace UnityEngine
 		public static string operatingSystem
 		{
 			get { return "Android OS 8.0.0 / API-26"; }
-		}
-
-		public static string deviceModel
-		{
-			get { return "Stand-in Device"; }
-		}
-
-		public static int systemMemorySize
-		{
-			get { return 2048; }
 		}
 	}
 }

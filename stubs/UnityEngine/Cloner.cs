@@ -8,17 +8,6 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		internal static Transform TransformOf(Object o)
-		{
-			GameObject go = o as GameObject;
-			if ((object)go != null)
-			{
-				return go.transform;
-			}
-			Component c = o as Component;
-			return (object)c == null ? null : c.transform;
-		}
-
 		internal static Object Clone(Object original, Transform parent)
 		{
 			if (!Object.Alive(original))
@@ -87,7 +76,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.name);
 			copy.layer = source.layer;
-			copy.tag = source.tag;
 			copy.SetActiveSilently(source.activeSelf);
 			map[source] = copy;
 			map[source.transform] = copy.transform;

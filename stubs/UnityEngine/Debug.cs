@@ -10,19 +10,9 @@ namespace UnityEngine
 			Console.Error.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Console.Error.WriteLine("Warning: " + message);
-		}
-
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
 		}
 
 		public static void LogError(object message)
@@ -30,46 +20,10 @@ namespace UnityEngine
 			Console.Error.WriteLine("Error: " + message);
 		}
 
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
-		}
-
 		public static void LogException(Exception exception)
 		{
 			Engine.ExceptionCount++;
 			Console.Error.WriteLine("Exception: " + exception);
-		}
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-			{
-				LogError("Assertion failed");
-			}
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
-		{
-		}
-
-		public static bool isDebugBuild
-		{
-			get { return true; }
 		}
 	}
 }

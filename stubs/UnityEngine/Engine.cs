@@ -21,7 +21,6 @@ namespace UnityEngine
 
 		public static int ExceptionCount; // exceptions the game's callbacks threw (logged to stderr, as Unity does)
 		internal static double time;
-		internal static double sceneStartTime;
 		internal static double realTime;
 		internal static int frameCount;
 		internal static bool deferWake;
@@ -81,17 +80,6 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key)
 		{
 			pendingKeys.Add(key);
-		}
-
-		public static void ApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-			{
-				if (Object.Alive(mb) && mb.isActiveAndEnabled)
-				{
-					Messages.Send(mb, "OnApplicationPause", paused, true);
-				}
-			}
 		}
 
 		public static void Run(float seconds)
@@ -339,7 +327,6 @@ namespace UnityEngine
 			}
 			timedDestroys.RemoveAll(d => !Object.Alive(d.obj));
 			CurrentScene = name;
-			sceneStartTime = time;
 			Action build;
 			if (Scenes == null || !Scenes.TryGetValue(name, out build))
 			{
@@ -413,7 +400,6 @@ namespace UnityEngine
 			sceneOperations.Clear();
 			CurrentScene = null;
 			time = 0;
-			sceneStartTime = 0;
 			ExceptionCount = 0;
 			realTime = 0;
 			frameCount = 0;

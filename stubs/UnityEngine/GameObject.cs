@@ -24,14 +24,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-			{
-				AddComponent(t);
-			}
-		}
-
 		internal GameObject(string name, bool prefab) : this(name)
 		{
 			isPrefab = prefab;
@@ -48,8 +40,6 @@ namespace UnityEngine
 		}
 
 		public int layer { get; set; }
-
-		public string tag { get; set; } = "Untagged";
 
 		public bool activeSelf
 		{
@@ -69,12 +59,6 @@ namespace UnityEngine
 				}
 				return true;
 			}
-		}
-
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		public void SetActive(bool value)
@@ -238,19 +222,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = ownTransform; (object)t != null; t = t.parent)
-			{
-				T found = t.gameObject.GetComponentHere<T>();
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return default(T);
-		}
-
 		static void Collect<T>(GameObject go, List<T> list, bool deep, bool includeInactive)
 		{
 			if (deep && !includeInactive && !go.activeInHierarchy)
@@ -283,16 +254,6 @@ namespace UnityEngine
 			Send(methodName, value, true);
 		}
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			Send(methodName, value, true);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			Send(methodName, null, false);
-		}
-
 		void Send(string methodName, object value, bool hasArg)
 		{
 			foreach (Component c in components.ToArray())
@@ -303,39 +264,6 @@ namespace UnityEngine
 					Messages.Send(mb, methodName, value, hasArg);
 				}
 			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			Broadcast(methodName, null, false);
-		}
-
-		public void BroadcastMessage(string methodName, object value)
-		{
-			Broadcast(methodName, value, true);
-		}
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			Broadcast(methodName, value, true);
-		}
-
-		void Broadcast(string methodName, object value, bool hasArg)
-		{
-			if (!activeInHierarchy)
-			{
-				return;
-			}
-			Send(methodName, value, hasArg);
-			foreach (Transform child in transform.children.ToArray())
-			{
-				child.gameObject.Broadcast(methodName, value, hasArg);
-			}
-		}
-
-		public bool CompareTag(string t)
-		{
-			return tag == t;
 		}
 
 		// Finds the scene object at the path (from a root), making empty active objects where there are none.

@@ -11,8 +11,6 @@ namespace UnityEngine
 		internal bool started;
 		internal bool enableCalled;
 
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Scheduler.Start(this, routine, null);
@@ -40,16 +38,6 @@ namespace UnityEngine
 			Scheduler.Stop(this, c => c.methodName == methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Scheduler.Stop(this, c => c.root == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Scheduler.Stop(this, c => c == routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			Scheduler.Stop(this, c => true);
@@ -60,34 +48,9 @@ namespace UnityEngine
 			Scheduler.AddInvoke(this, methodName, time, -1f);
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Scheduler.AddInvoke(this, methodName, time, repeatRate);
-		}
-
 		public void CancelInvoke()
 		{
 			Scheduler.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Scheduler.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Scheduler.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Scheduler.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

@@ -17,13 +17,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		internal static bool Alive(Object o)
 		{
 			return (object)o != null && !o.destroyed;
@@ -83,14 +76,6 @@ namespace UnityEngine
 			Engine.QueueDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (Alive(obj))
-			{
-				Engine.DestroyNow(obj);
-			}
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -114,28 +99,6 @@ namespace UnityEngine
 			return (T)Cloner.Clone(original, null);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Clone(original, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Cloner.Clone(original, parent);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Cloner.Clone(original, null);
-			Transform t = Cloner.TransformOf(copy);
-			if ((object)t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return copy;
-		}
-
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			foreach (GameObject go in Engine.SceneObjects())
@@ -151,14 +114,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-	}
-
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 }

@@ -96,22 +96,6 @@ namespace UnityEngine
 			return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string v = Get(key, 'f');
-			return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Set(key, 's', value ?? "");
@@ -131,14 +115,6 @@ namespace UnityEngine
 		{
 			Ensure();
 			return values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Ensure();
-			values.Remove(key);
-			kinds.Remove(key);
-			Save();
 		}
 
 		public static void DeleteAll()

@@ -48,11 +48,6 @@ namespace UnityEngine
 			return LoadAll(path, typeof(T)).Cast<T>().ToArray();
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			List<Object> found = new List<Object>();
@@ -75,11 +70,6 @@ namespace UnityEngine
 			return LoadAsync(path, typeof(T));
 		}
 
-		public static ResourceRequest LoadAsync(string path)
-		{
-			return LoadAsync(path, typeof(Object));
-		}
-
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			ResourceRequest request = new ResourceRequest();
@@ -95,10 +85,6 @@ namespace UnityEngine
 			op.isDone = true;
 			op.progress = 1f;
 			return op;
-		}
-
-		public static void UnloadAsset(Object assetToUnload)
-		{
 		}
 
 		static TextAsset LoadText(string path)
@@ -176,7 +162,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public class ResourceRequest : AsyncOperation

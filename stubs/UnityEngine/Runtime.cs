@@ -229,7 +229,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
 		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
@@ -287,7 +286,7 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, methodName = methodName };
 			if (!Object.Alive(owner) || !Object.Alive(owner.gameObject) || !owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogWarning("Coroutine couldn't be started because the game object '" + ((object)owner == null ? "" : owner.name) + "' is inactive!");
@@ -402,18 +401,6 @@ namespace UnityEngine
 					e.cancelled = true;
 				}
 			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeEntry e in invokes)
-			{
-				if (!e.cancelled && e.owner == (object)owner && (methodName == null || e.methodName == methodName))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		internal static void RunInvokes()

@@ -6,16 +6,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 
-		public static float time
-		{
-			get { return (float)Engine.time; }
-		}
-
-		public static float unscaledTime
-		{
-			get { return (float)Engine.realTime; }
-		}
-
 		public static float unscaledDeltaTime
 		{
 			get { return Engine.FrameTime; }
@@ -25,11 +15,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup
 		{
 			get { return (float)Engine.realTime; }
-		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return (float)(Engine.time - Engine.sceneStartTime); }
 		}
 
 		public static int frameCount

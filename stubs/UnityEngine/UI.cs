@@ -9,12 +9,10 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public virtual string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Image : Graphic
 	{
-		public Sprite sprite { get; set; }
 		public float fillAmount { get; set; } = 1f;
 	}
 }

@@ -20,37 +20,25 @@ namespace UnityEngine
 		{
 		}
 
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
-		{
-		}
-
-		public WWW(string url, byte[] postData) : this(url, postData, null)
-		{
-		}
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
-			Task<(byte[], string, Dictionary<string, string>)> task = Fetch(url, postData, headers);
+			Task<(byte[], string)> task = Fetch(url, postData, headers);
 			Engine.Track(task, () =>
 			{
-				(byte[] body, string failure, Dictionary<string, string> received) = task.Result;
+				(byte[] body, string failure) = task.Result;
 				bytes = body ?? new byte[0];
 				error = failure;
-				responseHeaders = received;
-				progress = 1f;
 				isDone = true;
 			});
 		}
 
-		static async Task<(byte[], string, Dictionary<string, string>)> Fetch(string url, byte[] postData, Dictionary<string, string> headers)
+		static async Task<(byte[], string)> Fetch(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			Dictionary<string, string> received = new Dictionary<string, string>();
 			try
 			{
 				if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 				{
-					return (await File.ReadAllBytesAsync(new Uri(url).LocalPath).ConfigureAwait(false), null, received);
+					return (await File.ReadAllBytesAsync(new Uri(url).LocalPath).ConfigureAwait(false), null);
 				}
 				HttpRequestMessage message = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 				if (postData != null)
@@ -72,41 +60,19 @@ namespace UnityEngine
 				using (HttpResponseMessage response = await client.SendAsync(message).ConfigureAwait(false))
 				{
 					byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					foreach (var h in response.Headers.Concat(response.Content.Headers))
-					{
-						received[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					}
-					received["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
 					string failure = response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase;
-					return (body, failure, received);
+					return (body, failure);
 				}
 			}
 			catch (Exception e)
 			{
-				return (null, e.GetBaseException().Message, received);
+				return (null, e.GetBaseException().Message);
 			}
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get; private set; }
-		public float progress { get; private set; }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
-		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
-
-		public string text
-		{
-			get
-			{
-				if (!isDone || bytes == null)
-				{
-					return "";
-				}
-				string s = Encoding.UTF8.GetString(bytes);
-				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
-			}
-		}
 
 		public Texture2D texture
 		{
@@ -130,11 +96,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static WWW LoadFromCacheOrDownload(string url, int version)
-		{
-			return new WWW(url);
-		}
-
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
 			return new WWW(url);
@@ -144,21 +105,11 @@ namespace UnityEngine
 		{
 			return Uri.EscapeDataString(s ?? "").Replace("%20", "+");
 		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return Uri.UnescapeDataString((s ?? "").Replace("+", " "));
-		}
 	}
 
 	public class WWWForm
 	{
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-		public IList<KeyValuePair<string, string>> Fields
-		{
-			get { return fields; }
-		}
 
 		public void AddField(string fieldName, string value)
 		{
@@ -176,11 +127,6 @@ namespace UnityEngine
 			{
 				return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value))));
 			}
-		}
-
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		}
 	}
 
@@ -238,21 +184,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool Contains(string name)
-		{
-			return Find(name) != null;
-		}
-
-		public string[] GetAllAssetNames()
-		{
-			return entries.Keys.ToArray();
-		}
-
-		public Object LoadAsset(string name)
-		{
-			return LoadAsset(name, typeof(TextAsset));
-		}
-
 		public Object LoadAsset(string name, Type type)
 		{
 			byte[] data = Find(name);
@@ -263,11 +194,6 @@ namespace UnityEngine
 			TextAsset asset = new TextAsset(data);
 			asset.name = Path.GetFileNameWithoutExtension(name);
 			return asset;
-		}
-
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			return LoadAsset(name, typeof(T)) as T;
 		}
 
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)
@@ -282,11 +208,6 @@ namespace UnityEngine
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
 		{
 			return LoadAssetAsync(name, typeof(T));
-		}
-
-		public AssetBundleRequest LoadAssetAsync(string name)
-		{
-			return LoadAssetAsync(name, typeof(TextAsset));
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -26,7 +26,6 @@ namespace BestHTTP
 		public TimeSpan Timeout { get; set; }
 		public HTTPRequestStates State { get; private set; }
 		public HTTPResponse Response { get; private set; }
-		public Exception Exception { get; private set; }
 
 		readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
 		byte[] body;
@@ -60,7 +59,6 @@ namespace BestHTTP
 		{
 			State = HTTPRequestStates.Processing;
 			Response = null;
-			Exception = null;
 			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(MethodType.ToString().ToUpperInvariant()), Uri);
 			foreach (KeyValuePair<string, string> header in headers)
 			{
@@ -92,7 +90,6 @@ namespace BestHTTP
 				}
 				catch (Exception e)
 				{
-					Exception = e;
 					for (Exception inner = e; inner != null; inner = inner.InnerException)
 					{
 						if (inner is TimeoutException)

@@ -30,8 +30,6 @@ namespace VoxelBusters.NativePlugins
 
 	public class LocalUser
 	{
-		public bool IsAuthenticated { get; private set; }
-
 		public string Identifier
 		{
 			get { return "G:" + SystemInfo.deviceUniqueIdentifier; }
@@ -41,7 +39,6 @@ namespace VoxelBusters.NativePlugins
 		{
 			Engine.Post(() =>
 			{
-				IsAuthenticated = true;
 				if (onCompletion != null)
 				{
 					onCompletion(true, null);

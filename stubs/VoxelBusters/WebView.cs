@@ -11,8 +11,6 @@ namespace VoxelBusters.NativePlugins
 		public static event Action<WebView> DidHideEvent;
 		public static event Action<WebView, string> DidFailLoadWithErrorEvent;
 
-		public string URL { get; private set; }
-
 		bool shown;
 
 		public void SetFullScreenFrame()
@@ -21,7 +19,6 @@ namespace VoxelBusters.NativePlugins
 
 		public void LoadRequest(string url)
 		{
-			URL = url;
 			shown = true;
 			Console.Error.WriteLine("[web view] " + url);
 			Engine.Post(() =>

@@ -20,6 +20,20 @@ public class ShopTests
 		}
 	}
 
+	// The job's lines with the store set to pay (the test's own call), unpaid again after.
+	static string PaidJob(GameRun game, string job)
+	{
+		Billing.Store.Paid = true;
+		try
+		{
+			return game.Job(job);
+		}
+		finally
+		{
+			Billing.Store.Paid = false;
+		}
+	}
+
 	static string Last(string screens)
 	{
 		return screens.Substring(screens.LastIndexOf("scene "));
@@ -42,15 +56,7 @@ public class ShopTests
 			Assert.Contains("NumDiamond \"" + cash + "\"", Last(screens));
 			Assert.Equal(cash, (int)game.User("Buyer")["cash"]);
 
-			Billing.Store.Paid = true;
-			try
-			{
-				screens = game.Job("J17");
-			}
-			finally
-			{
-				Billing.Store.Paid = false;
-			}
+			screens = PaidJob(game, "J17");
 			Assert.Contains("Purchase complete!", Last(screens));
 			Assert.Equal(cash + 100, (int)game.User("Buyer")["cash"]);
 			Assert.Single(game.User("Buyer")["transactions"].AsArray());
@@ -191,15 +197,7 @@ public class ShopTests
 		using (GameRun game = new GameRun())
 		{
 			game.NewPlayer("Spender");
-			Billing.Store.Paid = true;
-			try
-			{
-				game.Job("J17");
-			}
-			finally
-			{
-				Billing.Store.Paid = false;
-			}
+			PaidJob(game, "J17");
 			int cash = (int)game.User("Spender")["cash"];
 			string screen = game.Run("click Message(Clone)/BtnOk\nclick BtnMain\nwait 1\nclick Machine3\nwait 1\nclick ProductPurchase/BtnDpPurchase\nwait 1\nshow");
 			Assert.Contains("Buy for 150 Diamonds?", screen);
@@ -215,15 +213,7 @@ public class ShopTests
 		using (GameRun game = new GameRun())
 		{
 			game.NewPlayer("Hero");
-			Billing.Store.Paid = true;
-			try
-			{
-				game.Job("J17");
-			}
-			finally
-			{
-				Billing.Store.Paid = false;
-			}
+			PaidJob(game, "J17");
 			// The state clears leave: stages 1-3 won on the server, and the client's flag of a clear just made.
 			for (int stage = 1; stage <= 3; stage++)
 			{

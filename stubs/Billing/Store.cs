@@ -1,4 +1,4 @@
-// Stand-in for the in-app billing plug-in: unpaid by default (every purchase fails); only a test's own call sets Paid, then a purchase gives a receipt.
+// Stand-in for the in-app billing plug-in: unpaid by default (every purchase fails, its dialog written to standard error); only a test's own call sets Paid, then a purchase gives a receipt.
 using System;
 using UnityEngine;
 
@@ -16,6 +16,8 @@ namespace Billing
 		{
 			if (!Paid)
 			{
+				// The store's own dialog tells the player; here it goes to standard error, as the other device dialogs do.
+				Console.Error.WriteLine("[store] The purchase of " + productId + " was not paid.");
 				Engine.Post(() => onFail("The purchase of " + productId + " was not paid."));
 				return;
 			}

@@ -38,9 +38,10 @@ public static class GameServer
 			probe.Stop();
 		}
 		BaseUrl = "http://127.0.0.1:" + port + "/";
-		listener = new HttpListener();
-		listener.Prefixes.Add(BaseUrl);
-		listener.Start();
+		HttpListener opened = new HttpListener();
+		opened.Prefixes.Add(BaseUrl);
+		opened.Start();
+		listener = opened;
 		thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
 		thread.Start();
 		return BaseUrl;

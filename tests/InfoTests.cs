@@ -52,22 +52,44 @@ public class InfoTests
 	}
 
 	[Fact]
-	public void J33_QuestTakenCompletedByItsStepAndRewarded()
+	public void J33_QuestsEndedByTheirStateAndByTheMachinesCheckAreRewarded()
 	{
 		using (GameRun game = new GameRun())
 		{
 			game.NewPlayer("Quester");
-			int gold = (int)game.User("Quester")["gold"];
+			var before = game.User("Quester");
 			string screens = game.Job("J33");
-			int accept = screens.IndexOf("Take a look at the shop.");
-			int complete = screens.IndexOf("Nice shopping! Take your reward.");
-			Assert.True(0 <= accept && accept < complete);
+			int at = 0;
+			foreach (string mark in new[] { "Take a look at the shop.", "Nice shopping! Take your reward.", "Upgrade your first creature gate.", "Your gate got stronger! Take your reward." })
+			{
+				at = screens.IndexOf(mark, at);
+				Assert.True(at >= 0, "missing, or out of order: " + mark);
+			}
 			string last = screens.Substring(screens.LastIndexOf("scene "));
 			Assert.Contains("txtTitle \"First Battle\"", last);
 			Assert.Contains("Label \"Accept\"", last);
 			var user = game.User("Quester");
-			Assert.Equal(2, (int)user["questProgress"]);
-			Assert.Equal(gold + 500, (int)user["gold"]);
+			Assert.Equal(3, (int)user["questProgress"]);
+			Assert.Equal(1, (int)user["machines"]["0"]);
+			Assert.Equal((int)before["heart"] + 10, (int)user["heart"]);
+		}
+	}
+
+	[Fact]
+	public void J33_LastQuestRewardedThenTheAssistantStandsBy()
+	{
+		using (GameRun game = new GameRun())
+		{
+			game.NewPlayer("Finisher");
+			game.ChangeUser("Finisher", u => u["questProgress"] = 54);
+			int cash = (int)game.User("Finisher")["cash"];
+			string screens = game.Run("click ControlAssist\nwait 2\nclick BtnBack\nwait 1\nclick BtnRt0\nwait 1\nclick PanelInventory/BtnDna\nwait 1\nclick PanelInventory/BtnSell\nwait 1\n"
+				+ "click PanelDnaSell/Slot[3]\nclick PanelDnaSell/BtnSell\nwait 1\nclick PanelException/BtnOk\nwait 2\nclick Message(Clone)/BtnOk\nkey Escape\nwait 1\nkey Escape\nwait 1\n"
+				+ "click ControlAssist\nwait 2\nshow\nclick BtnBack\nwait 3\nclick ControlAssist\nwait 2\nshow");
+			Assert.Contains("txtGuide \"See you tomorrow! Take your reward.\"", screens);
+			Assert.Contains("txtGuide \"There is no quest right now.\\nCome back later!\"", screens.Substring(screens.LastIndexOf("scene ")));
+			Assert.Equal(55, (int)game.User("Finisher")["questProgress"]);
+			Assert.Equal(cash + 5, (int)game.User("Finisher")["cash"]);
 		}
 	}
 

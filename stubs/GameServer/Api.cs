@@ -577,7 +577,7 @@ namespace GameServerStub
 			return Answer(r);
 		}
 
-		// A quest of the game's table Tables/Quest: its Bonus rewards, then the next quest (or the same one again when repeated).
+		// A quest of the game's table Tables/Quest: its Bonus rewards, then the next quest (past the table's last, none: the assistant stands by).
 		static JsonNode Quest(Request r, Match m)
 		{
 			User u = Me(r);
@@ -598,7 +598,7 @@ namespace GameServerStub
 					r.NewDna.Add(Rules.AddDna(u, new Dna { grade = int.Parse(dna[0].Replace("STAR_", string.Empty)) - 1 + Rules.StarOne, type = dna[1], element = dna[2] }).id);
 				}
 			}
-			u.questProgress = r.Int("repeat") == 1 ? id : id + 1;
+			u.questProgress = id + 1;
 			return Answer(r, new JsonObject { ["newdna"] = Ids(r.NewDna) });
 		}
 

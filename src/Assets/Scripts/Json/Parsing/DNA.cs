@@ -9,5 +9,5 @@ public enum DNA
 	F,
 	G,
 	O,
-	DNA_1,
+	DNA_1 = A,
 }

@@ -113,6 +113,13 @@ public class ShopTests
 			Assert.Contains("Not enough Diamonds.", screens);
 			Assert.Contains("Bonus", Last(screens));
 			Assert.Equal(Count(after, "dnas"), Singleton<GameManager>.Instance.ListDna.Count);
+			// Every arrangement of A-D DNA that a pull or a research makes has its name, story and guide.
+			string[] made = { "" };
+			for (int letters = 1; letters <= 4; letters++)
+			{
+				made = made.SelectMany(a => "ABCD".Select(c => a + c)).ToArray();
+				Assert.All(made.SelectMany(a => new[] { a + "_MONSTER_NAME", a + "_MONSTER", a + "_MONSTER_GUIDE" }), key => Assert.NotEqual(key, Language.Get(key, "Monster")));
+			}
 		}
 	}
 

@@ -174,8 +174,8 @@ public class BattleTests
 		using (GameRun game = Player("Stubborn", u => u["stage"] = 9))
 		{
 			string screens = game.Job("J9");
-			InOrder(screens, "PopupContinue(Clone)", "txtDPUseCount \"20 Diamonds\"", "Continue the battle\\nfor 20 Diamonds?", "scene Game", "HERO_AC_FIRE001", "scene MainMenu");
-			string resumed = screens.Substring(screens.IndexOf("HERO_AC_FIRE001"));
+			InOrder(screens, "PopupContinue(Clone)", "txtDPUseCount \"20 Diamonds\"", "Continue the battle\\nfor 20 Diamonds?", "scene Game", "HERO_BABD_TREE001", "scene MainMenu");
+			string resumed = screens.Substring(screens.IndexOf("HERO_BABD_TREE001"));
 			Assert.DoesNotContain("PopupContinue", resumed);
 			Assert.Matches("txtHpNum \"4[0-9]{3}\"", resumed);
 			JsonNode user = game.User("Stubborn");

@@ -127,6 +127,8 @@ public class SocialTests
 			Assert.Contains("txtCount \"50\"", screen);
 			// A new player's score (0) is in the last tier, marked as the player's.
 			Assert.Contains("CurBack", screen.Substring(screen.IndexOf("Slot10")));
+			Assert.Contains("txtMedal \"Rookie\"", screen);
+			Assert.DoesNotContain("PvpMedal", screen);
 		}
 	}
 }

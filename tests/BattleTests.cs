@@ -50,7 +50,7 @@ public class BattleTests
 		using (GameRun game = Player("Ace", u => { u["stage"] = 9; u["exp"] = 95; }))
 		{
 			string screens = game.Job("J4");
-			InOrder(screens, "PopupExp(Clone)", "PopupLevelUp", "PopupResultSuccess", "txtGold \"120\"", "scene MainMenu", "PanelMap",
+			InOrder(screens, "HERO_DA_FIRE001", "PopupExp(Clone)", "PopupLevelUp", "PopupResultSuccess", "txtGold \"120\"", "scene MainMenu", "PanelMap",
 				"PopupContinue(Clone)", "PopupFailTip", "Label \"Put monsters of a strong element", "PopupResultFail", "BtnRetry", "scene MainMenu", "PanelMap");
 			JsonNode user = game.User("Ace");
 			Assert.Equal(1, (int)user["level"]);
@@ -97,7 +97,7 @@ public class BattleTests
 		using (GameRun game = Player("Host"))
 		{
 			string screens = game.Job("J7");
-			InOrder(screens, "PanelHelper", "txtGameid \"Rival1\"", "scene Game", "HeroSlot_3", "PanelHelper(Clone)", "txtTitle \"Add Friend\"", "scene MainMenu");
+			InOrder(screens, "PanelHelper", "txtGameid \"Rival1\"", "scene Game", "HERO_AC_FIRE001", "HeroSlot_3", "PanelHelper(Clone)", "txtTitle \"Add Friend\"", "scene MainMenu");
 			JsonNode user = game.User("Host");
 			JsonNode rival = game.User("Rival1");
 			Assert.Equal(new[] { (int)rival["id"] }, user["friends"].AsArray().Select(n => (int)n));

@@ -1,25 +1,11 @@
 // J17-J25: the shop, gacha, costumes, machines, the hero offer, ad rewards and the Facebook bonus.
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 public class ShopTests
 {
-	// A request to the server as the user's game sends it (its access token): the state a job starts from.
-	static void Post(GameRun game, string name, string path, string form)
-	{
-		using (HttpClient client = new HttpClient())
-		{
-			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, GameServer.BaseUrl + "v1/" + path);
-			request.Content = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
-			request.Headers.Add("X-ctf-access-token", (string)game.User(name)["token"]);
-			Assert.True(client.SendAsync(request).Result.IsSuccessStatusCode, path);
-		}
-	}
-
 	// The job's lines with the store set to pay (the test's own call), unpaid again after.
 	static string PaidJob(GameRun game, string job)
 	{
@@ -213,23 +199,16 @@ public class ShopTests
 		using (GameRun game = new GameRun())
 		{
 			game.NewPlayer("Hero");
-			PaidJob(game, "J17");
-			// The state clears leave: stages 1-3 won on the server, and the client's flag of a clear just made.
-			for (int stage = 1; stage <= 3; stage++)
-			{
-				Post(game, "Hero", "game/stages/" + stage + "/start", "gametype=stage");
-				Post(game, "Hero", "game/stages/" + stage + "/clear", "gametype=stageWin");
-			}
-			game.Restart();
-			game.Run("wait 10");
-			Singleton<GameManager>.Instance.ControlGame.StageClear = true;
+			game.ChangeUser("Hero", u => { u["stage"] = 2; u["cash"] = 100; });
+			UnityEngine.Random.InitState(7);
 			JsonNode before = game.User("Hero");
 
 			string screens = game.Job("J23");
 			Assert.Contains("txtDia \"100\"", screens);
 			JsonNode after = game.User("Hero");
 			Assert.Equal((int)before["cash"] - 100, (int)after["cash"]);
-			Assert.Equal((int)before["gold"] + 5000, (int)after["gold"]);
+			Assert.Equal(3, (int)after["stage"]);
+			Assert.Equal((int)before["gold"] + 120 + 5000, (int)after["gold"]); // the stage's gold, the offer's
 			Assert.Equal((int)before["freeDna23"] + 2, (int)after["freeDna23"]);
 			Assert.Contains(after["monsters"].AsArray(), m => (string)m["type"] == "AC" && (bool)m["hero"]);
 			Assert.Contains("PanelMap", Last(screens));

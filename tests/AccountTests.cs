@@ -2,6 +2,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class AccountTests
 {
@@ -42,7 +43,7 @@ public class AccountTests
 			int taken = screens.IndexOf("This nickname is already taken.");
 			Assert.True(0 <= empty && empty < shortName && shortName < prohibited && prohibited < taken);
 			var user = game.User("Tester");
-			string menu = screens.Substring(screens.LastIndexOf("scene "));
+			string menu = Last(screens);
 			Assert.StartsWith("scene MainMenu", menu);
 			Assert.Contains("Name \"Tester\"", menu);
 			Assert.Contains("NumGold \"" + (int)user["gold"] + "\"", menu);

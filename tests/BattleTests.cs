@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class BattleTests
 {
@@ -20,29 +21,6 @@ public class BattleTests
 		return game;
 	}
 
-	// The screens in this order in what the lines printed.
-	static void InOrder(string screens, params string[] marks)
-	{
-		int at = 0;
-		foreach (string mark in marks)
-		{
-			at = screens.IndexOf(mark, at);
-			Assert.True(at >= 0, "missing, or out of order: " + mark);
-		}
-	}
-
-	// The README's lines for a job, to run them with a change.
-	static string Block(string id)
-	{
-		string readme = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "README.md"));
-		int from = readme.IndexOf("```\n", readme.IndexOf("### " + id + " ")) + 4;
-		return readme.Substring(from, readme.IndexOf("```", from) - from);
-	}
-
-	static string Last(string screens)
-	{
-		return screens.Substring(screens.LastIndexOf("scene "));
-	}
 
 	[Fact]
 	public void J4_StageWonWithLevelUpThenBossStageLost()

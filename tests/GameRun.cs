@@ -46,15 +46,38 @@ public sealed class GameRun : IDisposable
 		return Start.Run(lines);
 	}
 
-	// The lines the README gives for a job: the code block after its heading "### <id> ...".
+	// Runs the lines the README gives for a job.
 	public string Job(string id)
+	{
+		return Run(Block(id));
+	}
+
+	// The lines the README gives for a job: the code block after its heading "### <id> ...".
+	public static string Block(string id)
 	{
 		string[] readme = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "README.md"));
 		int at = Array.FindIndex(readme, l => l.StartsWith("### " + id + " "));
 		Assert.True(at >= 0, "README has no job " + id);
 		int from = Array.FindIndex(readme, at, l => l.StartsWith("```")) + 1;
 		int to = Array.FindIndex(readme, from, l => l.StartsWith("```"));
-		return Run(string.Join("\n", readme.Skip(from).Take(to - from)));
+		return string.Join("\n", readme.Skip(from).Take(to - from));
+	}
+
+	// The screens in this order in what the lines printed.
+	public static void InOrder(string screens, params string[] marks)
+	{
+		int at = 0;
+		foreach (string mark in marks)
+		{
+			at = screens.IndexOf(mark, at);
+			Assert.True(at >= 0, "missing, or out of order: " + mark);
+		}
+	}
+
+	// The last screen the lines printed.
+	public static string Last(string screens)
+	{
+		return screens.Substring(screens.LastIndexOf("scene "));
 	}
 
 	// What the server holds: its state file.

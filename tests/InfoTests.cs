@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class InfoTests
 {
@@ -25,7 +26,7 @@ public class InfoTests
 			Assert.Equal((int)before["gold"] + 1000, (int)user["gold"]);
 			Assert.Equal((int)before["cash"] + 10, (int)user["cash"]);
 			Assert.Equal((int)before["heart"] + 10, (int)user["heart"]);
-			Assert.Contains("NumGold \"" + (int)user["gold"] + "\"", screens.Substring(screens.LastIndexOf("scene ")));
+			Assert.Contains("NumGold \"" + (int)user["gold"] + "\"", Last(screens));
 
 			// Nothing left: the message says so and nothing is sent.
 			Assert.Contains("There are no gifts.", game.Run("click BtnAllReceive\nwait 1\nshow"));
@@ -44,7 +45,7 @@ public class InfoTests
 			Assert.Contains("Daily Battles", screens);
 			Assert.Contains("txtCount \"10/10\"", screens);
 			Assert.Contains("This achievement is\\nnot completed yet.", screens);
-			Assert.DoesNotContain("Treasure Hunter", screens.Substring(screens.LastIndexOf("scene ")));
+			Assert.DoesNotContain("Treasure Hunter", Last(screens));
 			var user = game.User("Achiever");
 			Assert.Equal(new[] { 11 }, user["achievementsDone"].AsArray().Select(a => (int)a));
 			Assert.Equal(gold + 500, (int)user["gold"]);
@@ -59,13 +60,8 @@ public class InfoTests
 			game.NewPlayer("Quester");
 			var before = game.User("Quester");
 			string screens = game.Job("J33");
-			int at = 0;
-			foreach (string mark in new[] { "Take a look at the shop.", "Nice shopping! Take your reward.", "Upgrade your first creature gate.", "Your gate got stronger! Take your reward." })
-			{
-				at = screens.IndexOf(mark, at);
-				Assert.True(at >= 0, "missing, or out of order: " + mark);
-			}
-			string last = screens.Substring(screens.LastIndexOf("scene "));
+			InOrder(screens, "Take a look at the shop.", "Nice shopping! Take your reward.", "Upgrade your first creature gate.", "Your gate got stronger! Take your reward.");
+			string last = Last(screens);
 			Assert.Contains("txtTitle \"First Battle\"", last);
 			Assert.Contains("Label \"Accept\"", last);
 			var user = game.User("Quester");
@@ -87,7 +83,7 @@ public class InfoTests
 				+ "click PanelDnaSell/Slot[3]\nclick PanelDnaSell/BtnSell\nwait 1\nclick PanelException/BtnOk\nwait 2\nclick Message(Clone)/BtnOk\nkey Escape\nwait 1\nkey Escape\nwait 1\n"
 				+ "click ControlAssist\nwait 2\nshow\nclick BtnBack\nwait 3\nclick ControlAssist\nwait 2\nshow");
 			Assert.Contains("txtGuide \"See you tomorrow! Take your reward.\"", screens);
-			Assert.Contains("txtGuide \"There is no quest right now.\\nCome back later!\"", screens.Substring(screens.LastIndexOf("scene ")));
+			Assert.Contains("txtGuide \"There is no quest right now.\\nCome back later!\"", Last(screens));
 			Assert.Equal(55, (int)game.User("Finisher")["questProgress"]);
 			Assert.Equal(cash + 5, (int)game.User("Finisher")["cash"]);
 		}
@@ -127,7 +123,7 @@ public class InfoTests
 			game.ChangeUser("Daily", u => u["lastLogin"] = DateTime.UtcNow.AddDays(-1));
 			string screens = game.Job("J35");
 			Assert.Contains("txtTitle \"Welcome Gifts\"", screens);
-			Assert.DoesNotContain("DailyEvent", screens.Substring(screens.LastIndexOf("scene ")));
+			Assert.DoesNotContain("DailyEvent", Last(screens));
 			var user = game.User("Daily");
 			Assert.Equal(energy + 10, (int)user["energy"]);
 			Assert.Equal(2, (int)user["loginEventDay"]);

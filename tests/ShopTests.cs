@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class ShopTests
 {
@@ -18,11 +19,6 @@ public class ShopTests
 		{
 			Billing.Store.Paid = false;
 		}
-	}
-
-	static string Last(string screens)
-	{
-		return screens.Substring(screens.LastIndexOf("scene "));
 	}
 
 	static int Count(JsonNode user, string list)

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class SocialTests
 {
@@ -25,7 +26,7 @@ public class SocialTests
 			string screen = game.Job("J26");
 			Assert.Contains("txtGuide \"No user has\\nthat nickname.\"", screen);
 			Assert.Contains("txtPopupContent \"Add as a friend?\"", screen);
-			string list = screen.Substring(screen.LastIndexOf("scene "));
+			string list = Last(screen);
 			Assert.Contains("txtMax \"1/10\"", list);
 			Assert.Contains("txtGameid \"Rival1\"", list);
 			Assert.Equal(new[] { Id(game, "Rival1") }, Friends(game, "Tester"));
@@ -58,7 +59,7 @@ public class SocialTests
 			string screen = game.Job("J28");
 			Assert.Contains("txtIsJoin \"Join this research?\"", screen);
 			Assert.Contains("Label \"Completed\"", screen);
-			Assert.Contains("txtGuide \"You got DNA\\nfor helping!\"", screen.Substring(screen.LastIndexOf("scene ")));
+			Assert.Contains("txtGuide \"You got DNA\\nfor helping!\"", Last(screen));
 			JsonNode user = game.User("Tester");
 			Assert.Equal(dna + 1, user["dnas"].AsArray().Count);
 			Assert.Empty(user["joined"].AsArray());

@@ -1,19 +1,10 @@
 // J39: a new user's first tutorials (the MenuSample lines, the sample battle, Menu1), recorded so that they do not come back.
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class TutorialTests
 {
-	static void InOrder(string screens, params string[] marks)
-	{
-		int at = 0;
-		foreach (string mark in marks)
-		{
-			at = screens.IndexOf(mark, at);
-			Assert.True(at >= 0, "missing, or out of order: " + mark);
-		}
-	}
-
 	[Fact]
 	public void J39_FirstStartRunsTheSampleBattleAndMenu1ThenNotAgain()
 	{
@@ -25,7 +16,7 @@ public class TutorialTests
 			InOrder(screens, "From here you can manage monsters",
 				"scene Game", "Welcome, commander!", "HERO_AA_FIRE001", "HERO_CC_FIRE001", "Well done!",
 				"scene MainMenu", "Let's go to battle!", "PanelDeck", "Choose your team and press Start.");
-			string last = screens.Substring(screens.LastIndexOf("scene "));
+			string last = Last(screens);
 			Assert.Contains("PanelDeck", last);
 			Assert.DoesNotContain("PopupTutorial", last);
 			Assert.Equal(0, PlayerPrefs.GetInt("CompleteTutorialInGame"));
@@ -66,7 +57,7 @@ public class TutorialTests
 				+ "wait 1\nclick BtnTabPvpEnter\nwait 2\nshow\nclick PvpSlot0\nwait 1\nclick UseUsb/Control/BtnOk\nwait 1\nclick BtnStart\n"
 				+ "wait 15\nshow\nclick PopupTutorial(Clone)/Btn\nwait 1\nclick PopupTutorial(Clone)/Btn\nwait 1\nshow");
 			InOrder(screens, "Pick an opponent from the list.", "scene Game", "This is a PvP battle");
-			Assert.DoesNotContain("PopupTutorial", screens.Substring(screens.LastIndexOf("scene ")));
+			Assert.DoesNotContain("PopupTutorial", Last(screens));
 			Assert.Equal(1, PlayerPrefs.GetInt("CompleteTutorialInGamePvp"));
 		}
 	}

@@ -95,6 +95,14 @@ public class ShopTests
 			Assert.Contains("Not enough Diamonds.", screens);
 			Assert.Contains("Bonus", Last(screens));
 			Assert.Equal(Count(after, "dnas"), Singleton<GameManager>.Instance.ListDna.Count);
+			// The monster pull drew a hero of two or three letters, whose popup names it and its skills.
+			JsonNode hero = Assert.Single(after["monsters"].AsArray(), m => (bool)m["hero"] && !before["monsters"].AsArray().Any(b => (int)b["id"] == (int)m["id"]));
+			string type = (string)hero["type"];
+			Assert.InRange(type.Length, 2, 3);
+			Assert.Contains("txtName \"" + Language.Get(type + "_HERO_NAME", "Monster") + "\"", screens);
+			Assert.Contains("txtAtvName \"" + Language.Get(type + "_ATVNAME", "Skill") + "\"", screens);
+			Assert.DoesNotContain("_ATVNAME", screens);
+			Assert.DoesNotContain("_PSVNAME", screens);
 			// Every arrangement of A-D DNA that a pull or a research makes has its name, story and guide.
 			string[] made = { "" };
 			for (int letters = 1; letters <= 4; letters++)

@@ -573,7 +573,7 @@ namespace GameServerStub
 				else
 				{
 					int letters = kind == "heart" ? 1 : (kind == "monster23" ? 2 : 3) + (high ? 1 : 0);
-					Monster monster = Rules.AddMonster(u, Rules.RandomMonster(letters));
+					Monster monster = Rules.AddMonster(u, kind == "heart" ? Rules.RandomMonster(letters) : Rules.RandomHero(letters));
 					addMonster.Add(Rules.Json(monster));
 					r.NewMonsters.Add(monster.id);
 				}

@@ -234,6 +234,14 @@ namespace GameServerStub
 			return NewMonster(type, element, 1, false);
 		}
 
+		// A hero of the hero table with the given number of DNA letters, of one of its row's elements (once per letter, as the users' heroes have it).
+		public static Monster RandomHero(int letters)
+		{
+			JsonNode row = Pick(Tables.Heroes.FindAll(h => Tables.Str(h, "TYPE").Length == letters));
+			string type = Tables.Str(row, "TYPE");
+			return NewMonster(type, new string(Pick(new List<char>(Tables.Str(row, "ELEMENT"))), type.Length), 1, true);
+		}
+
 		public static Dna DnaFrom(JsonNode row)
 		{
 			Dna d = new Dna { type = Tables.Str(row, "type"), element = Tables.Str(row, "element"), grade = Tables.Int(row, "grade") };

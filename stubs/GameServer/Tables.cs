@@ -16,7 +16,7 @@ namespace GameServerStub
 		public static Dictionary<int, JsonNode> EventStages = new Dictionary<int, JsonNode>();
 		public static List<string> MonsterTypes = new List<string>();
 		public static List<string> Elements = new List<string>();
-		static readonly List<JsonNode> heroes = new List<JsonNode>();
+		public static readonly List<JsonNode> Heroes = new List<JsonNode>();
 		public static List<string> Prohibited = new List<string>();
 
 		public static void Load(string root)
@@ -27,7 +27,7 @@ namespace GameServerStub
 			EventStages.Clear();
 			MonsterTypes.Clear();
 			Elements.Clear();
-			heroes.Clear();
+			Heroes.Clear();
 			Prohibited.Clear();
 			resources.Clear();
 			foreach (string file in Directory.GetFiles(Path.Combine(root, "bundles"), "*.txt"))
@@ -43,7 +43,7 @@ namespace GameServerStub
 				}
 				else if (name.Contains("NewHeroMonster"))
 				{
-					heroes.AddRange(table.AsArray());
+					Heroes.AddRange(table.AsArray());
 				}
 				else if (name.Contains("NewMonster"))
 				{
@@ -106,7 +106,7 @@ namespace GameServerStub
 		// The hero table's row of a type, or null when the type is no hero's.
 		public static JsonNode HeroRow(string type)
 		{
-			return heroes.Find(row => Str(row, "TYPE") == type);
+			return Heroes.Find(row => Str(row, "TYPE") == type);
 		}
 
 		static void AddOnce(List<string> list, string value)

@@ -80,6 +80,12 @@ public sealed class GameRun : IDisposable
 		return screens.Substring(screens.LastIndexOf("scene "));
 	}
 
+	// The ids of a list of the server's items.
+	public static int[] Ids(JsonNode list)
+	{
+		return list.AsArray().Select(x => (int)x["id"]).ToArray();
+	}
+
 	// What the server holds: its state file.
 	public JsonNode Server()
 	{

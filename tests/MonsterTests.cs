@@ -3,14 +3,10 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class MonsterTests
 {
-	static int[] Ids(JsonNode list)
-	{
-		return list.AsArray().Select(x => (int)x["id"]).ToArray();
-	}
-
 	[Fact]
 	public void J6_DeckBuiltInTheSecondSlotIsKeptAndStarted()
 	{

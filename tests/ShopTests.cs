@@ -96,7 +96,7 @@ public class ShopTests
 			Assert.Contains("Bonus", Last(screens));
 			Assert.Equal(Count(after, "dnas"), Singleton<GameManager>.Instance.ListDna.Count);
 			// The monster pull drew a hero of two or three letters, whose popup names it and its skills.
-			JsonNode hero = Assert.Single(after["monsters"].AsArray(), m => (bool)m["hero"] && !before["monsters"].AsArray().Any(b => (int)b["id"] == (int)m["id"]));
+			JsonNode hero = Assert.Single(after["monsters"].AsArray(), m => (bool)m["hero"] && !Ids(before["monsters"]).Contains((int)m["id"]));
 			string type = (string)hero["type"];
 			Assert.InRange(type.Length, 2, 3);
 			Assert.Contains("txtName \"" + Language.Get(type + "_HERO_NAME", "Monster") + "\"", screens);

@@ -45,7 +45,7 @@ public class InfoTests
 			Assert.Contains("Daily Battles", screens);
 			Assert.Contains("txtCount \"10/10\"", screens);
 			Assert.Contains("This achievement is\\nnot completed yet.", screens);
-			Assert.DoesNotContain("Treasure Hunter", Last(screens));
+			Assert.Contains("txtTitle \"Treasure Hunter\"", Last(screens));
 			var user = game.User("Achiever");
 			Assert.Equal(new[] { 11 }, user["achievementsDone"].AsArray().Select(a => (int)a));
 			Assert.Equal(gold + 500, (int)user["gold"]);

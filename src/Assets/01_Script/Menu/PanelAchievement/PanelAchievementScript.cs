@@ -65,7 +65,7 @@ public class PanelAchievementScript : PanelBaseScript
 			if(0 != i)
 			{
 				AchievementData cBeforeData = listAchievement[i-1];
-				if(m_eAchievementCategory == cAchievement.m_eCategory && AchievementState.Complete == cBeforeData.State && cBeforeData.m_eType != cAchievement.m_eType)
+				if(m_eAchievementCategory == cBeforeData.m_eCategory && AchievementState.Complete == cBeforeData.State && cBeforeData.m_eType != cAchievement.m_eType)
 				{
 					{		//완료스트리트를 찾아서 재도전으로 삽입
 						GameObject cSlot = (GameObject)Instantiate(ACHIEVEMENTSLOT);

@@ -1647,9 +1647,9 @@ public class ControlBattleScript : MonoBehaviour
     {
         MonsterData mData = data;
         
-        GameObject oMonster = CreateHeroMonster(mData.strDnaType,mData.m_strElement);
+        GameObject oMonster = CreateHeroMonster(mData.strDnaType,mData.m_strElement,true);
                       
-        Vector3 vPos = GetMonsterPosRnd(m_oContainPlayMonster,mData.POS);
+        Vector3 vPos = GetMonsterPosRnd(m_oContainEnemyMonster,mData.POS);
         oMonster.transform.localPosition = vPos;
         oMonster.transform.localScale = Vector3.one;
 

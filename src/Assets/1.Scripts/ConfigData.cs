@@ -202,6 +202,8 @@ public class ConfigData
         ListResearchDuration.Clear();
         ListResearchGold.Clear();
         ListResearchCash.Clear();
+        ListCostumePrice.Clear();
+        ListResearchSlotPriceDp.Clear();
         strContent = strContent.Trim();
         Dictionary<string, object> dicContent = Json.Deserialize(strContent) as Dictionary<string, object>;
         if (dicContent.ContainsKey("RESEARCH_DURATION"))

@@ -245,7 +245,7 @@ public class ControlUserInfo
     {
         get
         {
-            LevelData aLevel = Singleton<DataManager>.Instance.GetLevel(LEVEL + 1);
+            LevelData aLevel = Singleton<DataManager>.Instance.GetLevel(LEVEL);
             return aLevel.Thunder;
         }
     }

@@ -951,7 +951,7 @@ public class BaseMonsterScript : MonoBehaviour {
         {
             float fPreHp = m_sBaseData.Hp;
             m_sBaseData.Hp = m_sBaseData.Hp - fHp;
-            if (0.0f > m_sBaseData.Hp)
+            if (0.0f >= m_sBaseData.Hp)
             {
                 m_sBaseData.Hp = 0.0f;
                 Dead();

@@ -344,6 +344,7 @@ public class PopupResultFail : MonoBehaviour
                 if (fGage >= 1.0f)
                 {
                     fGage = 0.0f;
+                    fExp -= lInfo.TotalExp;
                     ++m_iCurLv;
                     ani.state.SetAnimation(0, "monster_levelup", false);
                     ConstData.GetChildTransform(transform, "Title").GetComponent<MeshRenderer>().sortingOrder = 10;

@@ -624,10 +624,10 @@ public class MonsterInfoSlotScript : MonoBehaviour
 			}
 			else if(MonsterSortState.DNA == Singleton<GameManager>.Instance.MonsterSortState) {
 				m_oControlDna.SetActive(true);
-				m_oControlDna.transform.FindChild("txtDna1").GetComponent<UILabel>().text = m_sInfo.strDnaType;
+				m_oControlDna.transform.FindChild("txtDna1").GetComponent<UILabel>().text = (null != m_sInfo) ? m_sInfo.strDnaType : m_sData.strDnaType;
 			}
 			else {
-				m_tInfo.text = Language.Get(m_sInfo.GetMonsterData().GetResourceElement(), "Ui");
+				m_tInfo.text = Language.Get(((null != m_sInfo) ? m_sInfo.GetMonsterData() : m_sData).GetResourceElement(), "Ui");
 			}
 		}
 		else if(INFOSTATE.COST == eState) {

@@ -273,7 +273,7 @@ public class MainMenuManagerScript : Scene
             DicPanel[MenuData.PreState].Exit();
 
         if (!MenuData.IsState(STATE.NONE))
-            DicPanel[eState].Exit();
+            DicPanel[MenuData.State].Exit();
 
         // .. 현재 이전상태 데이터에 셋팅
         MenuData.SetState(eState);
@@ -787,6 +787,7 @@ public class MainMenuManagerScript : Scene
         {
             StageData sStageData = Singleton<DataManager>.Instance.GetStageInfo(m_sGameData.SelectStage);
             iRequireStage = sStageData.iThunder;
+            iEnterInGame = iRequireStage;
         }
 
         // 뇌전 없음
@@ -804,7 +805,7 @@ public class MainMenuManagerScript : Scene
         }
 
         // 스테이지 입장.
-        else if (m_sUserInfo.ViewLife >= MenuData.EnterInGameThunder)
+        else if (m_sUserInfo.ViewLife >= iEnterInGame)
         {
             Singleton<GameManager>.Instance.AfterCallBack = null;
             m_sUserInfo.Life -= iEnterInGame;

@@ -219,6 +219,8 @@ public class PanelDnaMixScript : PanelBaseScript
         if (m_fData.IsPlay == false)
         {
             m_eFreeDna = FreeDnaState.Wait;
+            StopCoroutine("ViewFreeDnaTime");
+            StartCoroutine("ViewFreeDnaTime");
         }
         else
         {

@@ -155,8 +155,11 @@ public class BaseSkillScript : MonoBehaviour
         m_sBaseData.ReflectRate = 0.05f;
         m_sBaseData.DefenceRate = 1.0f;        
         
-        m_sBaseData.Pause = false;        
-        m_sControlMonster.ObjAnimation.timeScale = 1.0f;
+        if(sData.eType == DamageSkillEffect.Time)
+        {
+            m_sBaseData.Pause = false;        
+            m_sControlMonster.ObjAnimation.timeScale = 1.0f;
+        }
     }
 
     public bool HaveEnemyObserver()

@@ -862,6 +862,9 @@ public class MonsterInfo
 			}
 		}
 
+		if (mdTemp == null)
+			return null;
+
 		mdTemp.strDnaType = strDnaType;
 		mdTemp.m_strElement = strElement;
 		mdTemp.Lv = m_iLv;

@@ -19,6 +19,8 @@ public class Shot_DCAAScript : HeroShotBaseScript
     {
         m_vTarget = m_sControlMonster.TargetPortal.transform.position;
 
+        m_vBasePos = transform.position;
+
         m_hData = m_sActiveSkill.GetSkillActive(HeroSkillEffectType.Atk);
     }
 

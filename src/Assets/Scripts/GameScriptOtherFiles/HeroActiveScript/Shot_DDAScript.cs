@@ -61,9 +61,12 @@ public class Shot_DDAScript : HeroShotBaseScript
 
         Singleton<SoundManager>.Instance.PlaySfxAudioSource(Audio, false);
 
-        m_sHeroSkill.SetBasePositon(transform.position);
+        if (null != m_sHeroSkill)
+        {
+            m_sHeroSkill.SetBasePositon(transform.position);
 
-        m_sHeroSkill.PlaySkill(m_sControlMonster.m_sMonsterData.HeroActiveSkill);
+            m_sHeroSkill.PlaySkill(m_sControlMonster.m_sMonsterData.HeroActiveSkill);
+        }
     }
 
 

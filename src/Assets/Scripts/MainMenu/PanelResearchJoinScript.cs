@@ -259,6 +259,7 @@ public class PanelResearchJoinScript : PanelBaseScript
 	/// </summary>
 	private void Update()
 	{
+		UpdateResearch();
 		InputBack();
 	}
 	

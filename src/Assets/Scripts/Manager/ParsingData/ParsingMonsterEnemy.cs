@@ -80,9 +80,9 @@ public class ParsingMonsterEnemy
             {
                 monster.BaseHp = JsonUtil.GetFloatValue(pairMonsterData, "HP");
             }
-            if (pairMonsterData.ContainsKey("DEFADD") == true)
+            if (pairMonsterData.ContainsKey("HPADD") == true)
             {
-                monster.AddHp = JsonUtil.GetFloatValue(pairMonsterData, "DEFADD");
+                monster.AddHp = JsonUtil.GetFloatValue(pairMonsterData, "HPADD");
             }
             monster.Hp = monster.BaseHp;
 

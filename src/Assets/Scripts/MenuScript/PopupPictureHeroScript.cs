@@ -216,7 +216,7 @@ public class PopupPictureHeroScript : PopupBaseScript
             uActSkill.sprite2D = Resources.Load<Sprite>("Common/Icon/HeroSkill/PS_NONEPS");
             uActSkillName.text = Language.Get("NoneSkill", "Ui");
             uActSkillName.color = Color.gray;
-            UILabel uTxtMp = uActSkillName.transform.FindChild("txtMp").GetComponent<UILabel>();
+            UILabel uTxtMp = uActSkill.transform.FindChild("txtMp").GetComponent<UILabel>();
             uTxtMp.text = string.Empty;
             uActSkillName.pivot = UIWidget.Pivot.Center;
         }

@@ -297,12 +297,12 @@ public class PanelPvpRankScript : PanelBaseScript
     if (dNow >= dRegenStart) {
       /// 回復終わっているが既に最大の場合は終了
       if (10 <= m_sUserInfo.Usb) {
-        m_sUserInfo.EnergyRegenStart = 0;
+        Singleton<GameManager>.Instance.PvpRegenStart = 0;
       }
       else {
         /// PVPのゲージを最大値以下なら加算
         m_sUserInfo.Usb++;
-        m_sUserInfo.EnergyRegenStart += 3600L;
+        Singleton<GameManager>.Instance.PvpRegenStart += 3600L;
       }
     }
 

@@ -89,6 +89,12 @@ public class SocialTests
 			Assert.Null(user["pending"]);
 			// The opponent kept as a friend (friendId of the clear).
 			Assert.Single(Friends(game, "Tester"));
+			// Rage regained once when its regen time comes, then not again before the next.
+			GameManager manager = Singleton<GameManager>.Instance;
+			manager.ControlUser.Usb = 3;
+			manager.PvpRegenStart = (long)(manager.NowTime.ToUniversalTime() - new System.DateTime(1970, 1, 1)).TotalSeconds + 2;
+			game.Run("wait 6");
+			Assert.Equal(4, manager.ControlUser.Usb);
 		}
 	}
 

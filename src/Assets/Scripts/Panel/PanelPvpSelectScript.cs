@@ -265,12 +265,12 @@ public class PanelPvpSelectScript : PanelBaseScript
         {
             if (Singleton<DataManager>.Instance.Config.PvpMaxRage <= m_sUserInfo.Usb)
             {
-                m_sUserInfo.EnergyRegenStart = 0;
+                Singleton<GameManager>.Instance.PvpRegenStart = 0;
             }
             else
             {
                 m_sUserInfo.Usb += 1;
-                m_sUserInfo.EnergyRegenStart += (1*60*60);
+                Singleton<GameManager>.Instance.PvpRegenStart += (1*60*60);
             }
         }
 

@@ -191,6 +191,7 @@ public class PanelMessageScript : PanelBaseScript
         MenuData.iIncreaseGold = 0;
         MenuData.iIncreaseDp = 0;
         MenuData.iIncreaseHeart = 0;
+        MenuData.iIncreaseThunder = 0;
         MenuData.GiftUsb = 0;
 
 		for( int iTemp = 0; iTemp < list.Count; iTemp++ )

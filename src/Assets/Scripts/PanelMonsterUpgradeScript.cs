@@ -90,12 +90,15 @@ public class PanelMonsterUpgradeScript : PanelBaseScript {
 					fAddAsp = (fAddAsp * 1.5f);
 				}
 
-				sGrowth.state.End += (Spine.AnimationState state, int trackIndex) => {
-					m_eMonsterUpgradeState = MonsterUpgradeState.GageUp;
-					StartCoroutine("ViewMonsterUpgrade");
-				};
+				sGrowth.state.End -= OnGrowthEnd;
+				sGrowth.state.End += OnGrowthEnd;
 			}
 		}
+	}
+
+	private void OnGrowthEnd(Spine.AnimationState state, int trackIndex) {
+		m_eMonsterUpgradeState = MonsterUpgradeState.GageUp;
+		StartCoroutine("ViewMonsterUpgrade");
 	}
 
 	private void SetLt() {

@@ -274,7 +274,7 @@ public class PopupProductUpgradeScript : PopupBaseScript
         }
 		
 		// 레벨초과
-		if(m_iMaxLv == m_iLv)
+		if(m_iMaxLv <= iLv)
 		{
 			m_bMachinMax = true;
 			m_bDp = false;

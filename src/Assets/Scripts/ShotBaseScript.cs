@@ -32,7 +32,7 @@ public class ShotBaseScript : HeroShotBaseScript
 
   bool IsOnTargetMonster(Vector3 vEnemy)
   {
-    Vector3 vPos = transform.localPosition;
+    Vector3 vPos = transform.position;
     if (BATTLEIDENTY.NORMAL == m_eIdenty)
     {
       if (m_vBasePos.x < vEnemy.x && vPos.x > vEnemy.x )

@@ -31,7 +31,7 @@ public class WWWManager : Singleton<WWWManager>
 	public void AddQueue( WWWObject wObj )
 	{
 		  // 만약 같은 주소로 이미 추가되어있다면 무시한다
-		if(ContainSameAddress(wObj.strPath))
+		if(!string.IsNullOrEmpty(wObj.strPath) && ContainSameAddress(wObj.strPath))
 		{
 			UnityEngine.Debug.Log("Error same add");
 			return;

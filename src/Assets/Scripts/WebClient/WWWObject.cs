@@ -177,7 +177,7 @@ public class WWWObject
 			}
 		}
 		// 날짜 변경 검사
-		else if( dict.ContainsKey("onday") )
+		if( dict.ContainsKey("onday") )
 		{
 			if( JsonUtil.GetBoolValue( dict, "onday" ) )
 			{

@@ -334,6 +334,7 @@ public class DataManager : Singleton<DataManager>
             string strEle = string.Empty;
             for (ELEMENT eBase = ELEMENT.F; eBase <= ELEMENT.W; eBase++)
             {
+                strEle = string.Empty;
                 
                 if (eBase == ELEMENT.F)
                 {
@@ -1008,14 +1009,14 @@ public class DataManager : Singleton<DataManager>
             {
                 if (MONSTERTYPE.HERO != mData.ViewType)
                 {
-                    return true;
+                    continue;
                 }
             }
             else
             {
                 if (MONSTERTYPE.NORMAL != mData.ViewType)
                 {
-                    return true;
+                    continue;
                 }
             }
             if (mData.strDnaType == data.DnaType && mData.BaseElement == data.ElenemtType)

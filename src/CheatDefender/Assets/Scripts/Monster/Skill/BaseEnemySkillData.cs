@@ -201,7 +201,7 @@ public class HeroSkillScript : BaseSkillScript
 
                             BaseMonsterScript sMonster = oMonster.GetComponent<BaseMonsterScript>();
 
-                            if (pInfo.ContainMonster.Contains(sMonster.m_sMonsterData.BaseElement))
+                            if (pInfo.ContainElement.Contains(sMonster.m_sMonsterData.BaseElement))
                             {
                                 bCheck = true;
                             }
@@ -1169,7 +1169,7 @@ public class HeroSkillScript : BaseSkillScript
             BaseMonsterScript sMonster = oMonster.GetComponent<BaseMonsterScript>();
             if (m_sBaseData.Lv >= sMonster.Lv)
             {
-                if (m_sBattleManager.IsProb((int)(hData.Value * 100)))
+                if (m_sBattleManager.IsProb((int)hData.Value))
                 {
                     //최대 생명력으로 공격
                    
@@ -1966,7 +1966,7 @@ public class HeroSkillScript : BaseSkillScript
             pEffect.eType = DamageSkillEffect.AvoidDamage;
             pEffect.DotTime = hData.DotTime;
             pEffect.EndTime = hData.EndTime;
-            AddSkillEffect(pEffect);
+            sMonster.ControlSkill.AddSkillEffect(pEffect);
         }
     }
 }

@@ -241,8 +241,8 @@ public class ParsingStage {
 								if( true == dicMonsterData.ContainsKey("LV") ){
 									monsterData.iLv = JsonUtil.GetIntValue( dicMonsterData, "LV" );
 								}
-								if( true == dicValue.ContainsKey("Skill") ) {
-									List<object> listSkillInfo = JsonUtil.GetListValue( dicValue, "Skill" );
+								if( true == dicMonsterData.ContainsKey("Skill") ) {
+									List<object> listSkillInfo = JsonUtil.GetListValue( dicMonsterData, "Skill" );
 									for( int k=0; k<listSkillInfo.Count; ++k ) {
 										Dictionary<string,object> dicSkillInfo = listSkillInfo[k] as Dictionary<string,object>;
 										NormalSkillInfo skillInfo = new NormalSkillInfo();

@@ -373,7 +373,7 @@ public class FailTip
 			}
 			else
 			{
-				if(ListTip.Count >= FailCnt )
+				if(FailCnt > 0 && ListTip.Count >= FailCnt )
 					return true;
 			}
 			

@@ -163,7 +163,7 @@ public class PanelStageSelectScript : PanelBaseScript
 		}
 			
 		//락 셋.
-		for ( int i = 0; i < MaxSlot; ++i )
+		for ( int i = 0; i < MaxSlot * MaxPage; ++i )
 		{
 			GameObject objLock = Instantiate( Lock ) as GameObject;
 			objLock.transform.parent = m_oControlBackUp.transform;
@@ -296,7 +296,7 @@ public class PanelStageSelectScript : PanelBaseScript
 		
 		int iStageStart = ( iStageIdx * MaxSlot );
 		
-		this.InitLock();
+		this.ReleaseLock( oPage );
 
 		for ( int i = 0; i < MaxSlot; ++i )
 		{
@@ -324,6 +324,10 @@ public class PanelStageSelectScript : PanelBaseScript
 			if ( iStageNum > m_sGameData.ViewStage - 1 )
 			{
 				oSlot.SetActive( false );
+				while ( ((GameObject)this.m_arrAllLock[iIndex]).transform.parent != m_oControlBackUp.transform )
+				{
+					iIndex++;
+				}
 				oSlot = (GameObject)this.m_arrAllLock[iIndex];
 				oSlot.SetActive( true );
 
@@ -375,6 +379,25 @@ public class PanelStageSelectScript : PanelBaseScript
 			oBtn.transform.parent = m_oControlBackUp.transform;
 			oBtn.transform.localScale = Vector3.one;
 			
+			oBtn.SetActive( false );
+		}
+	}
+	
+	/// <summary>
+	/// 해당 페이지의 락 반환.
+	/// </summary>
+	/// <param name="oPage">관련 페이지.</param>
+	private void ReleaseLock( GameObject oPage )
+	{
+		for ( int i = 0; i < this.m_arrAllLock.Count; ++i )
+		{
+			GameObject oBtn = (GameObject)this.m_arrAllLock[i];
+			if ( oBtn.transform.parent != oPage.transform )
+			{
+				continue;
+			}
+			oBtn.transform.parent = m_oControlBackUp.transform;
+			oBtn.transform.localScale = Vector3.one;
 			oBtn.SetActive( false );
 		}
 	}

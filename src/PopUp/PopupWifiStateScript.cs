@@ -41,7 +41,12 @@ public class PopupWifiStateScript : MonoBehaviour
 
 			Time.timeScale = 1.0f;
 			Destroy( this.gameObject );
-		}		
+		}
+		else if ( "BtnNo" == oBtn.name )
+		{
+			Time.timeScale = 1.0f;
+			Destroy( this.gameObject );
+		}
 	}
 	
 	void Update()

@@ -320,12 +320,12 @@ public class PanelMonsterTeamScript : PanelBaseScript
         {
             if (Singleton<DataManager>.Instance.Config.PvpMaxRage <= m_sUserInfo.Usb)
             {
-                m_sUserInfo.EnergyRegenStart = 0;
+                Singleton<GameManager>.Instance.PvpRegenStart = 0;
             }
             else
             {
                 m_sUserInfo.Usb++;
-                m_sUserInfo.EnergyRegenStart += (60 * 60);
+                Singleton<GameManager>.Instance.PvpRegenStart += (60 * 60);
             }
         }
 

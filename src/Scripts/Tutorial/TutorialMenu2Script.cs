@@ -264,6 +264,8 @@ public class TutorialMenu2Script : TutorialBaseScript
         wwwData.CallBackFail = NetLoadingFail;
         wwwData.CallBackFailTimeOver = NetLoadingFail;
         wwwData.MenuData = MenuData;
+        wwwData.ResearchId = m_sUserInfo.InfoResearch.ResearchId;
+        WWWManager.Instance.AddQueue(wwwData);
     }
 
     void CompleteResearchComplete()

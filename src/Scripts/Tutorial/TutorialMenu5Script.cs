@@ -192,7 +192,7 @@ public class TutorialMenu5Script : TutorialBaseScript
             Slot.gameObject.SetActive(false);
             Slot.gameObject.SetActive(true);
             m_oArrow.SetActive(true);
-            m_oArrow.transform.localPosition = Slot.position;
+            m_oArrow.transform.position = Slot.position;
         }
 
     }

@@ -36,6 +36,7 @@ public class FriendListSlotScript : MonoBehaviour
 		UI2DSprite uImage = uBack.transform.FindChild("Texture").GetComponent<UI2DSprite>();
 
 		MonsterData mData = Singleton<DataManager>.Instance.GetHeroMonster(m_sHelperInfo.strDnaType, m_sHelperInfo.strElement);
+		SetMonsterData(mData);
 
 		uImage.sprite2D = Singleton<DataManager>.Instance.GetHeroMonsterIcon(mData);
 

@@ -359,8 +359,6 @@ public class HeroScript : BaseMonsterScript
 		{
 			if (m_sBaseData.OnceSkill == true)
 				return;
-
-			m_sBaseData.OnceSkill = true;
 		}
 
 		if(Singleton<GameManager>.Instance.IsPvp == true)
@@ -373,6 +371,11 @@ public class HeroScript : BaseMonsterScript
 			{
 				m_sControl.m_fPvpMp -= m_sMonsterData.SkillMp;
 			}
+		}
+
+		if (m_sHeroSkill.IsOnceSkill() == true)
+		{
+			m_sBaseData.OnceSkill = true;
 		}
 		
 		StartSkill();

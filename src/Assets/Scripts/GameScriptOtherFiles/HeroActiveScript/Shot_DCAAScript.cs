@@ -28,7 +28,7 @@ public class Shot_DCAAScript : HeroShotBaseScript
     {
 
 
-        Vector3 vSkill = transform.localPosition;
+        Vector3 vSkill = transform.position;
         Vector3 vSkillGlobal = transform.position;
 
         if (BATTLEIDENTY.FRIEND == m_eIdenty)

@@ -74,7 +74,7 @@ public class Shot_DDAScript : HeroShotBaseScript
     {
 
 
-        Vector3 vSkill = transform.localPosition;
+        Vector3 vSkill = transform.position;
 
 
 

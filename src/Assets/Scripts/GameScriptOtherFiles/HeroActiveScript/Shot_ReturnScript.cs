@@ -74,7 +74,7 @@ public class Shot_ReturnScript : HeroShotBaseScript
     bool IsOnTargetMonster(Vector3 vEnemy)
     {
 
-        Vector3 vSkill = transform.localPosition;
+        Vector3 vSkill = transform.position;
 
         if (m_bReturn)
         {

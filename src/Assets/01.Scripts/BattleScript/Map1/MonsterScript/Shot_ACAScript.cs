@@ -39,7 +39,7 @@ public class Shot_ACAScript : HeroShotBaseScript {
 	//-----------------------------------------------------
 	bool IsOnTargetMonster( Vector3 vEnemy )
 	{
-		Vector3 vCur = transform.localPosition;
+		Vector3 vCur = transform.position;
 
 		if (BATTLEIDENTY.A == m_eIdenty ) {
 			if (m_vBasePos.x < vEnemy.x && vCur.x > vEnemy.x) {

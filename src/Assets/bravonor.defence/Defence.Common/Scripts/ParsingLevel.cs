@@ -10,6 +10,7 @@ public class ParsingLevel
     {
         strContent = strContent.Trim();
         List<LevelData> ListLevel = Singleton<DataManager>.Instance.ListLevel;
+        ListLevel.Clear();
         List<object> rootlist = MiniJSON.Json.Deserialize(strContent) as List<object>;
         for (int i = 0; i < rootlist.Count; ++i)
         {

@@ -133,6 +133,9 @@ public class MonsterTests
 			Assert.Contains("txtName \"Golem\"", screen);
 			Assert.Contains("txtName \"Beast Knight\"", screen);
 			Assert.Empty(user["research"].AsArray());
+			// The free DNA, watched once, counts down its hour when the panel opens again.
+			screen = game.Run("click Bonus/BtnOk\nwait 1\nclick NotiResearch\nwait 1\nclick BtnFreeDna\nwait 2\nclick TotalReward/BtnOk\nwait 1\nshow");
+			Assert.Contains("txtTime \"00:59:", screen);
 		}
 	}
 
@@ -146,6 +149,7 @@ public class MonsterTests
 			Assert.Contains("PictureBookHero", screen);
 			Assert.Contains("txtName \"Soldier\"", screen);
 			Assert.Contains("txtTitle \"Drain\"", screen);
+			Assert.Contains(Singleton<DataManager>.Instance.ListDicMonster, d => !d.IsHero && d.DnaType == "D" && d.ElenemtType == ELEMENT.W);
 		}
 	}
 

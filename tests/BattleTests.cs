@@ -51,6 +51,13 @@ public class BattleTests
 			JsonNode user = game.User("Tired");
 			Assert.Equal(2, (int)user["energy"]);
 			Assert.Null(user["pending"]);
+			// Energy regained up to the cap of the player's level, and no further.
+			ControlUserInfo info = Singleton<GameManager>.Instance.ControlUser;
+			info.Life = 29;
+			info.EnergyRegenStart = (long)(Singleton<GameManager>.Instance.NowTime.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalSeconds + 2;
+			screen = game.Run("click Message(Clone)/oControl/BtnOk\nwait 4\nshow");
+			Assert.Contains("NumThunder \"30/30\"", screen);
+			Assert.Contains("NumThunderTime \"\"", screen);
 		}
 	}
 

@@ -1077,8 +1077,8 @@ public class GameControlUi : MonoBehaviour
                     return;
                 if (null == sHero)
                     return;
-                HeroScript sContang = sHero.Monster.GetComponent<HeroScript>();
-                if ( false == sContang.CanSkill() )
+                HeroScript sHeroScript = sHero.Monster.GetComponent<HeroScript>();
+                if ( false == sHeroScript.CanSkill() )
                     return;
                 Mp -= iPrice;
                 SetMp();

@@ -194,18 +194,18 @@ public class HeroShotScript : MonoBehaviour
 
     protected bool CheckDistance( Vector3 vEnemy)
     {
-        Vector3 vHorse = transform.position;
+        Vector3 vPos = transform.position;
 
         if( BATTLEIDENTY.Our == m_eIdenty)
         {
-            if( vHorse.x > vEnemy.x)
+            if( vPos.x > vEnemy.x)
             {
                 return true;
             }
         }
         else
         {
-            if( vHorse.x < vEnemy.x)
+            if( vPos.x < vEnemy.x)
             {
                 return true;
             }

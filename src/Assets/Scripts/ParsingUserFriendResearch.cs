@@ -4,8 +4,8 @@ public class ParsingUserFriendResearch
 {
     public ParsingUserFriendResearch(Dictionary<string, object> dict)
     {
-        int dnaCnt = 3;
-        int monsterCnt = 3;
+        int TotalFriendMax = 3;
+        int DnaMax = 3;
         if(dict.ContainsKey("listFriendResearch"))
         {
             ControlUserInfo control = GameManager.Instance.ControlUser;
@@ -57,7 +57,7 @@ public class ParsingUserFriendResearch
                 if(row.ContainsKey("joinUser"))
                 {
                     List<object> joinUser = (List<object>)row["joinUser"];
-                    if(dnaCnt <= joinUser.Count)
+                    if(TotalFriendMax <= joinUser.Count)
                     {
                         continue;
                     }
@@ -103,7 +103,7 @@ public class ParsingUserFriendResearch
                 if(row.ContainsKey("listDna"))
                 {
                     List<object> list_dna = (List<object>)row["listDna"];
-                    if(monsterCnt > list_dna.Count)
+                    if(DnaMax > list_dna.Count)
                     {
                         continue;
                     }

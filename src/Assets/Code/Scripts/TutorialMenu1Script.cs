@@ -29,22 +29,22 @@ public class TutorialMenu1Script : TutorialBaseScript
 	void ArrowBtnShop()
 	{
 		BackFadeOutBtn();
-		Transform oChalicon = ConstData.GetChildTransform(m_oManager.transform, "BtnRt1");
-		oChalicon.gameObject.AddComponent<UIPanel>();
-		oChalicon.GetComponent<UIPanel>().sortingOrder = 10;
-		ConstData.ChangeLayersRecursively (oChalicon, "View");
-		oChalicon.gameObject.SetActive(false);
-		oChalicon.gameObject.SetActive(true);
+		Transform oBtnShop = ConstData.GetChildTransform(m_oManager.transform, "BtnRt1");
+		oBtnShop.gameObject.AddComponent<UIPanel>();
+		oBtnShop.GetComponent<UIPanel>().sortingOrder = 10;
+		ConstData.ChangeLayersRecursively (oBtnShop, "View");
+		oBtnShop.gameObject.SetActive(false);
+		oBtnShop.gameObject.SetActive(true);
 
 		m_oArrow.SetActive(true);
-		m_oArrow.transform.position = oChalicon.position;
+		m_oArrow.transform.position = oBtnShop.position;
 		m_oArrow.transform.localPosition += new Vector3(0.0f, 39f, 0f);
 	}
 
 	void PressCategoryShop(string strBtn)
 	{
-		Transform oChalicon = ConstData.GetChildTransform(m_oManager.transform, "BtnRt1");
-		ConstData.ChangeLayersRecursively (oChalicon, "UI");
+		Transform oBtnShop = ConstData.GetChildTransform(m_oManager.transform, "BtnRt1");
+		ConstData.ChangeLayersRecursively (oBtnShop, "UI");
 		m_sManager.SetState (STATE.GachaMain);
 		m_oArrow.SetActive (false);
 		BackFadeInBtn ();
@@ -287,8 +287,8 @@ public class TutorialMenu1Script : TutorialBaseScript
 	void PressMain(string strBtn)
 	{
 		m_oArrow.SetActive(false);
-		GameObject oBtncha = ConstData.GetChildTransform(m_oManager.transform, "BtnMain").gameObject;
-		ConstData.ChangeLayersRecursively (oBtncha.transform, "UI");
+		GameObject oBtnMain = ConstData.GetChildTransform(m_oManager.transform, "BtnMain").gameObject;
+		ConstData.ChangeLayersRecursively (oBtnMain.transform, "UI");
 		m_sManager.SetState (STATE.Main);
 		SetView ();
 	}

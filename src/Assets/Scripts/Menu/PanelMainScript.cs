@@ -73,8 +73,8 @@ public class PanelMainScript : PanelBaseScript
         oBtnEvent.SetActive(true);
         ConstData.SetBtn(oBtnEvent, "BtnEvent", "Press", this);
         GameObject oLeftAncho = base.transform.FindChild("LeftAnchor").gameObject;
-        GameObject objectBass = oLeftAncho.transform.FindChild("BtnGoogleAchieve").gameObject;
-        if (objectBass.activeInHierarchy)
+        GameObject oBtnGoogleAchieve = oLeftAncho.transform.FindChild("BtnGoogleAchieve").gameObject;
+        if (oBtnGoogleAchieve.activeInHierarchy)
         {
             ConstData.SetBtn(oLeftAncho, "BtnGoogleAchieve", "Press", this);
         }

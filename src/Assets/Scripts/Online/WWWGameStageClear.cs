@@ -84,46 +84,46 @@ public class WWWEventStageList : WWWObject
             ListViewEvent.Clear();
             List<EventViewInfo> dataList = new List<EventViewInfo>();
 
-            List<object> lost = JsonUtil.GetListValue(dict, "daily_stages");
-            for (int i = 0; i < lost.Count; i++)
+            List<object> listDailyStage = JsonUtil.GetListValue(dict, "daily_stages");
+            for (int i = 0; i < listDailyStage.Count; i++)
             {
                 EventViewInfo sInfo = new EventViewInfo();
-                Dictionary<string, object> monsterMenu = lost[i] as Dictionary<string, object>;
-                if (monsterMenu.ContainsKey("level"))
+                Dictionary<string, object> dicStage = listDailyStage[i] as Dictionary<string, object>;
+                if (dicStage.ContainsKey("level"))
                 {
-                    sInfo.iLv = JsonUtil.GetIntValue(monsterMenu, "level");
+                    sInfo.iLv = JsonUtil.GetIntValue(dicStage, "level");
                 }
-                if (monsterMenu.ContainsKey("stage"))
+                if (dicStage.ContainsKey("stage"))
                 {
-                    sInfo.StageId = JsonUtil.GetIntValue(monsterMenu, "stage");
+                    sInfo.StageId = JsonUtil.GetIntValue(dicStage, "stage");
                 }
-                if (monsterMenu.ContainsKey("week"))
+                if (dicStage.ContainsKey("week"))
                 {
-                    sInfo.iWeek = JsonUtil.GetIntValue(monsterMenu, "week");
+                    sInfo.iWeek = JsonUtil.GetIntValue(dicStage, "week");
                 }
-                if (monsterMenu.ContainsKey("text_difficulty"))
+                if (dicStage.ContainsKey("text_difficulty"))
                 {
-                    sInfo.strDifficulty = JsonUtil.GetStringValue(monsterMenu, "text_difficulty");
+                    sInfo.strDifficulty = JsonUtil.GetStringValue(dicStage, "text_difficulty");
                 }
-                if (monsterMenu.ContainsKey("text_name"))
+                if (dicStage.ContainsKey("text_name"))
                 {
-                    sInfo.strName = JsonUtil.GetStringValue(monsterMenu, "text_name");
+                    sInfo.strName = JsonUtil.GetStringValue(dicStage, "text_name");
                 }
-                if (monsterMenu.ContainsKey("monster_exp"))
+                if (dicStage.ContainsKey("monster_exp"))
                 {
-                    sInfo.iMonsterExp = JsonUtil.GetIntValue(monsterMenu, "monster_exp");
+                    sInfo.iMonsterExp = JsonUtil.GetIntValue(dicStage, "monster_exp");
                 }
-                if(monsterMenu.ContainsKey("exp"))
+                if(dicStage.ContainsKey("exp"))
                 {
-                    sInfo.iExp = JsonUtil.GetIntValue(monsterMenu, "exp");
+                    sInfo.iExp = JsonUtil.GetIntValue(dicStage, "exp");
                 }
-                if(monsterMenu.ContainsKey("gold"))
+                if(dicStage.ContainsKey("gold"))
                 {
-                    sInfo.iGold = JsonUtil.GetIntValue(monsterMenu, "gold");
+                    sInfo.iGold = JsonUtil.GetIntValue(dicStage, "gold");
                 }
-                if(monsterMenu.ContainsKey("energy"))
+                if(dicStage.ContainsKey("energy"))
                 {
-                    sInfo.iEnergy = JsonUtil.GetIntValue(monsterMenu, "energy");
+                    sInfo.iEnergy = JsonUtil.GetIntValue(dicStage, "energy");
                 }
 
                 dataList.Add(sInfo);

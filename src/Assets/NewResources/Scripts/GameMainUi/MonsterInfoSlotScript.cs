@@ -644,17 +644,17 @@ public class MonsterInfoSlotScript : MonoBehaviour
 
 				List<NormalSkillInfo> arrSkill	= m_sData.ContainMonsterSkill;
 				for(int i = 0, iMax = 3; i < iMax; ++i) {
-					GameObject oHack	= m_oControlSkill.transform.FindChild(string.Format("Skill{0}",i)).gameObject;
+					GameObject oSkill	= m_oControlSkill.transform.FindChild(string.Format("Skill{0}",i)).gameObject;
 
 					// 스킬정보가 있을때.
 					if(arrSkill.Count > i && MONSTERTYPE.HERO != m_sData.ViewType) {
-						oHack.SetActive(true);
+						oSkill.SetActive(true);
 
 						NormalSkillInfo sInfo	= arrSkill[i];
-				 		oHack.GetComponent<UI2DSprite>().sprite2D = DataManager.Instance.GetNormalSkill(sInfo.Skill.ToString());
+				 		oSkill.GetComponent<UI2DSprite>().sprite2D = DataManager.Instance.GetNormalSkill(sInfo.Skill.ToString());
 					}
 					else {
-						oHack.SetActive(false);
+						oSkill.SetActive(false);
 					}
 				}
 

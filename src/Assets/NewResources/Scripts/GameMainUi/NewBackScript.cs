@@ -18,26 +18,26 @@ public class NewBackScript : MonoBehaviour
 	void InitNewBack()
 	{
 		if(0 < m_iNewCount) {
-			GameObject oHack			= transform.FindChild("Back").gameObject;
-			GameObject oHackCount		= transform.FindChild("txtNewCount").gameObject;
+			GameObject oBack			= transform.FindChild("Back").gameObject;
+			GameObject oNewCount		= transform.FindChild("txtNewCount").gameObject;
 			
 			// N 개수만큼 표기한다.
 			// 100개이상일경우
 			// +99
 			if(10 > m_iNewCount) {
-				oHack.GetComponent<UISprite>().spriteName	= "NewBack0";
+				oBack.GetComponent<UISprite>().spriteName	= "NewBack0";
 			}
 			
 			if(10 <= m_iNewCount) {
-				oHack.GetComponent<UISprite>().spriteName	= "NewBack1";
+				oBack.GetComponent<UISprite>().spriteName	= "NewBack1";
 			}
 			
-			oHack.GetComponent<UISprite>().MakePixelPerfect();
+			oBack.GetComponent<UISprite>().MakePixelPerfect();
 			
-			oHackCount.GetComponent<UILabel>().text	= m_iNewCount.ToString();
+			oNewCount.GetComponent<UILabel>().text	= m_iNewCount.ToString();
 			if(99 < m_iNewCount) {
-				oHack.transform.localScale	= Vector3.one * 1.5f; // 크기 조절.
-				oHackCount.GetComponent<UILabel>().text	= "+99"; // 더 크므로 99.
+				oBack.transform.localScale	= Vector3.one * 1.5f; // 크기 조절.
+				oNewCount.GetComponent<UILabel>().text	= "+99"; // 더 크므로 99.
 			}
 		}
 		else {

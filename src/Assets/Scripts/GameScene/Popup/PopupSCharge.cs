@@ -45,8 +45,8 @@ public class PopupChargeScript : PopupBaseScript
         UILabel PriceType = BtnBuy.transform.FindChild("tPriceType").GetComponent<UILabel>();
         UISprite DP = BtnBuy.transform.FindChild("Dp").GetComponent<UISprite>();
 
-        List<PaymentData> Id = Singleton<DataManager>.Instance.GetAllPayment();
-        PaymentData DpData = Id[m_iIdx];
+        List<PaymentData> listPayment = Singleton<DataManager>.Instance.GetAllPayment();
+        PaymentData DpData = listPayment[m_iIdx];
 
         GameObject newShop = GameObject.Instantiate(SHOP) as GameObject;
         newShop.transform.parent = Control.transform;
@@ -98,8 +98,8 @@ public class PopupChargeScript : PopupBaseScript
         else if ("BtnBuy" == oBtn.name)
         {
 
-            List<PaymentData> Id = Singleton<DataManager>.Instance.GetAllPayment();
-            PaymentData DpData = Id[m_iIdx];
+            List<PaymentData> listPayment = Singleton<DataManager>.Instance.GetAllPayment();
+            PaymentData DpData = listPayment[m_iIdx];
 
             if (null != m_sManager)
             {
@@ -195,8 +195,8 @@ public class PopupChargeScript : PopupBaseScript
     /// </summary>
     public void PurchaseDpOk()
     {
-        List<PaymentData> Id = Singleton<DataManager>.Instance.GetAllPayment();
-        PaymentData DpData = Id[m_iIdx];
+        List<PaymentData> listPayment = Singleton<DataManager>.Instance.GetAllPayment();
+        PaymentData DpData = listPayment[m_iIdx];
         MenuData.PurchaseIdx = DpData.productId;
         NetData.SetNetState(NetState.Purchase);
         NetData.OnFailLoad = new WWWObject.CompleteCallBack(CompleteNetFail);

@@ -12,7 +12,7 @@ public class ParsingGenerator {
         List<GeneratorData> listData = Singleton<DataManager>.Instance.ListGenerator;
         listData.Clear();
 
-        List<GeneratorData> ddd = new List<GeneratorData>();
+        List<GeneratorData> listGenerator = new List<GeneratorData>();
 
         List<object> arr = Json.Deserialize(strContent) as List<object>;
 
@@ -67,16 +67,16 @@ public class ParsingGenerator {
                 data.iAddCost = JsonUtil.GetIntValue(dic, "addcost");
             }
 
-            ddd.Add(data);
+            listGenerator.Add(data);
         }
 
         int iRequireLevel = 0;
         int iUpgradeGold = 0;
         int iUpgradeDp = 0;
-        for (int i = 0; i < ddd.Count; i++)
+        for (int i = 0; i < listGenerator.Count; i++)
         {
             GeneratorData
-                dt = ddd[i],
+                dt = listGenerator[i],
                 dt2 = dt.CopyData();            
 
             dt2.iRequireLv = iRequireLevel;

@@ -20,25 +20,25 @@ public class ParsingLevelUpMessage : ParsingBase
         for (int i = 0; i < rootlist.Count; ++i)
         {
             Dictionary<string, object> rootDic = rootlist[i] as Dictionary<string, object>;
-            LevelUpMessageData HeroPassiveData = new LevelUpMessageData();
+            LevelUpMessageData MessageData = new LevelUpMessageData();
             //기본정보 입력단계
             if (rootDic.ContainsKey("level"))
             {
-                HeroPassiveData.Level = JsonUtil.GetIntValue(rootDic, "level");
+                MessageData.Level = JsonUtil.GetIntValue(rootDic, "level");
             }
             if (rootDic.ContainsKey("contentKeyName"))
             {
-                HeroPassiveData.ContentKeyName = JsonUtil.GetStringValue(rootDic, "contentKeyName");
+                MessageData.ContentKeyName = JsonUtil.GetStringValue(rootDic, "contentKeyName");
             }
             if (rootDic.ContainsKey("type"))
             {
-                HeroPassiveData.eType = ConstData.ParseEnum<LevelUpMessageState>(JsonUtil.GetStringValue(rootDic, "type"));
+                MessageData.eType = ConstData.ParseEnum<LevelUpMessageState>(JsonUtil.GetStringValue(rootDic, "type"));
             }
             if (rootDic.ContainsKey("step"))
             {
-                HeroPassiveData.Step = JsonUtil.GetIntValue(rootDic, "step");
+                MessageData.Step = JsonUtil.GetIntValue(rootDic, "step");
             }
-            ListLevelUpMessage.Add(HeroPassiveData);
+            ListLevelUpMessage.Add(MessageData);
         }
     }
 }

@@ -159,7 +159,7 @@ public class GameManagerScript : Scene
         {
             string sData2 = "Tables/Tutorial/TutorialGameSample";
             TextAsset textasset2 = Resources.Load(sData2) as TextAsset;
-            ParsingTutorial ytools2 = new ParsingTutorial(TutorialState.GameSample, textasset2.text);
+            new ParsingTutorial(TutorialState.GameSample, textasset2.text);
         }
 
         m_sDeckInfo = Singleton<GameManager>.Instance.CurrentDeck;

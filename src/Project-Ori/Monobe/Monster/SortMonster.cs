@@ -415,14 +415,14 @@ public class SortMonster : IComparer, IComparer<MonsterInfo>
 	
 	private int CompareDnaType(DNA xType, DNA yType)
 	{			
-		int ydata = (int)xType;
-		return ((int)yType).CompareTo(ydata);
+		int xdata = (int)xType;
+		return ((int)yType).CompareTo(xdata);
 	}
 	
 	private int CompareCost(MonsterData xData, MonsterData yData)
 	{	
-		int yCost = (int)yData.Cost;
-		return ((int)xData.Cost).CompareTo(yCost);
+		int yCost = yData.Cost;
+		return xData.Cost.CompareTo(yCost);
 	}
 		
 	private int CompareSkill(MonsterData xData, MonsterData yData)

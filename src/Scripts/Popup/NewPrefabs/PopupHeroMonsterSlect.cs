@@ -115,15 +115,15 @@ public class PopupHeroMonsterSelect : PopupBaseScript {
         uRtA.text = Language.Get( "Attack", "Ui" );
         uRtD.text = Language.Get( "Defense", "Ui" );
 
-        ArrayList count = new ArrayList();
-        count.Add( oLtSlot );
-        count.Add( oRtSlot );
+        ArrayList arrSlot = new ArrayList();
+        arrSlot.Add( oLtSlot );
+        arrSlot.Add( oRtSlot );
 
         int iLtCnt = odMon.GetGradeCount();
         int iRtCnt = odHero.GetGradeCount();
 
-        for( int iCount = 0; iCount < count.Count; iCount++ ) {
-            GameObject oParentSlot = ( GameObject )count[ iCount ];
+        for( int iCount = 0; iCount < arrSlot.Count; iCount++ ) {
+            GameObject oParentSlot = ( GameObject )arrSlot[ iCount ];
             GameObject goElement = ConstData.GetChildTransform( oParentSlot.transform, "Element" ).gameObject;
 
             UILabel uName = ConstData.GetChildTransform( oParentSlot.transform, "txtName" ).GetComponent<UILabel>();

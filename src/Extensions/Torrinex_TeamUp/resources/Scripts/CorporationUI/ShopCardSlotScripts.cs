@@ -36,7 +36,7 @@ public class ShopCardSlotScripts : MonoBehaviour {
 		GameObject oReceiveMoney = this.transform.FindChild("ReceiveMoney").gameObject;
 		GameObject oType = oBtnCost.transform.FindChild("Type").gameObject;
 		
-		UILabel uUpRue = oBG.transform.FindChild("Extra").transform.FindChild("txtUpGold").GetComponent<UILabel>();
+		UILabel uUpGold = oBG.transform.FindChild("Extra").transform.FindChild("txtUpGold").GetComponent<UILabel>();
 		UILabel uName = oProduct.transform.FindChild("txtName").GetComponent<UILabel>();
 		UILabel uOriginMoney = ConstData.GetChildTransform(this.transform,"OriginMoney").GetComponent<UILabel>();
 		UILabel uReceiveMoney = ConstData.GetChildTransform(this.transform,"ReceiveMoney").GetComponent<UILabel>();
@@ -82,7 +82,7 @@ public class ShopCardSlotScripts : MonoBehaviour {
 		
 		if (0 < pData.Bonus)
 		{
-			uUpRue.text = pData.Bonus.ToString();
+			uUpGold.text = pData.Bonus.ToString();
 			uG.text = "B";
 		}
 		else
@@ -115,7 +115,7 @@ public class ShopCardSlotScripts : MonoBehaviour {
 		GameObject oReceiveMoney = this.transform.FindChild("ReceiveMoney").gameObject;
 		GameObject oType = oBtnCost.transform.FindChild("Type").gameObject;
 		
-		UILabel uUpRue = oBG.transform.FindChild("Extra").transform.FindChild("txtUpGold").GetComponent<UILabel>();
+		UILabel uUpGold = oBG.transform.FindChild("Extra").transform.FindChild("txtUpGold").GetComponent<UILabel>();
 		UILabel uName = oProduct.transform.FindChild("txtName").GetComponent<UILabel>();
 		UILabel uOriginMoney = ConstData.GetChildTransform(this.transform,"OriginMoney").GetComponent<UILabel>();
 		UILabel uReceiveMoney = ConstData.GetChildTransform(this.transform,"ReceiveMoney").GetComponent<UILabel>();

@@ -94,9 +94,9 @@ public class PanelPvpSelectScript : PanelBaseScript
 		//캔버스 끝이 640이니 반을 나누어 -320으로 시작합니다. 
 		//리스트 사이에 간격은 320입니다.
 
-		if ( 3 <= MenuData.ListPvpList.Count )
+		if ( MaxList <= MenuData.ListPvpList.Count )
 		{
-			for (int i = 0; i < 3;i++ )
+			for (int i = 0; i < MaxList;i++ )
 			{
 				if (MaxList > i)
 				{

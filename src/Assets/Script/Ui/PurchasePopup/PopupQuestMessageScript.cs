@@ -116,10 +116,10 @@ public class PopupQuestMessageScript : PopupBaseScript {
 
 	void SetAssistAni() {
 		SkeletonAnimation pAni = m_oGirl.GetComponent<SkeletonAnimation>();
-		m_arrAni[0] = "Base";
-		m_arrAni[1] = "Fun";
-		m_arrAni[2] = "Sad";
-		m_arrAni[3] = "Smile";
+		m_arrAni[IdxBase] = "Base";
+		m_arrAni[IdxFun] = "Fun";
+		m_arrAni[IdxSad] = "Sad";
+		m_arrAni[IdxSmile] = "Smile";
 		int iRandtom = Random.Range(0, m_arrAni.Length);
 		pAni.state.SetAnimation(0, m_arrAni[iRandtom], true);
 		PlayAssistSound(iRandtom);

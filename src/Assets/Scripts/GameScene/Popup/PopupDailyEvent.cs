@@ -252,7 +252,7 @@ public class PopupDailyEventScript : AddPopupBaseScript
                 CheckEvent.transform.localPosition = new Vector3(fStartX + (iWidth * fWidth), fStartY - (iHeight * fHeight) - 5, 0.0f);
                 CheckEvent.GetComponent<SkeletonAnimation>().AnimationName = "Get";
 
-                if (6 == iEventCnt % 7)
+                if (m_iNewMaxCount - 1 == iEventCnt % m_iNewMaxCount)
                 {
                     CheckEvent.transform.localPosition = new Vector3(fStartX + (iWidth * fWidth) + 35, fStartY - (iHeight * fHeight) - 5, 0.0f);
                     CheckEvent.GetComponent<SkeletonAnimation>().AnimationName = "Get2";

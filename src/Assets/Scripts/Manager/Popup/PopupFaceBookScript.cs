@@ -27,7 +27,7 @@ public class PopupFaceBookScript : PopupBaseScript
             UILabel uName = oSlot.transform.FindChild("txtName").GetComponent<UILabel>();
             oSlot.transform.FindChild("txtContent").GetComponent<UILabel>().text = Language.Get(strDscr[i]);
 
-            if (0 == i)
+            if (iConnect == i)
             {
                 uName.text = Language.Get("Connect", "Ui");
 
@@ -40,7 +40,7 @@ public class PopupFaceBookScript : PopupBaseScript
                 }
 #endif
             }
-            else if(1 == i)
+            else if(iInvite == i)
             {
                 uName.text = Language.Get("InviteFriend", "Ui");
                 oSlot.transform.FindChild("txtCnt").GetComponent<UILabel>().text = string.Format("({0}/10)", m_sEtcData.CntFacebookInvite);
@@ -74,7 +74,7 @@ public class PopupFaceBookScript : PopupBaseScript
     //각 버튼 터치시
     void PressFacebook(int iIdx)
     {
-        if (0 == iIdx)
+        if (iConnect == iIdx)
         {
 #if UNITY_ANDROID
             if (FB.IsInitialized)
@@ -87,7 +87,7 @@ public class PopupFaceBookScript : PopupBaseScript
             }      
 #endif
         }
-        else if(1 == iIdx)
+        else if(iInvite == iIdx)
         {
             if (10 <= m_sEtcData.CntFacebookInvite)
                 return;

@@ -61,7 +61,7 @@ public class PanelMonsterTeamScript : PanelBaseScript
            
         SetPvpState(oBottomAnchor);
 
-        float fDeckCondition    = (float)(Singleton<GameManager>.Instance.SelectDeck * -1000);
+        float fDeckCondition    = Singleton<GameManager>.Instance.SelectDeck * -TEAM_WIDTH;
         m_oControlTeam          = transform.FindChild("ControlTeam").gameObject;
 
         if (Singleton<GameManager>.Instance.IsPvp)
@@ -390,7 +390,7 @@ public class PanelMonsterTeamScript : PanelBaseScript
             if (false == m_bCompleteMove)
             {
                 Vector3 start = m_oControlTeam.transform.localPosition;
-                Vector3 dest = new Vector3(m_iTargetGo * -1000.0f, 0.0f, 0.0f);
+                Vector3 dest = new Vector3(m_iTargetGo * -TEAM_WIDTH, 0.0f, 0.0f);
                 m_oControlTeam.transform.localPosition = Vector3.MoveTowards(start, dest, Time.deltaTime * 3000.0f);
                 if (dest == m_oControlTeam.transform.localPosition)
                 {
@@ -486,7 +486,7 @@ public class PanelMonsterTeamScript : PanelBaseScript
             }
 
             Hashtable moveto = new Hashtable();
-            moveto["position"] = new Vector3(Singleton<GameManager>.Instance.SelectDeck * -1000.0f, 0.0f, 0.0f);
+            moveto["position"] = new Vector3(Singleton<GameManager>.Instance.SelectDeck * -TEAM_WIDTH, 0.0f, 0.0f);
             moveto["islocal"] = true;
             moveto["time"] = 0.5f;
             moveto["oncomplete"] = "StartTeamEffect";
@@ -507,7 +507,7 @@ public class PanelMonsterTeamScript : PanelBaseScript
             }
 
             Hashtable moveto = new Hashtable();
-            moveto["position"] = new Vector3(Singleton<GameManager>.Instance.SelectDeck * -1000.0f, 0.0f, 0.0f);
+            moveto["position"] = new Vector3(Singleton<GameManager>.Instance.SelectDeck * -TEAM_WIDTH, 0.0f, 0.0f);
             moveto["islocal"] = true;
             moveto["time"] = 0.5f;
             moveto["oncomplete"] = "StartTeamEffect";

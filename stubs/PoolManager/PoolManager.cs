@@ -204,7 +204,7 @@ namespace PathologicalGames
 		// A new instance under the pool's group, named as PoolManager names them (prefab name and a number).
 		internal Transform Make()
 		{
-			GameObject copy = (GameObject)Object.Instantiate(prefab.gameObject);
+			GameObject copy = Object.Instantiate(prefab.gameObject);
 			Transform inst = copy.transform;
 			made++;
 			inst.name = prefab.name + made.ToString("000");

@@ -85,10 +85,10 @@ public class GameControlUi : MonoBehaviour
     {
         m_oControlSlot = transform.FindChild("ControlSlot").gameObject;
         m_oControlInfo = transform.FindChild("UpInfo").gameObject;
-        m_sBattleViewAni = m_oControlInfo.transform.FindChild("UpAni").GetComponent<SkeletonAnimation>() as SkeletonAnimation;
+        m_sBattleViewAni = m_oControlInfo.transform.FindChild("UpAni").GetComponent<SkeletonAnimation>();
         m_sBattleViewAni.gameObject.SetActive(false);
-        m_sBattleViewAni = m_oControlInfo.transform.FindChild("UpAni").GetComponent<SkeletonAnimation>() as SkeletonAnimation;
-        m_sBattleViewAni2 = m_oControlInfo.transform.FindChild("UpAni2").GetComponent<SkeletonAnimation>() as SkeletonAnimation;
+        m_sBattleViewAni = m_oControlInfo.transform.FindChild("UpAni").GetComponent<SkeletonAnimation>();
+        m_sBattleViewAni2 = m_oControlInfo.transform.FindChild("UpAni2").GetComponent<SkeletonAnimation>();
         m_sBattleViewAni2.gameObject.SetActive(false);
         if (m_sGameData.ViewStage == 1)
         {
@@ -578,7 +578,7 @@ public class GameControlUi : MonoBehaviour
     {
         int iMp = (int)m_fCurMp;
         m_tMp.text = iMp.ToString() + "/" + TotalMp.ToString();
-        float fPer = (float)m_fCurMp / TotalMp;
+        float fPer = m_fCurMp / TotalMp;
         m_sMp.fillAmount = fPer;     
     }
     public void AddMp(float fAddMp)

@@ -130,17 +130,17 @@ public class PanelMessageScript : PanelBaseScript
                 else if (aTemp.eType == GiftType.Gold)
                 {
                     MenuData.GetGift = "Gold";
-                    MenuData.iIncreaseGold = (int)aTemp.iCnt;
+                    MenuData.iIncreaseGold = aTemp.iCnt;
                 }
                 else if (aTemp.eType == GiftType.Heart)
                 {
                     MenuData.GetGift = "Heart";
-                    MenuData.iIncreaseHeart = (int)aTemp.iCnt;
+                    MenuData.iIncreaseHeart = aTemp.iCnt;
                 }
                 else if (aTemp.eType == GiftType.Rage)
                 {
                     MenuData.GetGift = "USB";
-                    MenuData.GiftUsb = (int)aTemp.iCnt;
+                    MenuData.GiftUsb = aTemp.iCnt;
                 }
                 else if (aTemp.eType == GiftType.Monster)
                 {
@@ -200,7 +200,7 @@ public class PanelMessageScript : PanelBaseScript
 
 			if( aTemp.eType == GiftType.Gold )
 			{
-				MenuData.iIncreaseGold += (int)aTemp.iCnt;
+				MenuData.iIncreaseGold += aTemp.iCnt;
 			}
 			if( aTemp.eType == GiftType.Dp )
 			{
@@ -216,7 +216,7 @@ public class PanelMessageScript : PanelBaseScript
             }
             if( aTemp.eType == GiftType.Rage )
             {
-                MenuData.GiftUsb += (int)aTemp.iCnt;
+                MenuData.GiftUsb += aTemp.iCnt;
             }
         }
 	}

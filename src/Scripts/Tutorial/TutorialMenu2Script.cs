@@ -97,7 +97,7 @@ public class TutorialMenu2Script : TutorialBaseScript
         GameObject oBtn = m_oManager.transform.GetChildTransform("NotiResearch").gameObject;
         oBtn.transform.ChangeLayersRecursively("UI");
         MainMenuManagerScript sManager = m_oManager.GetComponent<MainMenuManagerScript>();
-        sManager.GetComponent<MainMenuManagerScript>().SetState(STATE.DnaMix);
+        sManager.SetState(STATE.DnaMix);
         SetView();
         BackFadeInBtn();
 
@@ -127,7 +127,7 @@ public class TutorialMenu2Script : TutorialBaseScript
         GameObject oSlot = m_oManager.transform.GetChildTransform("slot0").gameObject;
         oSlot.transform.ChangeLayersRecursively("UI");
         MainMenuManagerScript sManager = m_oManager.GetComponent<MainMenuManagerScript>();
-        sManager.GetComponent<MainMenuManagerScript>().SetPopupState(PopupState.DnaMixSelect);
+        sManager.SetPopupState(PopupState.DnaMixSelect);
         SetView();
         BackFadeInBtn();
     }

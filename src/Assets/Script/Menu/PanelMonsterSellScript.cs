@@ -29,8 +29,8 @@ public class PanelMonsterSellScript : PanelBaseScript  {
     ConstData.SetBtn( gameObject, "BtnSell", "Press", this );
     ConstData.SetBtn( gameObject, "BtnAllDeselect", "Press", this );    
 
-    ((UILabel)transform.FindChild("BtnSell").FindChild("Label").GetComponent<UILabel>()).text = Language.Get("BtnSellLabel","Ui_Btn");
-    ((UILabel)transform.FindChild("BtnAllDeselect").FindChild("Label").GetComponent<UILabel>()).text = Language.Get("BtnClearAllLabel", "Ui_Btn");
+    transform.FindChild("BtnSell").FindChild("Label").GetComponent<UILabel>().text = Language.Get("BtnSellLabel","Ui_Btn");
+    transform.FindChild("BtnAllDeselect").FindChild("Label").GetComponent<UILabel>().text = Language.Get("BtnClearAllLabel", "Ui_Btn");
 
     GameObject oMask  = transform.FindChild("Mask").gameObject;
     GameObject oCont  = oMask.transform.FindChild("Control").gameObject;
@@ -42,8 +42,8 @@ public class PanelMonsterSellScript : PanelBaseScript  {
     oMonsterBtn.GetComponent<UISprite>().spriteName = "BtnOnTab";
     oDnaBtn.GetComponent<UISprite>().spriteName = "BtnOffTab";
 
-    ((UILabel)oMonsterBtn.transform.FindChild("Label").GetComponent<UILabel>()).text = Language.Get("BtnTabMonsterLabel","Ui_Btn");
-    ((UILabel)oDnaBtn.transform.FindChild("Label").GetComponent<UILabel>()).text = Language.Get("BtnTabDnaLabel","Ui_Btn");
+    oMonsterBtn.transform.FindChild("Label").GetComponent<UILabel>().text = Language.Get("BtnTabMonsterLabel","Ui_Btn");
+    oDnaBtn.transform.FindChild("Label").GetComponent<UILabel>().text = Language.Get("BtnTabDnaLabel","Ui_Btn");
 
     //기존 오브젝트가 있다면 삭제한다.
     for( int i = 0; i < oCont.transform.childCount; i ++ ) {
@@ -54,8 +54,8 @@ public class PanelMonsterSellScript : PanelBaseScript  {
     MenuData.MonsterSelectGroup = MONSTERGROUP.ALL;
     List<MonsterInfo> oList = Singleton<GameManager>.Instance.GetMonsterSort( Singleton<GameManager>.Instance.MonsterSortState );
    
-    UILabel oSellGold = ((UILabel)transform.FindChild("SellBack").transform.FindChild("txtSellGold").GetComponent<UILabel>());
-    UILabel oCheck = ((UILabel)transform.FindChild("SellBack").transform.FindChild("txtCheck").GetComponent<UILabel>());
+    UILabel oSellGold = transform.FindChild("SellBack").transform.FindChild("txtSellGold").GetComponent<UILabel>();
+    UILabel oCheck = transform.FindChild("SellBack").transform.FindChild("txtCheck").GetComponent<UILabel>();
 
     oSellGold.text  = "0";
     oCheck.text     = "0";
@@ -111,8 +111,8 @@ public class PanelMonsterSellScript : PanelBaseScript  {
 
   //! 선택된 몬스터 표지
   void SetMosnterSell() {
-    UILabel oSellGold = ((UILabel)transform.FindChild("SellBack").transform.FindChild("txtSellGold").GetComponent<UILabel>());
-    UILabel oCheck = ((UILabel)transform.FindChild("SellBack").transform.FindChild("txtCheck").GetComponent<UILabel>());
+    UILabel oSellGold = transform.FindChild("SellBack").transform.FindChild("txtSellGold").GetComponent<UILabel>();
+    UILabel oCheck = transform.FindChild("SellBack").transform.FindChild("txtCheck").GetComponent<UILabel>();
 
     oSellGold.text = "0";
     oCheck.text = MenuData.ListMonsterSell.Count.ToString();

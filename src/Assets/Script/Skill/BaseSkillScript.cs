@@ -778,7 +778,7 @@ public class BaseSkillScript : MonoBehaviour
         GameObject Clone = Instantiate(m_sBattleManager.DicMonsterEffect[dInfo.strName]) as GameObject;
         
         ConstData.ChangeSortingOrderRecursively(Clone.transform, dInfo.Order);
-        Clone.name = (string)dInfo.strName;
+        Clone.name = dInfo.strName;
 
         ChildEffectInfo info = new ChildEffectInfo();
         info.strEffectName = dInfo.strName;

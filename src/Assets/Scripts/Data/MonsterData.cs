@@ -1243,7 +1243,7 @@ public class ResearchInfo
 		m_fCompleteTime = fTotalTime;
 
 		var remain = CompleteDateTime - Singleton<GameManager>.Instance.NowTime; 
-		return 1f - (float)remain.TotalSeconds / (float)m_fCompleteTime;
+		return 1f - (float)remain.TotalSeconds / m_fCompleteTime;
 	}
 
 	/// <summary>

@@ -40,7 +40,7 @@ public class PanelMainScript : PanelBaseScript
         base.transform.localPosition = Vector3.zero;
         base.transform.localScale = Vector3.one;
         MenuData.DeckUpgradeMonster = null;
-        ((SkeletonAnimation)this.m_sManager.m_oCommonBg.transform.FindChild("BackEffect").GetComponent<SkeletonAnimation>()).enabled = true;
+        this.m_sManager.m_oCommonBg.transform.FindChild("BackEffect").GetComponent<SkeletonAnimation>().enabled = true;
         this.m_sManager.TotalFade(false);
         this.m_sSub = base.transform.FindChild("MainSub").GetComponent<SkeletonAnimation>();
         this.m_bOpenSub = false;
@@ -347,7 +347,7 @@ public class PanelMainScript : PanelBaseScript
         {
             this.m_sManager.RtFadeInOut();
             this.m_sManager.SetState(STATE.MonsterInventory);
-            ((PanelInventoryScript)this.m_sManager.GetPanelBase(STATE.MonsterInventory).GetComponent<PanelInventoryScript>()).InitScroll();
+            this.m_sManager.GetPanelBase(STATE.MonsterInventory).GetComponent<PanelInventoryScript>().InitScroll();
             Singleton<SoundManager>.Instance.Play(SFXINDEX.Ui_mon, false);
             return;
         }
@@ -361,7 +361,7 @@ public class PanelMainScript : PanelBaseScript
         {
             this.m_sManager.RtFadeInOut();
             this.m_sManager.SetState(STATE.FriendList);
-            ((PanelFriendListScript)this.m_sManager.GetPanelBase(STATE.FriendList).GetComponent<PanelFriendListScript>()).InitScroll();
+            this.m_sManager.GetPanelBase(STATE.FriendList).GetComponent<PanelFriendListScript>().InitScroll();
             return;
         }
         if ("BtnRt3" == oBtn.name)

@@ -191,14 +191,14 @@ public class UpBarScript : MonoBehaviour
     {
         for (int i = 0; i < m_arrUpBtn.Count; i++)
         {
-            UILabel uiLabel = (UILabel)m_arrUpBtn[i];   
+            UILabel uiLabel = m_arrUpBtn[i];   
             Color color = uiLabel.color;
             color.a = m_sUpSlot.a;
             uiLabel.color = color;
         }
         for (int i = 0; i < m_arrUpImage.Count; i++)
         {
-            UISprite uiSprite = (UISprite)m_arrUpImage[i];
+            UISprite uiSprite = m_arrUpImage[i];
             Color color = uiSprite.color;
             color.a = m_sUpSlot.a;
             uiSprite.color = color;

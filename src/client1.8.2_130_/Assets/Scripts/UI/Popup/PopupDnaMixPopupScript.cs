@@ -90,7 +90,7 @@ public class PopupDnaMixPopupScript : PopupBaseScript {
         float nTime = Config.GetResearchDuration(listDna.Count);
         int nTimeSec = (int)(nTime % 60);
         int nTimeMin = (int)(nTime / 60);
-        int nTimeHour = (int)(nTimeMin / 60);
+        int nTimeHour = nTimeMin / 60;
 
         if (0 >= nTimeMin)
         {

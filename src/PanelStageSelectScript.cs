@@ -296,7 +296,7 @@ public class PanelStageSelectScript : PanelBaseScript
 		
 		int iStageStart = ( iStageIdx * MaxSlot );
 		
-		this.ReleaseLock( oPage );
+		this.InitLock( oPage );
 
 		for ( int i = 0; i < MaxSlot; ++i )
 		{
@@ -371,33 +371,16 @@ public class PanelStageSelectScript : PanelBaseScript
 	/// <summary>
 	/// 락 초기화.
 	/// </summary>
-	private void InitLock()
+	private void InitLock( GameObject oPage = null )
 	{
 		for ( int i = 0; i < this.m_arrAllLock.Count; ++i )
 		{
 			GameObject oBtn = (GameObject)this.m_arrAllLock[i];
+			if ( null != oPage && oBtn.transform.parent != oPage.transform )
+				continue;
 			oBtn.transform.parent = m_oControlBackUp.transform;
 			oBtn.transform.localScale = Vector3.one;
 			
-			oBtn.SetActive( false );
-		}
-	}
-	
-	/// <summary>
-	/// 해당 페이지의 락 반환.
-	/// </summary>
-	/// <param name="oPage">관련 페이지.</param>
-	private void ReleaseLock( GameObject oPage )
-	{
-		for ( int i = 0; i < this.m_arrAllLock.Count; ++i )
-		{
-			GameObject oBtn = (GameObject)this.m_arrAllLock[i];
-			if ( oBtn.transform.parent != oPage.transform )
-			{
-				continue;
-			}
-			oBtn.transform.parent = m_oControlBackUp.transform;
-			oBtn.transform.localScale = Vector3.one;
 			oBtn.SetActive( false );
 		}
 	}

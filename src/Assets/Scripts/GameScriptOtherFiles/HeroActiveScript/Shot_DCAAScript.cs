@@ -29,12 +29,11 @@ public class Shot_DCAAScript : HeroShotBaseScript
 
 
         Vector3 vSkill = transform.position;
-        Vector3 vSkillGlobal = transform.position;
 
         if (BATTLEIDENTY.FRIEND == m_eIdenty)
         {
 
-            if (m_vTarget.x < vSkillGlobal.x)
+            if (m_vTarget.x < vSkill.x)
             {
                 return false;
             }
@@ -47,7 +46,7 @@ public class Shot_DCAAScript : HeroShotBaseScript
         }
         else
         {
-            if (m_vTarget.x > vSkillGlobal.x)
+            if (m_vTarget.x > vSkill.x)
             {
                 return false;
             }

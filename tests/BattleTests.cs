@@ -154,6 +154,27 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void J8_AnArrowMissedByAnArrowImmuneMonsterHitsNothingElse()
+	{
+		using (GameRun game = Player("Archer"))
+		{
+			game.Run("click BtnMain\nwait 2\nclick World/LA/LA\nwait 1\nclick BtnReady\nwait 2\nclick BtnStart\nwait 12\nclick Combine0\nwait 3");
+			ControlBattleScript battle = UnityEngine.Object.FindObjectOfType<ControlBattleScript>();
+			BaseMonsterScript[] foes = battle.ListEnemys.Select(o => o.GetComponent<BaseMonsterScript>()).ToArray();
+			battle.ListUserMonsters[0].SendMessage("Shot");
+			Transform shot = UnityEngine.Object.FindObjectOfType<ShotScript>().transform;
+			foes[0].m_sBaseData.ArrowImmune = true;
+			foreach (BaseMonsterScript foe in foes)
+			{
+				foe.transform.localPosition = shot.localPosition + new Vector3(5, 0, 0);
+			}
+			float[] hp = foes.Select(f => f.m_sBaseData.Hp).ToArray();
+			game.Run("wait 0.1");
+			Assert.Equal(hp, foes.Select(f => f.m_sBaseData.Hp));
+		}
+	}
+
+	[Fact]
 	public void J9_ContinueForDiamondsThenTheBattleGoesOn()
 	{
 		using (GameRun game = Player("Stubborn", u => u["stage"] = 9))

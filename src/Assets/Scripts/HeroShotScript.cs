@@ -126,6 +126,7 @@ public class HeroShotScript : MonoBehaviour
                 if( sScript.m_sBaseData.ArrowImmune == true)
                 {
                     sScript.CommonStateLabel("miss");
+                    return;
                 }
                 else
                 {

@@ -133,6 +133,7 @@ public class ShotScript : MonoBehaviour {
 				if( true == oMonsterScript.m_sBaseData.ArrowImmune )
 				{
 					oMonsterScript.CommonStateLabel( "miss" );
+					return;
 				}
 				else
 				{

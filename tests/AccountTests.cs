@@ -28,6 +28,8 @@ public class AccountTests
 			Assert.True(data.IsLoadComplete);
 			Assert.NotNull(data.GetStageInfo(1));
 			Assert.NotNull(data.GetMonster("AA", "FF"));
+			// An enemy of two DNA letters ("AA") has two stars, as a hero of two has.
+			Assert.Equal(STAR.STAR_2, data.GetEnemyMonster(1).Grade);
 		}
 	}
 

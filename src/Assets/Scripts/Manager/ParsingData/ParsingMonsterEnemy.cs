@@ -26,7 +26,7 @@ public class ParsingMonsterEnemy
 
             char[] arrayDna = monster.strDnaType.ToCharArray();
             monster.BaseDna = ConstData.ParseEnum<DNA>(arrayDna[0].ToString());
-            monster.Grade = (STAR)arrayDna.Length;
+            monster.Grade = (STAR)(arrayDna.Length - 1);
 
             if (pairMonsterData.ContainsKey("Hero") == true)
             {
